@@ -1,0 +1,9 @@
+namespace COPOSWeb.Repository.DTO;
+
+/// <summary>
+/// Identifies the vehicle record to restore.
+/// </summary>
+public class RestoreVehicleDTO
+{
+    public int VehicleId { get; set; }
+}

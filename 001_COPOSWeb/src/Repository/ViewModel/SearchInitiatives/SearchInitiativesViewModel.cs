@@ -1,0 +1,15 @@
+using COPOSWeb.Repository.DTO;
+using COPOSWeb.Repository.Models.SearchInitiatives;
+using System.Collections.Generic;
+
+namespace COPOSWeb.Repository.ViewModel.SearchInitiatives
+{
+    /// <summary>
+    /// Report and agency lists for the search filters.
+    /// </summary>
+    public class SearchInitiativesViewModel
+    {
+        public List<ReportDTO> Reports { get; set; }
+        public List<AgencyDTO> Agencies { get; set; }
+    }
+}
