@@ -31,7 +31,7 @@ public class CustomAuthenticationFilter : IAsyncAuthorizationFilter
         // A missing or non-GUID cookie value yields null without a database lookup, so it gets the
         // same 401 and cookie removal as an unknown token.
         COPOSWeb.Repository.UserLogin? userLogin = Guid.TryParse(userToken, out Guid userLoginGuid)
-            ? await user.GetActiveUserLoginAsync(userLoginGuid, uploadProgram: false)
+            ? await user.GetActiveUserLoginAsync(userLoginGuid, includeUser: false)
             : null;
         if (userLogin == null)
         {

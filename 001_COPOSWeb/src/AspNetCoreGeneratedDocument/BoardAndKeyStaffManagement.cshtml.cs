@@ -12,8 +12,6 @@ using COPOSWeb.Models;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.EntityFrameworkCore;
-using COPOSWeb.Data;
-using COPOSWeb.ViewModels;
     /// <summary>
     /// Page class for the board, key staff and subcontractor management view. The identifier
     /// attribute ties it to /Views/Auth/BoardAndKeyStaffManagement.cshtml. ExecuteAsync writes all

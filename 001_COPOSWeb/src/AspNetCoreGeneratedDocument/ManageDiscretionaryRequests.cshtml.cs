@@ -10,6 +10,7 @@ namespace AspNetCoreGeneratedDocument
     using Microsoft.AspNetCore.Mvc.ViewFeatures;
     using COPOSWeb;
     using COPOSWeb.Models;
+    using COPOSWeb.Repository.ViewModel.DiscretionaryRequest;
     using Microsoft.Extensions.Configuration;
     /// <summary>
     /// Ties this class to the view path so the view engine can find it when the page is requested.

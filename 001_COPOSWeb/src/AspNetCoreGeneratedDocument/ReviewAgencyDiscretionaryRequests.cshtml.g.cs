@@ -9,142 +9,114 @@ namespace AspNetCoreGeneratedDocument
     #line default
     #line hidden
     #nullable restore
-    using SymeRix.COPOS.Web;
 
     #nullable disable
 
     #nullable restore
-    using SymeRix.COPOS.Web.Models;
 
     #nullable disable
 
     #nullable restore
-    using SymeRix.COPOS.Web.Utilities;
 
     #nullable disable
 
     #nullable restore
-    using SymeRix.COPOS.Web.BusinessLogic;
 
     #nullable disable
 
     #nullable restore
-    using SymeRix.COPOS.Web.Models.Reports;
 
     #nullable disable
 
     #nullable restore
-    using SymeRix.COPOS.Web.Models.Reports.Pdf;
 
     #nullable disable
 
     #nullable restore
-    using SymeRix.COPOS.Web.Models.Reports.Pdf.FundingProposal;
 
     #nullable disable
 
     #nullable restore
-    using SymeRix.COPOS.Web.Models.Reports.Pdf.StateFacts;
 
     #nullable disable
 
     #nullable restore
-    using SymeRix.COPOS.Web.Models.Reports.Pdf.StateFacts.Subtemplates;
 
     #nullable disable
 
     #nullable restore
-    using SymeRix.COPOS.Web.Models.Reports.Pdf.StateWorkPlan;
 
     #nullable disable
 
     #nullable restore
-    using SymeRix.COPOS.Web.Models.Reports.Pdf.UpdatePackage;
 
     #nullable disable
 
     #nullable restore
-    using SymeRix.COPOS.Web.Models.Reports.Pdf.MultipleFunding;
 
     #nullable disable
 
     #nullable restore
-    using SymeRix.COPOS.Web.Models.Reports.Pdf.MultipleFunding.TableBuilders;
 
     #nullable disable
 
     #nullable restore
-    using SymeRix.COPOS.Web.Models.Reports.Pdf.Recap;
 
     #nullable disable
 
     #nullable restore
-    using SymeRix.COPOS.Web.Models.Reports.Pdf.Recap.ProdChanges;
 
     #nullable disable
 
     #nullable restore
-    using SymeRix.COPOS.Web.Models.Reports.Pdf.Modifications;
 
     #nullable disable
 
     #nullable restore
-    using SymeRix.COPOS.Web.Models.Reports.Pdf.Modifications.ProdChanges;
 
     #nullable disable
 
     #nullable restore
-    using SymeRix.COPOS.Web.Models.Reports.Pdf.Modifications.Signatures;
 
     #nullable disable
 
     #nullable restore
-    using SymeRix.COPOS.Web.Models.Reports.Pdf.UpdatePackageChanges;
 
     #nullable disable
 
     #nullable restore
-    using SymeRix.COPOS.Web.Models.Reports.Pdf.UpdatePackageChanges.ProdChanges;
 
     #nullable disable
 
     #nullable restore
-    using SymeRix.COPOS.Web.Models.Reports.Pdf.UpdatePackageChanges.Signatures;
 
     #nullable disable
 
     #nullable restore
-    using SymeRix.COPOS.Web.Models.Reports.Pdf.UpdatePackageChanges.Summary;
 
     #nullable disable
 
     #nullable restore
-    using SymeRix.COPOS.Web.Models.Reports.Pdf.UpdatePackageChanges.ModificationTypeSummary;
 
     #nullable disable
 
     #nullable restore
-    using SymeRix.COPOS.Web.Models.Reports.Pdf.UpdatePackageChanges.SubrecipientTypeSummary;
 
     #nullable disable
 
     #nullable restore
-    using SymeRix.COPOS.Web.Models.Reports.Pdf.ProductionCosts;
 
     #nullable disable
 
     #nullable restore
-    using SymeRix.COPOS.Web.Models.Reports.VerificationMismatch;
 
     #nullable disable
 
     #nullable restore
-    using SymeRix.COPOS.Web.Models.Reports.Pdf.UltimateRecap;
 
     #nullable disable
 
     #nullable restore
-    using SymeRix.COPOS.Web.Models.Reports.Pdf.UltimateRecap.AvailableBalanceSummary;
 
     #nullable disable
     [global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItemMetadataAttribute("Identifier", "/Views/Admin/ReviewAgencyDiscretionaryRequests.cshtml")]

@@ -18,7 +18,6 @@ using Microsoft.Extensions.Configuration;
 #nullable disable
 #nullable restore
 #line 2 "/home/runner/work/COPOS/COPOS/CoposWeb/Views/Auth/VehicleEquipmentManagement.cshtml"
-using DocumentFormat.OpenXml.Wordprocessing;
 
 #line default
 #line hidden

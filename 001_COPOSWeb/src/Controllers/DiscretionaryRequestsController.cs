@@ -4,8 +4,6 @@ using COPOSWeb.Repository.Interface;
 using COPOSWeb.Repository.Service;
 using COPOSWeb.Repository.ViewModel.DiscretionaryRequest;
 using COPOSWeb.Repository.ViewModel.Dashboard;
-using COPOSWeb.Repository.ViewModel.Overview;
-using COPOSWeb.Repository.ViewModel.ProductionPlan;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Cors;
 using Microsoft.AspNetCore.Mvc;

@@ -11,7 +11,7 @@ namespace COPOSWeb.Controllers
         private readonly IReportSectionService _reportSectionService = reportSectionService;
 
         [HttpPost("GetReportSectionViewModel")]
-        public IActionResult GetReportSectionViewModel([FromForm] ReportSectionParamsDTO reportSectionParams, [FromForm] Guid userLoginGuid) => Ok(_reportSectionService.GetReportSectionViewModel(reportSectionParams, overrideSectionCompletion: true, userLoginGuid));
+        public IActionResult GetReportSectionViewModel([FromForm] ReportSectionParamsDTO reportSectionParams, [FromForm] Guid userLoginGuid) => Ok(_reportSectionService.GetReportSectionViewModel(reportSectionParams, forRenderingReport: true, userLoginGuid));
 
         [HttpPost("GetReportPartViewModel")]
         public IActionResult GetReportPartViewModel([FromForm] ReportSectionParamsDTO reportSectionParams, [FromForm] Guid userLoginGuid) => Ok(_reportSectionService.GetReportPartViewModel(reportSectionParams, userLoginGuid));

@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
 using System;
-using COPOSWeb.Entities;
 using COPOSWeb.Models;
 using COPOSWeb.Repository.Interface;
 using COPOSWeb.Repository.DTO;

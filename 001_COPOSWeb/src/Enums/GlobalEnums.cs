@@ -45,7 +45,7 @@ namespace COPOSWeb.Enums
     public enum ReportIntegrityStatus { Ok = 1, Review = 2, ExplainOrUpdate = 3, UpdateRequired = 4, NotApplicable = 5 }
 
     //ReportQuestionConfigQuarterEnum.cs, QuarterlyReportIntegrityConfigQuestionBase.cs
-    public enum QuestionTypeEnum { Target = 0, First = 1, Second = 2, Third = 3, Fourth = 4, None = 5 }
+    public enum QuestionTypeEnum { Target = 0, First = 1, Second = 2, Third = 3, Fourth = 4, None = 5, GenericCheckboxList = 6 }
     public enum ArithmeticOperatorEnum { None = 1, Plus = 2, Minus = 3, Divide = 4, Multiply = 5 }
     public enum LogicalOperatorEnum { And = 1, Or = 2 }
     public enum ComparisonOperator { LessThan = 1, GreaterThan = 2, EqualTo = 3, LessThanOrEqualTo = 4, GreaterThanOrEqualTo = 5 }

@@ -13,7 +13,7 @@ namespace COPOSWeb.Migrations
             // Runs outside the migration transaction, so a failure partway leaves already-created
             // objects in place.
             migrationBuilder.Sql(
-                script: COPOSWeb.EF.DatabaseConsts.AllObjectsScript,
+                sql: COPOSWeb.EF.DatabaseConsts.AllObjectsScript,
                 suppressTransaction: true
                 );
         }

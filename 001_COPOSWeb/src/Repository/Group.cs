@@ -1,5 +1,4 @@
 using COPOSWeb.Models;
-using COPOSWeb.Utility;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,3 @@
-using ECSWebServiceNM.Models;
 
 namespace COPOSWeb.Repository;
 

@@ -3,7 +3,6 @@ using COPOSWeb.Repository.ViewModel.OsPrintedReport;
 using COPOSWeb.Repository.ViewModel.OsReport;
 using COPOSWeb.Repository.ViewModel.ReportSection;
 using COPOSWeb.Enums;
-using static COPOSWeb.Controllers.OsReportController;
 
 namespace COPOSWeb.Repository.Interface;
 

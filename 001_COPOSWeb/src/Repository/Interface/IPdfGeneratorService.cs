@@ -1,4 +1,4 @@
-using static COPOSWeb.Repository.Service.PdfGeneratorService;
+using COPOSWeb.Repository.Service.PdfGeneratorService;
 
 namespace COPOSWeb.Repository.Interface;
 

@@ -1,3 +1,4 @@
+using COPOSWeb.Enums;
 using COPOSWeb.Repository.DTO;
 using COPOSWeb.Repository.Interface;
 using COPOSWeb.Repository.ViewModel.AgencyMasquerade;
@@ -30,7 +31,7 @@ namespace COPOSWeb.Repository.Service.AgencyService
 
             // Only Master users get a list; any other user gets an empty Agencies list with just
             // their own UserAgencyId.
-            if(user.UserTypeId == (int)UserTypes.Master)
+            if(user.UserTypeId == (int)UserTypeEnum.SystemAdministrator)
             {
                 var allAgenciesQuery = _context.Agencies.AsQueryable();
                 // When ignoreWorkType is true, workTypeId is not used at all.

@@ -33,9 +33,9 @@ namespace COPOSWeb.Repository.Service.AlertService
         /// </summary>
         private string _GetWorkTypeName(int workTypeId)
         {
-            if (workTypeId == (int)WorkType.CSBG)
+            if (workTypeId == (int)WorkTypeEnum.CSBG)
                 return "CSBG";
-            else if (workTypeId == (int)WorkType.WAP)
+            else if (workTypeId == (int)WorkTypeEnum.WAP)
                 return "WAP";
             else
                 throw new NotImplementedException();
@@ -143,9 +143,9 @@ namespace COPOSWeb.Repository.Service.AlertService
                 if (getAlerts.MonitoredAgenciesOnly == true)
                 {
                     //get program specialists only their agencies
-                    if (workTypeId == (int)WorkType.CSBG)
+                    if (workTypeId == (int)WorkTypeEnum.CSBG)
                         alerts = alerts.Where(a => a.Agency.SpecialistId == user.UserId);
-                    else if (workTypeId == (int)WorkType.WAP)
+                    else if (workTypeId == (int)WorkTypeEnum.WAP)
                         alerts = alerts.Where(a => a.Agency.WeatherizationMonitorId == user.UserId);
                 }
             }
@@ -177,7 +177,7 @@ namespace COPOSWeb.Repository.Service.AlertService
                         allowedAlertTypes.Add((int)AlertType.AgencyOsAlert);
                         allowedAlertTypes.Add((int)AlertType.AgencySendBackReviewNeeded);
                     }
-                    else if(workTypeId == (int)WorkType.WAP)
+                    else if(workTypeId == (int)WorkTypeEnum.WAP)
                     {
                         allowedAlertTypes.Add((int)AlertType.AgencySendBackReviewNeeded);
                     }
@@ -193,7 +193,7 @@ namespace COPOSWeb.Repository.Service.AlertService
                         .Where(p => p.UserId == user.UserId)
                             .Where(p => p.WriteAccess == true)
                         .SelectMany(p => p.Category.OsStandards)
-                        .Select(s => s.StandardId)
+                        .Select(s => (int?)s.StandardId)
                         .ToList();
 
                     // A report is added only when the user has full read/write on every part of
@@ -233,7 +233,7 @@ namespace COPOSWeb.Repository.Service.AlertService
                         allowedAlertTypes.Add((int)AlertType.MelbenexOsAlert);
 
                     allowedTimeframeAlertStandardIds = _context.OsStandards
-                        .Select(s => s.StandardId)
+                        .Select(s => (int?)s.StandardId)
                         .ToList();
 
                     // Local administrators are allowed every submitted work plan and questionnaire
@@ -253,7 +253,7 @@ namespace COPOSWeb.Repository.Service.AlertService
                     allowedAlertTypes.Add((int)AlertType.AgencyOverrideReturned);
 
                     allowedTimeframeAlertStandardIds = _context.OsStandards
-                        .Select(s => s.StandardId)
+                        .Select(s => (int?)s.StandardId)
                         .ToList();
 
                     allowedOverrideAlertReportIds = alertReportIds;
@@ -326,7 +326,7 @@ namespace COPOSWeb.Repository.Service.AlertService
             // Without a report, the agency short name falls back to the CSBG work type, even on
             // WAP alerts.
             if(report == null)
-                agencyWorkType = alert.Agency.GetShortName((int)WorkType.CSBG);
+                agencyWorkType = alert.Agency.GetShortName((int)WorkTypeEnum.CSBG);
             else
                 agencyWorkType = alert.Agency.GetShortName((int)report.WorkTypeId);
 

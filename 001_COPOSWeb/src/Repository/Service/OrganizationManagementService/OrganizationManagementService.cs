@@ -3,9 +3,7 @@ using COPOSWeb.ExtensionMethods;
 using COPOSWeb.Repository.DTO;
 using COPOSWeb.Repository.Interface;
 using COPOSWeb.Repository.Service.EmailService;
-using COPOSWeb.Repository.ViewModel.BoardMemberReplacementRequest;
 using COPOSWeb.Repository.ViewModel.OrganizationManagement;
-using ECSWebServiceNM;
 using Microsoft.EntityFrameworkCore;
 
 namespace COPOSWeb.Repository.Service.OrganizationManagementService
@@ -30,14 +28,14 @@ namespace COPOSWeb.Repository.Service.OrganizationManagementService
 
 		private User _GetLoggedInUser(Guid userLoginGuid)
 		{
-			var loggedInUser = new UserService.UserService(_context).GetUserFromLoginGuid(userLoginGuid);
+			var loggedInUser = new User(_context).GetUserFromLoginGuid(userLoginGuid);
 			if (loggedInUser == null) throw new Exception("User Not Found");
 			return loggedInUser;
 		}
 
 		public bool _UserHasOrganizationManagementPermissions(User? loggedInUser)
 		{
-			if (loggedInUser.UserTypeId == (int)UserTypes.Director || loggedInUser.UserTypeId == (int)UserTypes.ProfessionalDevelopment) return false;
+			if (loggedInUser.UserTypeId == (int)UserTypeEnum.ExecutiveDirector || loggedInUser.UserTypeId == (int)UserTypeEnum.AggregateReadonly) return false;
 			return true;
 		}
 
@@ -49,7 +47,7 @@ namespace COPOSWeb.Repository.Service.OrganizationManagementService
 				return new OrganizationManagementViewModel { UserHasPermissions = false };
 			}
 			if (agencyId == null) agencyId = loggedInUser.AgencyId;
-			if (loggedInUser.UserTypeId != (int)UserTypes.SystemAdministrator && agencyId != loggedInUser.AgencyId)
+			if (loggedInUser.UserTypeId != (int)UserTypeEnum.SystemAdministrator && agencyId != loggedInUser.AgencyId)
 				throw new Exception("Invalid Permissions");
 
 			var model = new OrganizationManagementViewModel();
@@ -117,7 +115,7 @@ namespace COPOSWeb.Repository.Service.OrganizationManagementService
 			var backupMonitor2 = model.WeatherizationMonitors.SingleOrDefault(m => m.UserId == model.Agency.BackupWeatherizationMonitor2Id);
 			model.BackupWeatherizationMonitor2Info = _getSpecialistInfoDisplayString(backupMonitor2);
 
-			model.LoggedInUserIsSystemAdmin = loggedInUser.UserTypeId == (int)UserTypes.SystemAdministrator;
+			model.LoggedInUserIsSystemAdmin = loggedInUser.UserTypeId == (int)UserTypeEnum.SystemAdministrator;
 			return model;
 		}
 
@@ -138,7 +136,7 @@ namespace COPOSWeb.Repository.Service.OrganizationManagementService
 		{
 			Agency agency;
 			if (!_UserHasOrganizationManagementPermissions(loggedInUser)) throw new Exception("Invalid Permissons");
-			if (loggedInUser.UserTypeId != (int)UserTypes.SystemAdministrator && agencyDTO.AgencyId != loggedInUser.AgencyId) throw new Exception("Invalid Permissions");
+			if (loggedInUser.UserTypeId != (int)UserTypeEnum.SystemAdministrator && agencyDTO.AgencyId != loggedInUser.AgencyId) throw new Exception("Invalid Permissions");
 			var creatingNewAgency = agencyDTO.AgencyId == 0;
 			if (creatingNewAgency)
 			{
@@ -150,7 +148,7 @@ namespace COPOSWeb.Repository.Service.OrganizationManagementService
 				agency = _context.Agencies.Single(a => a.AgencyId == agencyDTO.AgencyId);
 			}
 
-			var hasCSBGWorkType = agencyDTO.SelectedWorkTypes.Any(w => w.WorkTypeId == (int)WorkTypes.CommuntiyServicesBlockGrant);
+			var hasCSBGWorkType = agencyDTO.SelectedWorkTypes.Any(w => w.WorkTypeId == (int)WorkTypeEnum.CSBG);
 			if (_context.BoardMembers.Any(m => m.Disposed == false && m.AgencyId == agency.AgencyId) && !hasCSBGWorkType)
 			{
 				return new SaveOrganizationResultsViewModel { Message = "Agency has non-disposed board members, cannot remove CSBG Work Type", Success = false };
@@ -175,7 +173,7 @@ namespace COPOSWeb.Repository.Service.OrganizationManagementService
 				return new SaveOrganizationResultsViewModel { Message = message, Success = false };
 			}
 
-			if (loggedInUser.UserTypeId == (int)UserTypes.SystemAdministrator)
+			if (loggedInUser.UserTypeId == (int)UserTypeEnum.SystemAdministrator)
 			{
 				if (agencyDTO.SelectedWorkTypes.Count == 0)
 				{
@@ -212,7 +210,7 @@ namespace COPOSWeb.Repository.Service.OrganizationManagementService
 			agency.CrisisContact = agencyDTO.CrisisContact;
 			agency.CrisisPhone = agencyDTO.CrisisPhone;
 			agency.CrisisEmail = agencyDTO.CrisisEmail;
-			if (loggedInUser.UserTypeId == (int)UserTypes.SystemAdministrator)
+			if (loggedInUser.UserTypeId == (int)UserTypeEnum.SystemAdministrator)
 			{//some fields can only be changed be sys admin
 				if (creatingNewAgency)
 				{
@@ -249,7 +247,7 @@ namespace COPOSWeb.Repository.Service.OrganizationManagementService
 				{
 					var notificationMessage = _GetBoardCompositionChangedEmailBody(agencyDTO, oldMaxBoardMembers, oldPublicBoardMembers, oldPrivateBoardMembers, oldLowIncomeBoardMembers);
 					var specialist = _context.Users.Single(u => u.UserId == agency.SpecialistId);
-					var emailParams = new EmailParams { Recipients = new List<string>() { specialist.Email }, Subject = "Board Composition Changed", Body = notificationMessage, ToName = specialist.GetFullName(), IsFormatted = true, WorkTypeId = (int)WorkTypes.CommuntiyServicesBlockGrant };
+					var emailParams = new EmailParams { Recipients = new List<string>() { specialist.Email }, Subject = "Board Composition Changed", Body = notificationMessage, ToName = specialist.GetFullName(), IsFormatted = true, WorkTypeId = (int)WorkTypeEnum.CSBG };
 					_emailService.SendEmail(emailParams);
 				}
 			}
@@ -307,7 +305,7 @@ namespace COPOSWeb.Repository.Service.OrganizationManagementService
 		{
 			User loggedInUser = _GetLoggedInUser(userLoginGuid);
 			if (!_UserHasOrganizationManagementPermissions(loggedInUser)) throw new Exception("Invalid Permissons");
-			if (loggedInUser.UserTypeId != (int)UserTypes.SystemAdministrator)
+			if (loggedInUser.UserTypeId != (int)UserTypeEnum.SystemAdministrator)
 			{
 				throw new Exception("Invalid Permissions");
 			}
@@ -441,7 +439,7 @@ namespace COPOSWeb.Repository.Service.OrganizationManagementService
 		public void DisposeOrganization(int agencyId, Guid userLoginGuid)
 		{
 			User loggedInUser = _GetLoggedInUser(userLoginGuid);
-			if (loggedInUser.UserTypeId != (int)UserTypes.SystemAdministrator) throw new Exception("Invalid Permissions");
+			if (loggedInUser.UserTypeId != (int)UserTypeEnum.SystemAdministrator) throw new Exception("Invalid Permissions");
 			if (agencyId == loggedInUser.AgencyId) throw new Exception("Invalid Permissions");
 			var agency = _context.Agencies.Single(a => a.AgencyId == agencyId);
 			if (agency.Disposed == true) throw new Exception("Already disposed");
@@ -458,7 +456,7 @@ namespace COPOSWeb.Repository.Service.OrganizationManagementService
 		public void RestoreOrganization(int agencyId, Guid userLoginGuid)
 		{
 			User loggedInUser = _GetLoggedInUser(userLoginGuid);
-			if (loggedInUser.UserTypeId != (int)UserTypes.SystemAdministrator) throw new Exception("Invalid Permissions");
+			if (loggedInUser.UserTypeId != (int)UserTypeEnum.SystemAdministrator) throw new Exception("Invalid Permissions");
 			var agency = _context.Agencies.Single(a => a.AgencyId == agencyId);
 			if (agency.Disposed != true) throw new Exception("not disposed");
 			agency.Disposed = false;

@@ -60,7 +60,7 @@ namespace COPOSWeb.Repository.Service.QualityControlInspectorService
             return new QualityControlInspectorDTO {
                 Id = i.Id,
                 AgencyId = i.AgencyId,
-                AgencyShortName = (i.Agency == null) ? "" : i.Agency.GetShortName(),
+                AgencyShortName = (i.Agency == null) ? "" : i.Agency.GetShortName((int)WorkTypeEnum.WAP),
                 AgencyName = (i.Agency != null) ? (i.Agency.AgencyName ?? "") : "",
                 FirstName = i.FirstName ?? "",
                 LastName = i.LastName ?? "",

@@ -1,9 +1,7 @@
 using COPOSWeb.Repository.Interface;
 using COPOSWeb.Enums;
-using COPOSWeb.Classes;
 using System.Security.Cryptography.X509Certificates;
 using COPOSWeb.Repository.DTO;
-using COPOSWeb.Tables;
 using Microsoft.EntityFrameworkCore;
 
 namespace COPOSWeb.Repository.Service.ReportSectionService

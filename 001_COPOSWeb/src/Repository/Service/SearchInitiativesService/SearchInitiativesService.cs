@@ -15,6 +15,8 @@ using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
 
 namespace COPOSWeb.Repository.Service.SearchInitiativesService {
+    using EF = Microsoft.EntityFrameworkCore.EF;
+
     public class SearchInitiativesService : IDisposable, ISearchInitiativesService {
         private COPOSWebContext _context;
         private IConfiguration _configuration;

@@ -1,5 +1,4 @@
 using COPOSWeb.Repository.DTO;
-using COPOSWeb.Repository.Models.SearchInitiatives;
 using System.Collections.Generic;
 
 namespace COPOSWeb.Repository.ViewModel.SearchInitiatives

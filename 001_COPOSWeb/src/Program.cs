@@ -1,0 +1,57 @@
+using COPOSWeb.Filters;
+using COPOSWeb.Logging;
+using COPOSWeb.Repository;
+using COPOSWeb.Repository.Interface;
+using COPOSWeb.Repository.Service.AgencyService;
+using COPOSWeb.Repository.Service.AlertService;
+using COPOSWeb.Repository.Service.FeedBack;
+using COPOSWeb.Repository.Service.HelpLinks;
+using COPOSWeb.Repository.Service.OrganizationManagementService;
+using COPOSWeb.Repository.Service.QualityControlInspectorService;
+using COPOSWeb.Repository.Service.SearchInitiativesService;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Diagnostics;
+using NLog.Web;
+
+var builder = WebApplication.CreateBuilder(args);
+
+builder.Logging.ClearProviders();
+builder.Host.UseNLog();
+// A service whose own dependency is not written yet fails only when a request asks for it.
+builder.Host.UseDefaultServiceProvider(o => o.ValidateOnBuild = false);
+
+// The schema comes from the migration's script, so there is no model snapshot to compare with.
+builder.Services.AddDbContext<COPOSWebContext>(options => options
+    .UseNpgsql(builder.Configuration.GetConnectionString("COPOSWebContext"))
+    .ConfigureWarnings(w => w.Ignore(RelationalEventId.PendingModelChangesWarning)));
+
+builder.Services.AddControllersWithViews(options => options.Filters.Add<SetBaseUrlCookieActionFilter>());
+builder.Services.AddScoped<CustomAuthenticationFilter>();
+builder.Services.AddSingleton<ILog, LoggerManager>();
+
+builder.Services.AddScoped<IAgencyService, AgencyService>();
+builder.Services.AddScoped<IAlertService, AlertService>();
+builder.Services.AddScoped<IFeedBack, FeedBackService>();
+builder.Services.AddScoped<IHelpLinks, HelpLinkService>();
+builder.Services.AddScoped<IOrganizationManagementService, OrganizationManagementService>();
+builder.Services.AddScoped<IQualityControlInspectorService, QualityControlInspectorService>();
+builder.Services.AddScoped<ISearchInitiativesService, SearchInitiativesService>();
+
+var app = builder.Build();
+
+using (var scope = app.Services.CreateScope())
+{
+    scope.ServiceProvider.GetRequiredService<COPOSWebContext>().Database.Migrate();
+}
+
+app.ConfigureExceptionHandler(app.Services.GetRequiredService<ILog>(), app.Environment);
+app.UseStaticFiles();
+app.UseRouting();
+
+app.MapControllerRoute(
+    name: "default",
+    pattern: "{controller=Home}/{action=Index}/{id?}");
+
+app.Run();
+
+public partial class Program { }
