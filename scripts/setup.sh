@@ -1,0 +1,12 @@
+#!/usr/bin/env bash
+# Makes this machine ready to build, test and run COPOS: PostgreSQL 15 installed and started, with
+# the role the settings name.
+set -euo pipefail
+
+if ! command -v pg_ctlcluster >/dev/null 2>&1; then
+    apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq postgresql >/dev/null
+fi
+pg_ctlcluster 15 main start 2>/dev/null || true
+for _ in $(seq 1 30); do pg_isready -q -h 127.0.0.1 && break; sleep 1; done
+su postgres -c "psql -tAc \"SELECT 1 FROM pg_roles WHERE rolname='copos'\"" | grep -q 1 ||
+    su postgres -c "psql -qc \"CREATE ROLE copos LOGIN PASSWORD 'copos' CREATEDB\""
