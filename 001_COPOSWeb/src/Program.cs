@@ -4,6 +4,7 @@ using COPOSWeb.Repository;
 using COPOSWeb.Repository.Interface;
 using COPOSWeb.Repository.Service.AgencyService;
 using COPOSWeb.Repository.Service.AlertService;
+using COPOSWeb.Repository.Service.EmailService;
 using COPOSWeb.Repository.Service.FeedBack;
 using COPOSWeb.Repository.Service.HelpLinks;
 using COPOSWeb.Repository.Service.OrganizationManagementService;
@@ -31,6 +32,7 @@ builder.Services.AddSingleton<ILog, LoggerManager>();
 
 builder.Services.AddScoped<IAgencyService, AgencyService>();
 builder.Services.AddScoped<IAlertService, AlertService>();
+builder.Services.AddScoped<IEmailService, EmailService>();
 builder.Services.AddScoped<IFeedBack, FeedBackService>();
 builder.Services.AddScoped<IHelpLinks, HelpLinkService>();
 builder.Services.AddScoped<IOrganizationManagementService, OrganizationManagementService>();
