@@ -1,6 +1,11 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.ServiceModel;
+using System.ServiceModel.Channels;
 using System.Net;
 using System.Text;
+using System.Threading.Tasks;
 
 namespace ECSWebService;
 
