@@ -2,6 +2,7 @@ using COPOSWeb.Filters;
 using COPOSWeb.Logging;
 using COPOSWeb.Repository;
 using COPOSWeb.Repository.Interface;
+using COPOSWeb.Repository.Service.AgencyMonitoringService;
 using COPOSWeb.Repository.Service.AgencyService;
 using COPOSWeb.Repository.Service.AlertService;
 using COPOSWeb.Repository.Service.EmailService;
@@ -30,6 +31,7 @@ builder.Services.AddControllersWithViews(options => options.Filters.Add<SetBaseU
 builder.Services.AddScoped<CustomAuthenticationFilter>();
 builder.Services.AddSingleton<ILog, LoggerManager>();
 
+builder.Services.AddScoped<IAgencyMonitoringService, AgencyMonitoringService>();
 builder.Services.AddScoped<IAgencyService, AgencyService>();
 builder.Services.AddScoped<IAlertService, AlertService>();
 builder.Services.AddScoped<IEmailService, EmailService>();
