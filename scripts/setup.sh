@@ -1,7 +1,11 @@
 #!/usr/bin/env bash
 # Makes this machine ready to build, test and run COPOS: PostgreSQL 15 installed and started, with
-# the role the settings name.
+# the role the settings name, and npm for the browser libraries the build fetches.
 set -euo pipefail
+
+if ! command -v npm >/dev/null 2>&1; then
+    apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq nodejs npm >/dev/null
+fi
 
 if ! command -v pg_ctlcluster >/dev/null 2>&1; then
     apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq postgresql >/dev/null

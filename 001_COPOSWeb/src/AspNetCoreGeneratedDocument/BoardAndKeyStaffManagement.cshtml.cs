@@ -561,7 +561,7 @@ using Microsoft.EntityFrameworkCore;
             // An empty list replaces the whole body with one cell spanning all four columns.
             // Deleted members get only a Restore link, so they cannot be opened in the details
             // form.
-            WriteLiteral(@"Member.position ? boardMember.position : """")) + ""</td>"";
+            WriteLiteral(@"Member.position ? boardMember.position : """") + ""</td>"";
             html += ""</tr>"";
         });
         if (boardMembers.length == 0) {

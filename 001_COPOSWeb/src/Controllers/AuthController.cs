@@ -1,0 +1,60 @@
+using Microsoft.AspNetCore.Mvc;
+
+namespace COPOSWeb.Controllers
+{
+    /// <summary>
+    /// Pages of a signed-in user; each page loads its data from the APIs with the cookies it holds.
+    /// </summary>
+    public class AuthController : Controller
+    {
+        public IActionResult WorkPlanStatus()
+        {
+            return View();
+        }
+
+        public IActionResult CommunityActionPlan()
+        {
+            return View();
+        }
+
+        public IActionResult WapBudgetEntry()
+        {
+            return View();
+        }
+
+        public IActionResult ManageDiscretionaryRequests()
+        {
+            return View();
+        }
+
+        public IActionResult VehicleEquipmentManagement()
+        {
+            return View();
+        }
+
+        public IActionResult BoardAndKeyStaffManagement()
+        {
+            return View();
+        }
+
+        public IActionResult QualityControlInspectors()
+        {
+            return View();
+        }
+
+        public IActionResult AgencyInformationHelp()
+        {
+            return View();
+        }
+
+        public IActionResult WAPQuestionnaireInstructions()
+        {
+            return View();
+        }
+
+        public IActionResult StatusReport()
+        {
+            return View();
+        }
+    }
+}

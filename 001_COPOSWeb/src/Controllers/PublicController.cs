@@ -1,0 +1,20 @@
+using Microsoft.AspNetCore.Mvc;
+
+namespace COPOSWeb.Controllers
+{
+    /// <summary>
+    /// Pages open to anyone.
+    /// </summary>
+    public class PublicController : Controller
+    {
+        public IActionResult Login()
+        {
+            return View();
+        }
+
+        public IActionResult Logout()
+        {
+            return View();
+        }
+    }
+}

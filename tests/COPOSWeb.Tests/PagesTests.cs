@@ -1,0 +1,48 @@
+using System.Net;
+
+namespace COPOSWeb.Tests;
+
+public class PagesTests : IClassFixture<CoposFactory>
+{
+    private const string AdminNeedsServices = "AdminController needs IViewLogsService and IReportSubmissionService, which have no implementation yet";
+    private readonly CoposFactory _factory;
+
+    public PagesTests(CoposFactory factory)
+    {
+        _factory = factory;
+    }
+
+    // Each page opens through its controller with its own content (the component views' too); the root
+    // is the login page; the libraries from npm are served where the pages link them.
+    [Theory]
+    [InlineData("/", "keystoneLoginLearnMoreLink")]
+    [InlineData("/Public/Login", "Enter your Keystone Login username and password")]
+    [InlineData("/Public/Logout", "You have been logged out of the system")]
+    [InlineData("/Auth/WorkPlanStatus", "workPlanStatusContainer")]
+    [InlineData("/Auth/CommunityActionPlan", "workPlanSendBackComments")]
+    [InlineData("/Auth/WapBudgetEntry", "wapBudgetTable")]
+    [InlineData("/Auth/ManageDiscretionaryRequests", "discretionaryRequestForm")]
+    [InlineData("/Auth/VehicleEquipmentManagement", "EquipmentPanel")]
+    [InlineData("/Auth/BoardAndKeyStaffManagement", "boardVacancyHistory")]
+    [InlineData("/Auth/QualityControlInspectors", "QciContainer")]
+    [InlineData("/Auth/AgencyInformationHelp", "<h1>Agency Information</h1>")]
+    [InlineData("/Auth/WAPQuestionnaireInstructions", "WAP Annual Questionnaire Instructions")]
+    [InlineData("/Auth/StatusReport", "reportIntegrityContainer")]
+    [InlineData("/Home/Error", "Request ID")]
+    [InlineData("/Admin/HelpManagement", "helpManagementContainer", Skip = AdminNeedsServices)]
+    [InlineData("/Admin/AutoCompleteManagement", "tbodyAutoCompletes", Skip = AdminNeedsServices)]
+    [InlineData("/Admin/YearToYearManagement", "tbodyYearToYearMaps", Skip = AdminNeedsServices)]
+    [InlineData("/Admin/ReviewAgencyDiscretionaryRequests", "divDiscretionaryRequests", Skip = AdminNeedsServices)]
+    [InlineData("/Admin/ReviewAgencyWorkPlans", "divWorkPlans", Skip = AdminNeedsServices)]
+    [InlineData("/Admin/ActiveUsers", "tbodyActiveUsers", Skip = AdminNeedsServices)]
+    [InlineData("/lib/jquery.min.js", "jQuery")]
+    [InlineData("/js/moment.js", "moment")]
+    public async Task PageOpensWithItsContent(string url, string content)
+    {
+        var response = await _factory.CreateClient().GetAsync(url);
+        var body = await response.Content.ReadAsStringAsync();
+
+        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+        Assert.Contains(content, body);
+    }
+}
