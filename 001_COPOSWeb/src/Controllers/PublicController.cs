@@ -5,7 +5,7 @@ namespace COPOSWeb.Controllers
     /// <summary>
     /// Pages open to anyone.
     /// </summary>
-    public class PublicController : Controller
+    public partial class PublicController : Controller
     {
         public IActionResult Login()
         {
