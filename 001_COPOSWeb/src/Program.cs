@@ -2,13 +2,18 @@ using COPOSWeb.Filters;
 using COPOSWeb.Logging;
 using COPOSWeb.Repository;
 using COPOSWeb.Repository.Interface;
+using COPOSWeb.Repository.Service.AgencyDataWheelService;
 using COPOSWeb.Repository.Service.AgencyService;
 using COPOSWeb.Repository.Service.AlertService;
+using COPOSWeb.Repository.Service.DownloadReportsService;
 using COPOSWeb.Repository.Service.EmailService;
 using COPOSWeb.Repository.Service.FeedBack;
 using COPOSWeb.Repository.Service.HelpLinks;
 using COPOSWeb.Repository.Service.OrganizationManagementService;
 using COPOSWeb.Repository.Service.QualityControlInspectorService;
+using COPOSWeb.Repository.Service.ReportIntegrityService;
+using COPOSWeb.Repository.Service.ReportSectionService;
+using COPOSWeb.Repository.Service.ReportSubmissionService;
 using COPOSWeb.Repository.Service.SearchInitiativesService;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Diagnostics;
@@ -30,13 +35,18 @@ builder.Services.AddControllersWithViews(options => options.Filters.Add<SetBaseU
 builder.Services.AddScoped<CustomAuthenticationFilter>();
 builder.Services.AddSingleton<ILog, LoggerManager>();
 
+builder.Services.AddScoped<IAgencyDataWheelService, AgencyDataWheelService>();
 builder.Services.AddScoped<IAgencyService, AgencyService>();
 builder.Services.AddScoped<IAlertService, AlertService>();
+builder.Services.AddScoped<IDownloadReportsService, DownloadReportsService>();
 builder.Services.AddScoped<IEmailService, EmailService>();
 builder.Services.AddScoped<IFeedBack, FeedBackService>();
 builder.Services.AddScoped<IHelpLinks, HelpLinkService>();
 builder.Services.AddScoped<IOrganizationManagementService, OrganizationManagementService>();
 builder.Services.AddScoped<IQualityControlInspectorService, QualityControlInspectorService>();
+builder.Services.AddScoped<IReportIntegrityService, ReportIntegrityService>();
+builder.Services.AddScoped<IReportSectionService, ReportSectionService>();
+builder.Services.AddScoped<IReportSubmissionService, ReportSubmissionService>();
 builder.Services.AddScoped<ISearchInitiativesService, SearchInitiativesService>();
 
 var app = builder.Build();

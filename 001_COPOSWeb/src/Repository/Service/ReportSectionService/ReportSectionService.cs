@@ -260,11 +260,11 @@ namespace COPOSWeb.Repository.Service.ReportSectionService
 
             // Send back handling
             content.SendBackItems = [];
-            // Only the first override whose status is not ApprovedSentToAgency is used. Its
+            // Only the first override whose status is not Approved is used. Its
             // send-back items are further filtered to this agency and report.
             var unapprovedOverride = _context.Overrides.Where(o => o.AgencyId == content.AgencyId
                 && o.ReportId == content.Section.Part.ReportId)
-                .FirstOrDefault(o => o.Status != (int)OverrideTypeEnum.ApprovedSentToAgency);
+                .FirstOrDefault(o => o.Status != (int)OverrideStatus.Approved);
             if (unapprovedOverride != null)
             {
                 content.SendBackItems = _context.SendBackItems

@@ -1,0 +1,101 @@
+using COPOSWeb.Enums;
+using COPOSWeb.Repository.Interface;
+using COPOSWeb.Repository.ViewModel.DownloadReports;
+using Microsoft.EntityFrameworkCore;
+
+namespace COPOSWeb.Repository.Service.DownloadReportsService
+{
+    /// <summary>
+    /// The reports of a work type that a user may download, each as a menu of the full report,
+    /// the blank report and its parts, all printed by /Auth/PrintReport; initiatives get a
+    /// Module 3 menu of their own. Plain users reach only the parts their permissions open.
+    /// </summary>
+    public class DownloadReportsService : IDownloadReportsService
+    {
+        private readonly COPOSWebContext _context;
+
+        public DownloadReportsService(COPOSWebContext context)
+        {
+            _context = context;
+        }
+
+        public DownloadReportsViewModel GetDownloadReportsViewModel(int? reportId, int? agencyId, int workTypeId, User user)
+        {
+            var isAdmin = user.IsUserType(UserTypeEnum.SystemAdministrator) || user.IsUserType(UserTypeEnum.AggregateReadonly);
+            var chosenAgencyId = isAdmin && agencyId != null ? agencyId.Value : user.AgencyId;
+            var agency = _context.Agencies.Single(a => a.AgencyId == chosenAgencyId);
+            var isPlainUser = user.IsUserType(UserTypeEnum.User);
+            var partPermissions = _context.UserPermissions.Where(p => p.UserId == user.UserId).ToList();
+            var model = new DownloadReportsViewModel
+            {
+                Menus = [],
+                ReportPermissions = !isPlainUser || partPermissions.Any(p => p.NoAccess != true && (p.ReadAccess == true || p.WriteAccess == true)),
+                OsPermissions = !isPlainUser || _context.OsPermissions.Any(p => p.UserId == user.UserId && p.ReadAccess),
+                BoardPermissions = !isPlainUser,
+                WorkPlanPermissions = !isPlainUser || user.WorkPlanReadAccess == true
+            };
+            model.NoPermissions = !(model.ReportPermissions || model.OsPermissions || model.BoardPermissions || model.WorkPlanPermissions);
+            if (model.NoPermissions || !model.ReportPermissions) return model;
+
+            var reports = _context.Reports.Where(r => r.WorkTypeId == workTypeId && (reportId == null || r.ReportId == reportId)).OrderByDescending(r => r.StartDate).ToList()
+                .Where(r => isAdmin || agency.IsReportingEntity(r.ReportId)).ToList();
+            var reportIds = reports.Select(r => r.ReportId).ToList();
+            var parts = _context.Parts.Where(p => reportIds.Contains((int)p.ReportId)).OrderBy(p => p.LinkOrder).ToList();
+            var initiatives = _context.M3CommunityLevelInitiatives.Where(i => i.AgencyId == agency.AgencyId && i.Disposed != 1).OrderBy(i => i.InitiativeName).ToList();
+            var shortName = agency.GetShortName(workTypeId);
+            foreach (var report in reports)
+            {
+                var url = $"/Auth/PrintReport?reportId={report.ReportId}&agencyId={agency.AgencyId}";
+                DownloadReportsMenuItemViewModel Item(string name, string description, string query, string filename) => new()
+                {
+                    Name = name, Description = description, ReportId = report.ReportId, OptionsListElementName = $"report{report.ReportId}Options",
+                    CanBeGeneratedViaUrl = true, Url = url + query, Filename = $"{shortName} {report.Name} {filename}".Trim() + ".pdf"
+                };
+                var menu = new DownloadReportsMenuViewModel { Name = report.Name ?? "", MenuItems = [] };
+                var full = Item("Full Report", "Every part of the report with the agency's answers.", "", "");
+                full.FullReport = true;
+                menu.MenuItems.Add(full);
+                var blank = Item("Blank Report", "Every part of the report without answers.", "&blank=true", "Blank");
+                blank.BlankReport = true;
+                menu.MenuItems.Add(blank);
+                if (user.IsUserType(UserTypeEnum.SystemAdministrator))
+                {
+                    var aggregate = Item("Full Aggregate Report", "Every part of the report with all reporting agencies' answers added up.", "", "Aggregate");
+                    aggregate.Url = $"/Auth/PrintReport?reportId={report.ReportId}&agencyId={user.AgencyId}";
+                    aggregate.IsFullAggregateReport = true;
+                    menu.MenuItems.Add(aggregate);
+                }
+                foreach (var part in parts.Where(p => p.ReportId == report.ReportId))
+                {
+                    var item = Item(part.Ptext ?? "", $"{part.LinkName} of the report.", $"&partId={part.PartId}", part.LinkName ?? "");
+                    item.PartId = part.PartId;
+                    var permission = partPermissions.SingleOrDefault(p => p.PartId == part.PartId);
+                    if (isPlainUser && (permission == null || permission.NoAccess == true || (permission.ReadAccess != true && permission.WriteAccess != true)))
+                    {
+                        item.CanBeGeneratedViaUrl = false;
+                        item.Url = item.Filename = null;
+                        item.Note = "You do not have access to this part of the report.";
+                        item.EmailDisabled = true;
+                    }
+                    menu.MenuItems.Add(item);
+                }
+                model.Menus.Add(menu);
+                if (!initiatives.Any()) continue;
+                model.Menus.Add(new DownloadReportsMenuViewModel
+                {
+                    Name = $"{report.Name} Initiatives",
+                    IsModule3 = true,
+                    MenuItems = initiatives.Select(i =>
+                    {
+                        var item = Item(i.InitiativeName ?? "", "The initiative's report.", $"&initiativeId={i.Id}", i.InitiativeName ?? "");
+                        item.InitiativeId = i.Id;
+                        item.Module3Full = true;
+                        return item;
+                    }).ToList()
+                });
+            }
+            model.ReportName = reports.Count == 1 ? reports[0].Name ?? "" : null;
+            return model;
+        }
+    }
+}
