@@ -57,7 +57,8 @@ namespace COPOSWeb.Repository.Service.ReportSectionService
             public bool IsAggregate { get; set; }
             public bool HasActiveOverride { get; set; }
             public bool Readonly { get; set; }
-            // Readonly for any reason but the quarter's submission or lock date.
+            // Readonly for any reason but the quarter's submission or lock date. Answers are saved
+            // for the user's own agency, so another agency's section (masquerading) is only read.
             public bool EditBlocked { get; set; }
             public ReportQuarter ValidationQuarter { get; set; }
         }
@@ -216,7 +217,7 @@ namespace COPOSWeb.Repository.Service.ReportSectionService
             var submitted = _context.VWReportSubmissionDates.SingleOrDefault(v => v.AgencyId == c.AgencyId && v.ReportId == report.ReportId)?.GetSubmissionDate(c.ValidationQuarter) != null;
             var locked = !c.HasActiveOverride && (submitted || _GetLockDate(report, c.ValidationQuarter) < DateTime.Now);
             c.EditBlocked = isAggregate || p.Printed || p.Blank || permission != UserPermissionLevel.WriteAccess || report.AdminLock == true
-                || hasPendingOverride || !c.Agency.IsReportingEntity(report.ReportId);
+                || hasPendingOverride || !c.Agency.IsReportingEntity(report.ReportId) || c.AgencyId != user.AgencyId;
             c.Readonly = c.EditBlocked || locked;
             if (p.Blank)
                 c.Answers = c.CrossSectionValidationAnswers = c.PreviousYearAnswers = [];
