@@ -11,6 +11,7 @@ using COPOSWeb.Repository.Service.HelpLinks;
 using COPOSWeb.Repository.Service.OrganizationManagementService;
 using COPOSWeb.Repository.Service.QualityControlInspectorService;
 using COPOSWeb.Repository.Service.SearchInitiativesService;
+using COPOSWeb.Repository.Service.WorkPlanService;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Diagnostics;
 using NLog.Web;
@@ -40,6 +41,7 @@ builder.Services.AddScoped<IHelpLinks, HelpLinkService>();
 builder.Services.AddScoped<IOrganizationManagementService, OrganizationManagementService>();
 builder.Services.AddScoped<IQualityControlInspectorService, QualityControlInspectorService>();
 builder.Services.AddScoped<ISearchInitiativesService, SearchInitiativesService>();
+builder.Services.AddScoped<IWorkPlanService, WorkPlanService>();
 
 var app = builder.Build();
 
