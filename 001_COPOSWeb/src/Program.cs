@@ -16,6 +16,7 @@ using COPOSWeb.Repository.Service.ReportIntegrityService;
 using COPOSWeb.Repository.Service.ReportSectionService;
 using COPOSWeb.Repository.Service.ReportSubmissionService;
 using COPOSWeb.Repository.Service.SearchInitiativesService;
+using COPOSWeb.Repository.Service.WorkPlanService;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Diagnostics;
 using NLog.Web;
@@ -55,6 +56,7 @@ builder.Services.AddScoped<IReportIntegrityService, ReportIntegrityService>();
 builder.Services.AddScoped<IReportSectionService, ReportSectionService>();
 builder.Services.AddScoped<IReportSubmissionService, ReportSubmissionService>();
 builder.Services.AddScoped<ISearchInitiativesService, SearchInitiativesService>();
+builder.Services.AddScoped<IWorkPlanService, WorkPlanService>();
 
 var app = builder.Build();
 
