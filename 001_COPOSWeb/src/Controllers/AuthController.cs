@@ -56,5 +56,25 @@ namespace COPOSWeb.Controllers
         {
             return View();
         }
+
+        public IActionResult Budget()
+        {
+            return View();
+        }
+
+        public IActionResult EnrollmentGoals()
+        {
+            return View();
+        }
+
+        public IActionResult Subcontractors()
+        {
+            return View();
+        }
+
+        public IActionResult CommunityActionPlanInstructions()
+        {
+            return View();
+        }
     }
 }

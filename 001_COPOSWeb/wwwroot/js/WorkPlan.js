@@ -51,7 +51,7 @@ function processSaveWorkPlanViewModel(saveWorkPlanViewModel, sectionName, redire
     if (!saveWorkPlanViewModel.isValid) {
         showMasterPagePopup((saveWorkPlanViewModel.messages || []).join('\n'), sectionName + ' Not Saved');
     } else if (redirectUrl) {
-        window.location.href = GetCoposBaseUrl() + redirectUrl;
+        window.location.href = redirectUrl;
     } else {
         showMasterPagePopup(sectionName + ' Saved Successfully');
     }
