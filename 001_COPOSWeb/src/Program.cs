@@ -8,8 +8,10 @@ using COPOSWeb.Repository.Service.EmailService;
 using COPOSWeb.Repository.Service.FeedBack;
 using COPOSWeb.Repository.Service.HelpLinks;
 using COPOSWeb.Repository.Service.OrganizationManagementService;
+using COPOSWeb.Repository.Service.OsDocumentService;
 using COPOSWeb.Repository.Service.QualityControlInspectorService;
 using COPOSWeb.Repository.Service.SearchInitiativesService;
+using COPOSWeb.Repository.Service.UserManagementService;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Diagnostics;
 using NLog.Web;
@@ -26,7 +28,12 @@ builder.Services.AddDbContext<COPOSWebContext>(options => options
     .UseNpgsql(builder.Configuration.GetConnectionString("COPOSWebContext"))
     .ConfigureWarnings(w => w.Ignore(RelationalEventId.PendingModelChangesWarning)));
 
-builder.Services.AddControllersWithViews(options => options.Filters.Add<SetBaseUrlCookieActionFilter>());
+// The DTOs' plain string members may be empty or absent in a request, as the pages send them.
+builder.Services.AddControllersWithViews(options =>
+{
+    options.Filters.Add<SetBaseUrlCookieActionFilter>();
+    options.SuppressImplicitRequiredAttributeForNonNullableReferenceTypes = true;
+});
 builder.Services.AddScoped<CustomAuthenticationFilter>();
 builder.Services.AddSingleton<ILog, LoggerManager>();
 
@@ -36,8 +43,10 @@ builder.Services.AddScoped<IEmailService, EmailService>();
 builder.Services.AddScoped<IFeedBack, FeedBackService>();
 builder.Services.AddScoped<IHelpLinks, HelpLinkService>();
 builder.Services.AddScoped<IOrganizationManagementService, OrganizationManagementService>();
+builder.Services.AddScoped<IOsDocumentService, OsDocumentService>();
 builder.Services.AddScoped<IQualityControlInspectorService, QualityControlInspectorService>();
 builder.Services.AddScoped<ISearchInitiativesService, SearchInitiativesService>();
+builder.Services.AddScoped<IUserManagementService, UserManagementService>();
 
 var app = builder.Build();
 
