@@ -57,6 +57,11 @@ namespace COPOSWeb.Controllers
             return View();
         }
 
+        public IActionResult ManageDocumentation()
+        {
+            return View();
+        }
+
         public IActionResult Budget()
         {
             return View();
