@@ -4,12 +4,18 @@ using COPOSWeb.Repository;
 using COPOSWeb.Repository.Interface;
 using COPOSWeb.Repository.Service.AgencyService;
 using COPOSWeb.Repository.Service.AlertService;
+using COPOSWeb.Repository.Service.CaresComparisonReportService;
 using COPOSWeb.Repository.Service.EmailService;
 using COPOSWeb.Repository.Service.FeedBack;
 using COPOSWeb.Repository.Service.HelpLinks;
 using COPOSWeb.Repository.Service.OrganizationManagementService;
 using COPOSWeb.Repository.Service.QualityControlInspectorService;
 using COPOSWeb.Repository.Service.SearchInitiativesService;
+using COPOSWeb.Repository.Service.SmartFormsExportService;
+using COPOSWeb.Repository.Service.StandardComplianceStatusService;
+using COPOSWeb.Repository.Service.TransactionLogService;
+using COPOSWeb.Repository.Service.ViewLogsService;
+using COPOSWeb.Repository.Service.XmlExportService;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Diagnostics;
 using NLog.Web;
@@ -26,18 +32,29 @@ builder.Services.AddDbContext<COPOSWebContext>(options => options
     .UseNpgsql(builder.Configuration.GetConnectionString("COPOSWebContext"))
     .ConfigureWarnings(w => w.Ignore(RelationalEventId.PendingModelChangesWarning)));
 
-builder.Services.AddControllersWithViews(options => options.Filters.Add<SetBaseUrlCookieActionFilter>());
+// The DTOs' plain string members may be empty or absent in a request, as the pages send them.
+builder.Services.AddControllersWithViews(options =>
+{
+    options.Filters.Add<SetBaseUrlCookieActionFilter>();
+    options.SuppressImplicitRequiredAttributeForNonNullableReferenceTypes = true;
+});
 builder.Services.AddScoped<CustomAuthenticationFilter>();
 builder.Services.AddSingleton<ILog, LoggerManager>();
 
 builder.Services.AddScoped<IAgencyService, AgencyService>();
 builder.Services.AddScoped<IAlertService, AlertService>();
+builder.Services.AddScoped<ICaresComparisonReportService, CaresComparisonReportService>();
 builder.Services.AddScoped<IEmailService, EmailService>();
 builder.Services.AddScoped<IFeedBack, FeedBackService>();
 builder.Services.AddScoped<IHelpLinks, HelpLinkService>();
 builder.Services.AddScoped<IOrganizationManagementService, OrganizationManagementService>();
 builder.Services.AddScoped<IQualityControlInspectorService, QualityControlInspectorService>();
 builder.Services.AddScoped<ISearchInitiativesService, SearchInitiativesService>();
+builder.Services.AddScoped<ISmartFormsExportService, SmartFormsExportService>();
+builder.Services.AddScoped<IStandardComplianceStatusService, StandardComplianceStatusService>();
+builder.Services.AddScoped<ITransactionLogService, TransactionLogService>();
+builder.Services.AddScoped<IViewLogsService, ViewLogsService>();
+builder.Services.AddScoped<IXmlExportService, XmlExportService>();
 
 var app = builder.Build();
 

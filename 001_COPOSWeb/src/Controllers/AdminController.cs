@@ -1,4 +1,5 @@
 using COPOSWeb.Repository.Interface;
+using COPOSWeb.Repository.Service.ViewLogsService;
 using Microsoft.AspNetCore.Mvc;
 
 namespace COPOSWeb.Controllers
@@ -107,6 +108,23 @@ namespace COPOSWeb.Controllers
             _viewLogsService.DeleteLogFiles(Guid.Parse(logInToken));
 
             return View();
+        }
+
+        /// <summary>
+        /// The download each log file's Url names; only a file the log view lists is served.
+        /// </summary>
+        public IActionResult LogFile(string filename, bool dailyScript)
+        {
+            string logInToken;
+            if (!Request.Cookies.TryGetValue("utoken", out logInToken))
+                return Forbid();
+
+            var viewModel = _viewLogsService.GetViewLogsViewModel(Guid.Parse(logInToken));
+            if (!(dailyScript ? viewModel.DailyScriptLogs : viewModel.ErrorLogs).Any(f => f.Filename == filename))
+                return NotFound();
+
+            string directory = dailyScript ? ViewLogsService.DailyScriptLogsDirectory : ViewLogsService.LogsDirectory;
+            return PhysicalFile(Path.Combine(directory, filename), "text/plain", filename);
         }
 
         public IActionResult ContentManagement()
