@@ -4,11 +4,13 @@ using COPOSWeb.Repository;
 using COPOSWeb.Repository.Interface;
 using COPOSWeb.Repository.Service.AgencyService;
 using COPOSWeb.Repository.Service.AlertService;
+using COPOSWeb.Repository.Service.ContentManagementService;
 using COPOSWeb.Repository.Service.EmailService;
 using COPOSWeb.Repository.Service.FeedBack;
 using COPOSWeb.Repository.Service.HelpLinks;
 using COPOSWeb.Repository.Service.OrganizationManagementService;
 using COPOSWeb.Repository.Service.QualityControlInspectorService;
+using COPOSWeb.Repository.Service.ReportMigrationService;
 using COPOSWeb.Repository.Service.SearchInitiativesService;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Diagnostics;
@@ -26,17 +28,25 @@ builder.Services.AddDbContext<COPOSWebContext>(options => options
     .UseNpgsql(builder.Configuration.GetConnectionString("COPOSWebContext"))
     .ConfigureWarnings(w => w.Ignore(RelationalEventId.PendingModelChangesWarning)));
 
-builder.Services.AddControllersWithViews(options => options.Filters.Add<SetBaseUrlCookieActionFilter>());
+// The DTOs' reference properties are non-nullable in this nullable build but optional in the pages'
+// requests, so they are not required by model validation.
+builder.Services.AddControllersWithViews(options =>
+{
+    options.Filters.Add<SetBaseUrlCookieActionFilter>();
+    options.SuppressImplicitRequiredAttributeForNonNullableReferenceTypes = true;
+});
 builder.Services.AddScoped<CustomAuthenticationFilter>();
 builder.Services.AddSingleton<ILog, LoggerManager>();
 
 builder.Services.AddScoped<IAgencyService, AgencyService>();
 builder.Services.AddScoped<IAlertService, AlertService>();
+builder.Services.AddScoped<IContentManagementService, ContentManagementService>();
 builder.Services.AddScoped<IEmailService, EmailService>();
 builder.Services.AddScoped<IFeedBack, FeedBackService>();
 builder.Services.AddScoped<IHelpLinks, HelpLinkService>();
 builder.Services.AddScoped<IOrganizationManagementService, OrganizationManagementService>();
 builder.Services.AddScoped<IQualityControlInspectorService, QualityControlInspectorService>();
+builder.Services.AddScoped<IReportMigrationService, ReportMigrationService>();
 builder.Services.AddScoped<ISearchInitiativesService, SearchInitiativesService>();
 
 var app = builder.Build();
