@@ -28,8 +28,7 @@ builder.Services.AddDbContext<COPOSWebContext>(options => options
     .UseNpgsql(builder.Configuration.GetConnectionString("COPOSWebContext"))
     .ConfigureWarnings(w => w.Ignore(RelationalEventId.PendingModelChangesWarning)));
 
-// The DTOs' reference properties are non-nullable in this nullable build but optional in the pages'
-// requests, so they are not required by model validation.
+// The DTOs' plain string members may be empty or absent in a request, as the pages send them.
 builder.Services.AddControllersWithViews(options =>
 {
     options.Filters.Add<SetBaseUrlCookieActionFilter>();
