@@ -4,7 +4,6 @@ namespace COPOSWeb.Tests;
 
 public class PagesTests : IClassFixture<CoposFactory>
 {
-    private const string AdminNeedsServices = "AdminController needs IViewLogsService and IReportSubmissionService, which have no implementation yet";
     private readonly CoposFactory _factory;
 
     public PagesTests(CoposFactory factory)
@@ -32,12 +31,20 @@ public class PagesTests : IClassFixture<CoposFactory>
     [InlineData("/Auth/EnrollmentGoals", "goalsReportYear")]
     [InlineData("/Auth/Subcontractors", "subContractorsTable")]
     [InlineData("/Home/Error", "Request ID")]
-    [InlineData("/Admin/HelpManagement", "helpManagementContainer", Skip = AdminNeedsServices)]
-    [InlineData("/Admin/AutoCompleteManagement", "tbodyAutoCompletes", Skip = AdminNeedsServices)]
-    [InlineData("/Admin/YearToYearManagement", "tbodyYearToYearMaps", Skip = AdminNeedsServices)]
-    [InlineData("/Admin/ReviewAgencyDiscretionaryRequests", "divDiscretionaryRequests", Skip = AdminNeedsServices)]
-    [InlineData("/Admin/ReviewAgencyWorkPlans", "divWorkPlans", Skip = AdminNeedsServices)]
-    [InlineData("/Admin/ActiveUsers", "tbodyActiveUsers", Skip = AdminNeedsServices)]
+    [InlineData("/Admin/HelpManagement", "helpManagementContainer")]
+    [InlineData("/Admin/AutoCompleteManagement", "tbodyAutoCompletes")]
+    [InlineData("/Admin/YearToYearManagement", "tbodyYearToYearMaps")]
+    [InlineData("/Admin/ReviewAgencyDiscretionaryRequests", "divDiscretionaryRequests")]
+    [InlineData("/Admin/ReviewAgencyWorkPlans", "divWorkPlans")]
+    [InlineData("/Admin/ActiveUsers", "tbodyActiveUsers")]
+    [InlineData("/Admin/RiskLevelManagement", "reportYear")]
+    [InlineData("/Admin/MonitoringLetterParagraphs", "btnInsert")]
+    [InlineData("/Admin/ContentManagement", "chkMatrixOnly")]
+    [InlineData("/Admin/ValidationRuleManagement", "ddlSections")]
+    [InlineData("/Admin/ValidationWarningManagement", "ddlSections")]
+    [InlineData("/Admin/EditReportDetailS", "tbodyReports")]
+    [InlineData("/Admin/MigrateReportContent", "reportName")]
+    [InlineData("/Admin/WorkPlanContentManagement", "id=\"questions\"")]
     [InlineData("/lib/jquery.min.js", "jQuery")]
     [InlineData("/js/moment.js", "moment")]
     public async Task PageOpensWithItsContent(string url, string content)
