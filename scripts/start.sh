@@ -1,8 +1,23 @@
 #!/usr/bin/env bash
 # Starts the whole program: PostgreSQL, the stand-ins, and the web app on http://127.0.0.1:5000
-# (the web app makes its database with its migration at start).
+# (the web app makes its database with its migration at start; then the sample data in
+# stubs/sample-data.sql is loaded, once). Ctrl+C stops everything.
 set -euo pipefail
 cd "$(dirname "$0")/.."
 bash scripts/setup.sh
 dotnet build COPOS.sln
-cd 001_COPOSWeb && exec dotnet run --no-build -- --urls http://127.0.0.1:5000
+
+pids=()
+trap 'kill "${pids[@]}" 2>/dev/null || true' EXIT
+dotnet run --no-build --project stubs/KeystoneStandIn -- --urls http://127.0.0.1:5100 &
+pids+=($!)
+(cd 001_COPOSWeb && exec dotnet run --no-build -- --urls http://127.0.0.1:5000) &
+pids+=($!)
+
+for _ in $(seq 1 120); do curl -s -o /dev/null http://127.0.0.1:5000/ && break; sleep 1; done
+export PGPASSWORD=copos
+sample_loaded=$(psql -h 127.0.0.1 -U copos -d copos -tAc "SELECT 1 FROM \"Agencies\" WHERE \"AgencyName\" = 'Keystone Valley Community Action'")
+if [ -z "$sample_loaded" ]; then
+    psql -h 127.0.0.1 -U copos -d copos -q -v ON_ERROR_STOP=1 -f stubs/sample-data.sql
+fi
+wait "${pids[1]}"

@@ -14,8 +14,10 @@ using COPOSWeb.Repository.Service.OrganizationManagementService;
 using COPOSWeb.Repository.Service.QualityControlInspectorService;
 using COPOSWeb.Repository.Service.ReportIntegrityService;
 using COPOSWeb.Repository.Service.ReportSectionService;
+using COPOSWeb.Repository.Service.ReportService;
 using COPOSWeb.Repository.Service.ReportSubmissionService;
 using COPOSWeb.Repository.Service.SearchInitiativesService;
+using COPOSWeb.Repository.Service.UserLoginService;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Diagnostics;
 using NLog.Web;
@@ -53,8 +55,10 @@ builder.Services.AddScoped<IOrganizationManagementService, OrganizationManagemen
 builder.Services.AddScoped<IQualityControlInspectorService, QualityControlInspectorService>();
 builder.Services.AddScoped<IReportIntegrityService, ReportIntegrityService>();
 builder.Services.AddScoped<IReportSectionService, ReportSectionService>();
+builder.Services.AddScoped<IReportService, ReportService>();
 builder.Services.AddScoped<IReportSubmissionService, ReportSubmissionService>();
 builder.Services.AddScoped<ISearchInitiativesService, SearchInitiativesService>();
+builder.Services.AddScoped<IUserLoginService, UserLoginService>();
 
 var app = builder.Build();
 
