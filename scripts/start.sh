@@ -18,6 +18,6 @@ for _ in $(seq 1 120); do curl -s -o /dev/null http://127.0.0.1:5000/ && break; 
 export PGPASSWORD=copos
 sample_loaded=$(psql -h 127.0.0.1 -U copos -d copos -tAc "SELECT 1 FROM \"Agencies\" WHERE \"AgencyName\" = 'Keystone Valley Community Action'")
 if [ -z "$sample_loaded" ]; then
-    psql -h 127.0.0.1 -U copos -d copos -q -v ON_ERROR_STOP=1 -f stubs/sample-data.sql
+    psql -h 127.0.0.1 -U copos -d copos -q -o /dev/null -v ON_ERROR_STOP=1 -f stubs/sample-data.sql
 fi
 wait "${pids[1]}"

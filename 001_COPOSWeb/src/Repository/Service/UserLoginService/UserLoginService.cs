@@ -304,7 +304,7 @@ namespace COPOSWeb.Repository.Service.UserLoginService
                     LoginDate = l.LoginDate,
                     AgencyName = l.User.Agency.AgencyName,
                     PhoneNumber = l.User.GetFullPhoneNumber(),
-                    CurrentPage = l.CurrentUrl,
+                    CurrentPage = l.CurrentUrl ?? "",
                     WorkTypeName = l.WorkTypeId != null && workTypes.TryGetValue(l.WorkTypeId.Value, out var name) ? name : ""
                 }).ToList();
         }
