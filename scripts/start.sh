@@ -1,19 +1,30 @@
 #!/usr/bin/env bash
 # Starts the whole program: PostgreSQL, the stand-ins, and the web app on http://127.0.0.1:5000
-# (the web app makes its database with its migration at start).
+# (the web app makes its database with its migration at start), then loads the sample data once.
 set -euo pipefail
 cd "$(dirname "$0")/.."
 bash scripts/setup.sh
 dotnet build COPOS.sln
-dotnet build stubs/ECSStandIn/ECSStandIn.csproj
 
-# The ECS document store stand-in on https://127.0.0.1:5200 (the web app's "Ecs" settings), keeping
-# the documents in data/ecs-store; it is stopped when this script ends.
-ECS_CERT_PEM=/var/lib/copos/ecs-cert/cert.pem ECS_KEY_PEM=/var/lib/copos/ecs-cert/key.pem ECS_STORE_PATH="$PWD/data/ecs-store" \
-    dotnet stubs/ECSStandIn/bin/Debug/net10.0/ECSStandIn.dll --urls https://127.0.0.1:5200 &
-ecs_pid=$!
-trap 'kill "$ecs_pid" 2>/dev/null || true' EXIT
+pids=()
+trap 'kill "${pids[@]}" 2>/dev/null || true' EXIT
 trap 'exit 130' INT
 trap 'exit 143' TERM
 
-cd 001_COPOSWeb && dotnet run --no-build -- --urls http://127.0.0.1:5000
+# The Keystone sign-in stand-in (SERVICE_URL in 001_COPOSWeb/App.config).
+dotnet stubs/KeystoneStandIn/bin/Debug/net10.0/KeystoneStandIn.dll --urls http://127.0.0.1:5100 &
+pids+=($!)
+# The ECS document store stand-in (the web app's "Ecs" settings), keeping documents in data/ecs-store.
+ECS_CERT_PEM=/var/lib/copos/ecs-cert/cert.pem ECS_KEY_PEM=/var/lib/copos/ecs-cert/key.pem ECS_STORE_PATH="$PWD/data/ecs-store" \
+    dotnet stubs/ECSStandIn/bin/Debug/net10.0/ECSStandIn.dll --urls https://127.0.0.1:5200 &
+pids+=($!)
+(cd 001_COPOSWeb && exec dotnet run --no-build -- --urls http://127.0.0.1:5000) &
+pids+=($!)
+
+for _ in $(seq 1 120); do curl -s -o /dev/null http://127.0.0.1:5000/ && break; sleep 1; done
+export PGPASSWORD=copos
+sample_loaded=$(psql -h 127.0.0.1 -U copos -d copos -tAc "SELECT 1 FROM \"Agencies\" WHERE \"AgencyName\" = 'Keystone Valley Community Action'")
+if [ -z "$sample_loaded" ]; then
+    psql -h 127.0.0.1 -U copos -d copos -q -o /dev/null -v ON_ERROR_STOP=1 -f stubs/sample-data.sql
+fi
+wait "${pids[2]}"

@@ -17,6 +17,7 @@ using COPOSWeb.Repository.Service.OsDocumentService;
 using COPOSWeb.Repository.Service.QualityControlInspectorService;
 using COPOSWeb.Repository.Service.ReportIntegrityService;
 using COPOSWeb.Repository.Service.ReportSectionService;
+using COPOSWeb.Repository.Service.ReportService;
 using COPOSWeb.Repository.Service.ReportSubmissionService;
 using COPOSWeb.Repository.Service.ReportMigrationService;
 using COPOSWeb.Repository.Service.SearchInitiativesService;
@@ -27,6 +28,7 @@ using COPOSWeb.Repository.Service.StandardComplianceStatusService;
 using COPOSWeb.Repository.Service.TransactionLogService;
 using COPOSWeb.Repository.Service.ViewLogsService;
 using COPOSWeb.Repository.Service.XmlExportService;
+using COPOSWeb.Repository.Service.UserLoginService;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Diagnostics;
 using NLog.Web;
@@ -67,6 +69,7 @@ builder.Services.AddScoped<IOsDocumentService, OsDocumentService>();
 builder.Services.AddScoped<IQualityControlInspectorService, QualityControlInspectorService>();
 builder.Services.AddScoped<IReportIntegrityService, ReportIntegrityService>();
 builder.Services.AddScoped<IReportSectionService, ReportSectionService>();
+builder.Services.AddScoped<IReportService, ReportService>();
 builder.Services.AddScoped<IReportSubmissionService, ReportSubmissionService>();
 builder.Services.AddScoped<IReportMigrationService, ReportMigrationService>();
 builder.Services.AddScoped<ISearchInitiativesService, SearchInitiativesService>();
@@ -77,6 +80,7 @@ builder.Services.AddScoped<IStandardComplianceStatusService, StandardComplianceS
 builder.Services.AddScoped<ITransactionLogService, TransactionLogService>();
 builder.Services.AddScoped<IViewLogsService, ViewLogsService>();
 builder.Services.AddScoped<IXmlExportService, XmlExportService>();
+builder.Services.AddScoped<IUserLoginService, UserLoginService>();
 
 var app = builder.Build();
 

@@ -62,6 +62,21 @@ namespace COPOSWeb.Controllers
             return View();
         }
 
+        public IActionResult Terms()
+        {
+            return View();
+        }
+
+        public IActionResult SelectReportingPeriod()
+        {
+            return View();
+        }
+
+        public IActionResult Dashboard()
+        {
+            return View();
+        }
+
         public IActionResult Budget()
         {
             return View();

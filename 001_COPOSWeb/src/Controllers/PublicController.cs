@@ -16,5 +16,10 @@ namespace COPOSWeb.Controllers
         {
             return View();
         }
+
+        public IActionResult RequestSystemAccess()
+        {
+            return View();
+        }
     }
 }
