@@ -6,16 +6,20 @@ using COPOSWeb.Repository.Service.AgencyMonitoringService;
 using COPOSWeb.Repository.Service.AgencyDataWheelService;
 using COPOSWeb.Repository.Service.AgencyService;
 using COPOSWeb.Repository.Service.AlertService;
+using COPOSWeb.Repository.Service.BoardManagementService;
 using COPOSWeb.Repository.Service.DownloadReportsService;
 using COPOSWeb.Repository.Service.EmailService;
 using COPOSWeb.Repository.Service.FeedBack;
 using COPOSWeb.Repository.Service.HelpLinks;
+using COPOSWeb.Repository.Service.KeyStaffManagementService;
 using COPOSWeb.Repository.Service.OrganizationManagementService;
 using COPOSWeb.Repository.Service.QualityControlInspectorService;
 using COPOSWeb.Repository.Service.ReportIntegrityService;
 using COPOSWeb.Repository.Service.ReportSectionService;
 using COPOSWeb.Repository.Service.ReportSubmissionService;
 using COPOSWeb.Repository.Service.SearchInitiativesService;
+using COPOSWeb.Repository.Service.SubContractorManagementService;
+using COPOSWeb.Repository.Service.VehicleEquipmentManagementService;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Diagnostics;
 using NLog.Web;
@@ -32,11 +36,16 @@ builder.Services.AddDbContext<COPOSWebContext>(options => options
     .UseNpgsql(builder.Configuration.GetConnectionString("COPOSWebContext"))
     .ConfigureWarnings(w => w.Ignore(RelationalEventId.PendingModelChangesWarning)));
 
-// The DTOs' plain string members may be empty or absent in a request, as the pages send them.
+// The DTOs' plain string members may be empty or absent in a request, and their numbers come as
+// the inputs' texts, as the pages send them.
 builder.Services.AddControllersWithViews(options =>
 {
     options.Filters.Add<SetBaseUrlCookieActionFilter>();
     options.SuppressImplicitRequiredAttributeForNonNullableReferenceTypes = true;
+}).AddJsonOptions(options =>
+{
+    options.JsonSerializerOptions.Converters.Add(new FormNumberJsonConverter<decimal>());
+    options.JsonSerializerOptions.Converters.Add(new FormNumberJsonConverter<int>());
 });
 builder.Services.AddScoped<CustomAuthenticationFilter>();
 builder.Services.AddSingleton<ILog, LoggerManager>();
@@ -45,16 +54,20 @@ builder.Services.AddScoped<IAgencyMonitoringService, AgencyMonitoringService>();
 builder.Services.AddScoped<IAgencyDataWheelService, AgencyDataWheelService>();
 builder.Services.AddScoped<IAgencyService, AgencyService>();
 builder.Services.AddScoped<IAlertService, AlertService>();
+builder.Services.AddScoped<IBoardManagementService, BoardManagementService>();
 builder.Services.AddScoped<IDownloadReportsService, DownloadReportsService>();
 builder.Services.AddScoped<IEmailService, EmailService>();
 builder.Services.AddScoped<IFeedBack, FeedBackService>();
 builder.Services.AddScoped<IHelpLinks, HelpLinkService>();
+builder.Services.AddScoped<IKeyStaffManagementService, KeyStaffManagementService>();
 builder.Services.AddScoped<IOrganizationManagementService, OrganizationManagementService>();
 builder.Services.AddScoped<IQualityControlInspectorService, QualityControlInspectorService>();
 builder.Services.AddScoped<IReportIntegrityService, ReportIntegrityService>();
 builder.Services.AddScoped<IReportSectionService, ReportSectionService>();
 builder.Services.AddScoped<IReportSubmissionService, ReportSubmissionService>();
 builder.Services.AddScoped<ISearchInitiativesService, SearchInitiativesService>();
+builder.Services.AddScoped<ISubContractorManagementService, SubContractorManagementService>();
+builder.Services.AddScoped<IVehicleEquipmentManagementService, VehicleEquipmentManagementService>();
 
 var app = builder.Build();
 

@@ -24,9 +24,10 @@ function coposApiRequestWithAttachedFile(verb, url, formData) {
 
 // ---- cookies, query string, session ----
 
+// An absent cookie reads as '', so a query string built from it carries an empty value, not "null".
 function getCookie(name) {
     let match = document.cookie.split('; ').find(c => c.split('=')[0] == name);
-    return match ? decodeURIComponent(match.substring(name.length + 1)) : null;
+    return match ? decodeURIComponent(match.substring(name.length + 1)) : '';
 }
 
 function eraseCookie(name) {

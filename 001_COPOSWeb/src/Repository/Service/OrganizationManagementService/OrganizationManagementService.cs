@@ -240,9 +240,9 @@ namespace COPOSWeb.Repository.Service.OrganizationManagementService
 			var boardCompositionChanged = _BoardCompositionChanged(agencyDTO, oldMaxBoardMembers, oldPublicBoardMembers, oldPrivateBoardMembers, oldLowIncomeBoardMembers);
 			if (boardCompositionChanged)
 			{
-				_UpdateBoardVacancies(agency.AgencyId, BoardSector.Public, oldPublicBoardMembers, agencyDTO.PublicBoardMembers.Value);
-				_UpdateBoardVacancies(agency.AgencyId, BoardSector.Private, oldPrivateBoardMembers, agencyDTO.PrivateBoardMembers.Value);
-				_UpdateBoardVacancies(agency.AgencyId, BoardSector.LowIncome, oldLowIncomeBoardMembers, agencyDTO.LowIncomeBoardMembers.Value);
+				_UpdateBoardVacancies(agency.AgencyId, BoardSector.Public, oldPublicBoardMembers, agencyDTO.PublicBoardMembers.ToIntZeroIfNull());
+				_UpdateBoardVacancies(agency.AgencyId, BoardSector.Private, oldPrivateBoardMembers, agencyDTO.PrivateBoardMembers.ToIntZeroIfNull());
+				_UpdateBoardVacancies(agency.AgencyId, BoardSector.LowIncome, oldLowIncomeBoardMembers, agencyDTO.LowIncomeBoardMembers.ToIntZeroIfNull());
 				if (agency.SpecialistId != null && !creatingNewAgency)
 				{
 					var notificationMessage = _GetBoardCompositionChangedEmailBody(agencyDTO, oldMaxBoardMembers, oldPublicBoardMembers, oldPrivateBoardMembers, oldLowIncomeBoardMembers);

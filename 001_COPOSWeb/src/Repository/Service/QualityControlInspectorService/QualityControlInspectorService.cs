@@ -135,10 +135,6 @@ namespace COPOSWeb.Repository.Service.QualityControlInspectorService
                 };
 
                 _context.QualityControlInspectors.Add(qualityControlInspector);
-                // Saving here inserts the row before the fields are copied, so a new inspector is
-                // written twice; if the second save fails, a row with only AgencyId and Disposed
-                // remains.
-                _context.SaveChanges();
             }
 
             qualityControlInspector.FirstName = dto.FirstName;
