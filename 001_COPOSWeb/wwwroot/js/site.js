@@ -1,6 +1,7 @@
 // Helpers the pages share. The pages load jQuery before this file.
 
 const workTypeEnum = { CSBG: 1, WAP: 2 };
+const vehicleEquipmentConditionEnum = { Excellent: 1, Good: 2, Fair: 3, Poor: 4, Other: 5 };
 const SESSION_STORAGE_KEYS = { WorkPlanProcessedAgencyName: 'WorkPlanProcessedAgencyName' };
 
 // ---- API requests: "/Controller/Action" goes to <baseUrl>/api/Controller/Action ----
