@@ -6,12 +6,14 @@ using COPOSWeb.Repository.Service.AgencyMonitoringService;
 using COPOSWeb.Repository.Service.AgencyDataWheelService;
 using COPOSWeb.Repository.Service.AgencyService;
 using COPOSWeb.Repository.Service.AlertService;
+using COPOSWeb.Repository.Service.BoardManagementService;
 using COPOSWeb.Repository.Service.DownloadReportsService;
 using COPOSWeb.Repository.Service.CaresComparisonReportService;
 using COPOSWeb.Repository.Service.ContentManagementService;
 using COPOSWeb.Repository.Service.EmailService;
 using COPOSWeb.Repository.Service.FeedBack;
 using COPOSWeb.Repository.Service.HelpLinks;
+using COPOSWeb.Repository.Service.KeyStaffManagementService;
 using COPOSWeb.Repository.Service.OrganizationManagementService;
 using COPOSWeb.Repository.Service.OsDocumentService;
 using COPOSWeb.Repository.Service.QualityControlInspectorService;
@@ -29,6 +31,8 @@ using COPOSWeb.Repository.Service.TransactionLogService;
 using COPOSWeb.Repository.Service.ViewLogsService;
 using COPOSWeb.Repository.Service.XmlExportService;
 using COPOSWeb.Repository.Service.UserLoginService;
+using COPOSWeb.Repository.Service.SubContractorManagementService;
+using COPOSWeb.Repository.Service.VehicleEquipmentManagementService;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Diagnostics;
 using NLog.Web;
@@ -45,11 +49,16 @@ builder.Services.AddDbContext<COPOSWebContext>(options => options
     .UseNpgsql(builder.Configuration.GetConnectionString("COPOSWebContext"))
     .ConfigureWarnings(w => w.Ignore(RelationalEventId.PendingModelChangesWarning)));
 
-// The DTOs' plain string members may be empty or absent in a request, as the pages send them.
+// The DTOs' plain string members may be empty or absent in a request, and their numbers come as
+// the inputs' texts, as the pages send them.
 builder.Services.AddControllersWithViews(options =>
 {
     options.Filters.Add<SetBaseUrlCookieActionFilter>();
     options.SuppressImplicitRequiredAttributeForNonNullableReferenceTypes = true;
+}).AddJsonOptions(options =>
+{
+    options.JsonSerializerOptions.Converters.Add(new FormNumberJsonConverter<decimal>());
+    options.JsonSerializerOptions.Converters.Add(new FormNumberJsonConverter<int>());
 });
 builder.Services.AddScoped<CustomAuthenticationFilter>();
 builder.Services.AddSingleton<ILog, LoggerManager>();
@@ -58,12 +67,14 @@ builder.Services.AddScoped<IAgencyMonitoringService, AgencyMonitoringService>();
 builder.Services.AddScoped<IAgencyDataWheelService, AgencyDataWheelService>();
 builder.Services.AddScoped<IAgencyService, AgencyService>();
 builder.Services.AddScoped<IAlertService, AlertService>();
+builder.Services.AddScoped<IBoardManagementService, BoardManagementService>();
 builder.Services.AddScoped<IDownloadReportsService, DownloadReportsService>();
 builder.Services.AddScoped<ICaresComparisonReportService, CaresComparisonReportService>();
 builder.Services.AddScoped<IContentManagementService, ContentManagementService>();
 builder.Services.AddScoped<IEmailService, EmailService>();
 builder.Services.AddScoped<IFeedBack, FeedBackService>();
 builder.Services.AddScoped<IHelpLinks, HelpLinkService>();
+builder.Services.AddScoped<IKeyStaffManagementService, KeyStaffManagementService>();
 builder.Services.AddScoped<IOrganizationManagementService, OrganizationManagementService>();
 builder.Services.AddScoped<IOsDocumentService, OsDocumentService>();
 builder.Services.AddScoped<IQualityControlInspectorService, QualityControlInspectorService>();
@@ -81,6 +92,8 @@ builder.Services.AddScoped<ITransactionLogService, TransactionLogService>();
 builder.Services.AddScoped<IViewLogsService, ViewLogsService>();
 builder.Services.AddScoped<IXmlExportService, XmlExportService>();
 builder.Services.AddScoped<IUserLoginService, UserLoginService>();
+builder.Services.AddScoped<ISubContractorManagementService, SubContractorManagementService>();
+builder.Services.AddScoped<IVehicleEquipmentManagementService, VehicleEquipmentManagementService>();
 
 var app = builder.Build();
 

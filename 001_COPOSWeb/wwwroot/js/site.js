@@ -1,6 +1,7 @@
 // Helpers the pages share. The pages load jQuery before this file.
 
 const workTypeEnum = { CSBG: 1, WAP: 2 };
+const vehicleEquipmentConditionEnum = { Excellent: 1, Good: 2, Fair: 3, Poor: 4, Other: 5 };
 const SESSION_STORAGE_KEYS = { WorkPlanProcessedAgencyName: 'WorkPlanProcessedAgencyName' };
 
 // ---- API requests: "/Controller/Action" goes to <baseUrl>/api/Controller/Action ----
@@ -24,9 +25,10 @@ function coposApiRequestWithAttachedFile(verb, url, formData) {
 
 // ---- cookies, query string, session ----
 
+// An absent cookie reads as '', so a query string built from it carries an empty value, not "null".
 function getCookie(name) {
     let match = document.cookie.split('; ').find(c => c.split('=')[0] == name);
-    return match ? decodeURIComponent(match.substring(name.length + 1)) : null;
+    return match ? decodeURIComponent(match.substring(name.length + 1)) : '';
 }
 
 function eraseCookie(name) {
