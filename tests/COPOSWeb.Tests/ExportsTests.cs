@@ -15,35 +15,11 @@ using Microsoft.Extensions.DependencyInjection.Extensions;
 
 namespace COPOSWeb.Tests;
 
-/// <summary>
-/// The Reports and Admin controllers also take services that other issues write; until those are
-/// registered, a stand-in that refuses every call lets the controllers be made.
-/// </summary>
-public class ExportsFactory : CoposFactory
+public class ExportsTests : IClassFixture<CoposFactory>
 {
-    protected override void ConfigureWebHost(IWebHostBuilder builder)
-    {
-        base.ConfigureWebHost(builder);
-        builder.ConfigureTestServices(services =>
-        {
-            services.TryAddScoped(_ => DispatchProxy.Create<IReportService, Unwritten>());
-            services.TryAddScoped(_ => DispatchProxy.Create<IReportSubmissionService, Unwritten>());
-            services.TryAddScoped(_ => DispatchProxy.Create<IReportMigrationService, Unwritten>());
-            services.TryAddScoped(_ => DispatchProxy.Create<IReportIntegrityService, Unwritten>());
-        });
-    }
+    private readonly CoposFactory _factory;
 
-    public class Unwritten : DispatchProxy
-    {
-        protected override object? Invoke(MethodInfo? targetMethod, object?[]? args) => throw new InvalidOperationException(targetMethod?.Name + " is not written yet");
-    }
-}
-
-public class ExportsTests : IClassFixture<ExportsFactory>
-{
-    private readonly ExportsFactory _factory;
-
-    public ExportsTests(ExportsFactory factory)
+    public ExportsTests(CoposFactory factory)
     {
         _factory = factory;
         _factory.CreateClient();

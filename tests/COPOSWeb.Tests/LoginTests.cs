@@ -22,8 +22,7 @@ namespace COPOSWeb.Tests;
 /// The program with the Keystone stand-in hosted in-process on a free loopback port; the 002
 /// client finds it through the SERVICE_URL app setting, set here at run time because under the
 /// test host ConfigurationManager reads the test host's config file. Mail lands in a folder of its
-/// own. ReportsController and AgencyService also take services written elsewhere: until those are
-/// registered they get proxies that refuse every call, so the controllers can be built.
+/// own.
 /// </summary>
 public class LoginFactory : CoposFactory
 {
@@ -44,17 +43,6 @@ public class LoginFactory : CoposFactory
     {
         base.ConfigureWebHost(builder);
         builder.UseSetting("Email:PickupDirectory", MailDirectory);
-        builder.ConfigureTestServices(services =>
-        {
-            foreach (var type in new[] { typeof(IReportSubmissionService), typeof(IXmlExportService), typeof(ISmartFormsExportService), typeof(IReportMigrationService),
-                typeof(IReportIntegrityService), typeof(ICaresComparisonReportService), typeof(IWorkPlanService) })
-                services.TryAddScoped(type, _ => DispatchProxy.Create(type, typeof(NotBuilt)));
-        });
-    }
-
-    public class NotBuilt : DispatchProxy
-    {
-        protected override object? Invoke(MethodInfo? targetMethod, object?[]? args) => throw new NotSupportedException(targetMethod?.Name);
     }
 
     protected override void Dispose(bool disposing)

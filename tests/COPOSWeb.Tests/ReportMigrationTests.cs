@@ -12,36 +12,13 @@ using Microsoft.Extensions.DependencyInjection.Extensions;
 
 namespace COPOSWeb.Tests;
 
-/// <summary>
-/// ReportsController also takes the report, submission, export and integrity services written
-/// beside this work; where one isn't in the program yet, a call to it fails. TryAdd leaves the
-/// program's own registrations alone.
-/// </summary>
-public class ReportsControllerFactory : CoposFactory
-{
-    protected override void ConfigureWebHost(IWebHostBuilder builder)
-    {
-        base.ConfigureWebHost(builder);
-        builder.ConfigureTestServices(services =>
-        {
-            foreach (var type in typeof(ReportsController).GetConstructors().Single().GetParameters().Select(p => p.ParameterType).Where(t => t.IsInterface))
-                services.TryAddScoped(type, _ => DispatchProxy.Create(type, typeof(MissingService)));
-        });
-    }
-
-    public class MissingService : DispatchProxy
-    {
-        protected override object? Invoke(MethodInfo? targetMethod, object?[]? args) => throw new InvalidOperationException(targetMethod?.DeclaringType?.Name + " isn't in the program yet");
-    }
-}
-
-public class ReportMigrationTests : IClassFixture<ReportsControllerFactory>
+public class ReportMigrationTests : IClassFixture<CoposFactory>
 {
     private readonly CoposFactory _factory;
     private readonly int _agencyId;
     private readonly Guid _admin;
 
-    public ReportMigrationTests(ReportsControllerFactory factory)
+    public ReportMigrationTests(CoposFactory factory)
     {
         _factory = factory;
         _agencyId = factory.AddAgency().AgencyId;

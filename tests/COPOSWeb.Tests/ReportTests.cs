@@ -12,33 +12,11 @@ using NPOI.XSSF.UserModel;
 
 namespace COPOSWeb.Tests;
 
-/// <summary>
-/// The program, with a throwing proxy for each service that ReportsController or AdminController
-/// also takes and that is not registered yet (written elsewhere), so those controllers can be built.
-/// </summary>
-public class ReportFactory : CoposFactory
+public class ReportTests : IClassFixture<CoposFactory>
 {
-    protected override void ConfigureWebHost(IWebHostBuilder builder)
-    {
-        base.ConfigureWebHost(builder);
-        builder.ConfigureTestServices(services =>
-        {
-            foreach (var type in new[] { typeof(IReportService), typeof(IXmlExportService), typeof(ISmartFormsExportService), typeof(IReportMigrationService), typeof(ICaresComparisonReportService), typeof(IViewLogsService) })
-                services.TryAddScoped(type, _ => DispatchProxy.Create(type, typeof(NotBuilt)));
-        });
-    }
+    private readonly CoposFactory _factory;
 
-    public class NotBuilt : DispatchProxy
-    {
-        protected override object? Invoke(MethodInfo? targetMethod, object?[]? args) => throw new NotSupportedException(targetMethod?.Name);
-    }
-}
-
-public class ReportTests : IClassFixture<ReportFactory>
-{
-    private readonly ReportFactory _factory;
-
-    public ReportTests(ReportFactory factory) => _factory = factory;
+    public ReportTests(CoposFactory factory) => _factory = factory;
 
     private record Grid(int ReportId, int PartId, int SectionId, int QuestionId, int TargetId, int EnrolledId, int AchievingId, int PercentId);
 
