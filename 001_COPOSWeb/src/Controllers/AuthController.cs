@@ -27,6 +27,11 @@ namespace COPOSWeb.Controllers
             return View();
         }
 
+        public IActionResult DiscretionaryRequestInstructions()
+        {
+            return View();
+        }
+
         public IActionResult VehicleEquipmentManagement()
         {
             return View();

@@ -1,20 +1,14 @@
+using COPOSWeb.Enums;
 using COPOSWeb.ExtensionMethods;
 using COPOSWeb.Models;
-using COPOSWeb.Repository.Enum;
 using COPOSWeb.Repository.Interface;
-using COPOSWeb.Repository.ViewModel.ProductionPlan;
-using COPOSWeb.Repository.ViewModel.Users;
 using COPOSWeb.Repository.ViewModel.WorkPlan;
 using Microsoft.EntityFrameworkCore;
-using Spire.XLS.Core.Spreadsheet.Collections;
 
 namespace COPOSWeb.Repository.Service.ProductionPlanService
 {
-    public class ProductionPlanService : IProductionPlanService
+    public partial class ProductionPlanService : IProductionPlanService
     {
-        private readonly COPOSWebContext _context;
-        private readonly IWapBudgetSubmissionService _wapBudgetSubmissionService;
-
         public ReviewAgencyWorkPlansViewModel GetReviewProductionPlansViewModel(int productionPlanId, User user)
         {
             // db query
@@ -31,7 +25,7 @@ namespace COPOSWeb.Repository.Service.ProductionPlanService
             // This query is deferred and only runs when the foreach enumerates it, sorted by
             // ShortText. The final-total pseudo-agency, disposed agencies and agencies without
             // weatherization work are excluded.
-            var agencies = _context.Agencies.Include(a => a.WeatherizationMonitor).Where(a => a.AgencyId != (int)Agencies.FinalTotal).Where(a => a.Disposed == null || a.Disposed == false).Where(a => a.AgencyWorkTypes.Any(a => a.WorkTypeId == (int)WorkTypes.Weatherization));
+            var agencies = _context.Agencies.Include(a => a.WeatherizationMonitor).Where(a => a.AgencyId != 5).Where(a => a.Disposed == null || a.Disposed == false).Where(a => a.AgencyWorkTypes.Any(a => a.WorkTypeId == (int)WorkTypeEnum.WAP));
 
             List<OsDocument> documents = _context.OsDocuments.Where(d => d.ProductionPlanSubmittedId == productionPlanId).ToList();
 
@@ -80,17 +74,16 @@ namespace COPOSWeb.Repository.Service.ProductionPlanService
                     // not appear on the review page.
                     switch (lastWapBudgetSubmission.Status)
                     {
-                        // A submission whose status is NotStarted has been sent in but not yet
-                        // reviewed, so it is shown as "Submitted".
-                        case (int)WapBudgetSubmission.Statuses.NotStarted:
+                        // A submission sent in but not yet reviewed is shown as "Submitted".
+                        case (int)WorkPlanStatus.Submitted:
                             workPlan.Status = "Submitted";
                             model.SubmittedWorkPlans.Add(workPlan);
                             break;
-                        case (int)WapBudgetSubmission.Statuses.SentBack:
+                        case (int)WorkPlanStatus.SentBack:
                             workPlan.Status = "In Progress (Sent Back)";
                             model.InProgressWorkPlans.Add(workPlan);
                             break;
-                        case (int)WapBudgetSubmission.Statuses.Accepted:
+                        case (int)WorkPlanStatus.Processed:
                             // This text stays when no processor user is linked to the accepted
                             // submission.
                             workPlan.ProcessorName = "No funds allocated. Production Plan Processed";
@@ -99,7 +92,7 @@ namespace COPOSWeb.Repository.Service.ProductionPlanService
                             workPlan.Status = "Processed";
                             model.ProcessedWorkPlans.Add(workPlan);
                             break;
-                        case (int)WapBudgetSubmission.Statuses.InProgress:
+                        case (int)WorkPlanStatus.InProgress:
                             workPlan.Status = "In Progress";
                             model.InProgressWorkPlans.Add(workPlan);
                             break;
