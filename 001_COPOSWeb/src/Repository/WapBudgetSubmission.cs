@@ -13,7 +13,7 @@ public class WapBudgetSubmission
 
     public int AgencyId { get; set; }
     /// <summary>
-    /// Enum WapBudgetSubmissionStatus
+    /// Enum WorkPlanStatus
     /// </summary>
     public int Status { get; set; }
 
