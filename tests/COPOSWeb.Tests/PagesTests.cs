@@ -20,7 +20,8 @@ public class PagesTests : IClassFixture<CoposFactory>
     [InlineData("/Auth/WorkPlanStatus", "workPlanStatusContainer")]
     [InlineData("/Auth/CommunityActionPlan", "workPlanSendBackComments")]
     [InlineData("/Auth/WapBudgetEntry", "wapBudgetTable")]
-    [InlineData("/Auth/ManageDiscretionaryRequests", "discretionaryRequestForm")]
+    [InlineData("/Auth/ManageDiscretionaryRequests", "discretionaryRequestWapBudget")]
+    [InlineData("/Auth/DiscretionaryRequestInstructions", "<h1>Discretionary Request Instructions</h1>")]
     [InlineData("/Auth/VehicleEquipmentManagement", "EquipmentPanel")]
     [InlineData("/Auth/BoardAndKeyStaffManagement", "boardVacancyHistory")]
     [InlineData("/Auth/QualityControlInspectors", "QciContainer")]
@@ -49,6 +50,7 @@ public class PagesTests : IClassFixture<CoposFactory>
     [InlineData("/Admin/EditReportDetailS", "tbodyReports")]
     [InlineData("/Admin/MigrateReportContent", "reportName")]
     [InlineData("/Admin/WorkPlanContentManagement", "id=\"questions\"")]
+    [InlineData("/Admin/ManageDiscretionaryQuestions", "tbodyDisposedQuestions")]
     [InlineData("/lib/jquery.min.js", "jQuery")]
     [InlineData("/js/moment.js", "moment")]
     public async Task PageOpensWithItsContent(string url, string content)
