@@ -1,3 +1,4 @@
+using Microsoft.AspNetCore.Authentication.Cookies;
 using COPOSWeb.Filters;
 using COPOSWeb.Logging;
 using COPOSWeb.Repository;
@@ -64,6 +65,9 @@ builder.Services.AddControllersWithViews(options =>
     options.JsonSerializerOptions.Converters.Add(new FormNumberJsonConverter<int>());
 });
 builder.Services.AddScoped<CustomAuthenticationFilter>();
+// The Admin pages answer Forbid() when there is no login token: that sends the browser to log in.
+builder.Services.AddAuthentication(CookieAuthenticationDefaults.AuthenticationScheme)
+    .AddCookie(options => options.AccessDeniedPath = "/Public/Login");
 builder.Services.AddSingleton<ILog, LoggerManager>();
 
 builder.Services.AddScoped<IAgencyMonitoringService, AgencyMonitoringService>();

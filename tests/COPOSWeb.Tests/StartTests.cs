@@ -45,4 +45,13 @@ public class StartTests : IClassFixture<CoposFactory>
         Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
         Assert.Contains(response.Headers.GetValues("Set-Cookie"), c => c.StartsWith("utoken=;"));
     }
+
+    [Fact]
+    public async Task AdminPageWithoutTokenLeadsToLogin()
+    {
+        var client = _factory.CreateClient(new Microsoft.AspNetCore.Mvc.Testing.WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+        var response = await client.GetAsync("/Admin/ViewLogs");
+        Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
+        Assert.StartsWith("/Public/Login", response.Headers.Location!.PathAndQuery);
+    }
 }
