@@ -31,6 +31,9 @@ public class CoposFactory : WebApplicationFactory<Program>
     protected override void Dispose(bool disposing)
     {
         base.Dispose(disposing);
+        // The app sets Npgsql's timestamp switch in COPOSWebContext's static constructor, which must
+        // run before Npgsql is first used: a fixture whose tests were all skipped never started the app.
+        System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(COPOSWebContext).TypeHandle);
         NpgsqlConnection.ClearAllPools();
         using var connection = new NpgsqlConnection(ServerConnection + ";Database=postgres");
         connection.Open();

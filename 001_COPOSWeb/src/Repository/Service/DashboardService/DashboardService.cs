@@ -223,8 +223,9 @@ namespace COPOSWeb.Repository.Service.DashboardService
             var agencies = _context.Agencies.Where(a => agencyIds.Contains(a.AgencyId) && a.Disposed != true).OrderBy(a => a.AgencyName).ToList();
             agencyIds = agencies.Select(a => a.AgencyId).ToList();
             submissionDates = submissionDates.Where(d => agencyIds.Contains(d.AgencyId)).ToList();
+            var agencyIsPrivate = agencies.ToDictionary(a => a.AgencyId, a => a.IsPrivate);
             var statuses = _context.VWStandardComplianceStatuses.Where(s => agencyIds.Contains(s.AgencyId)).ToList()
-                .Where(s => s.Private == agencies.Single(a => a.AgencyId == s.AgencyId).IsPrivate).ToList();
+                .Where(s => s.Private == agencyIsPrivate[s.AgencyId]).ToList();
             var vacancies = _context.VWCurrentBoardVacancies.Where(v => agencyIds.Contains(v.AgencyId)).ToList();
             var categories = _context.OsCategories.Include(c => c.Goal).OrderBy(c => c.Goal.GoalOrder).ThenBy(c => c.CategoryOrder).ToList();
             var quarters = _GetQuarters(report);
