@@ -74,6 +74,7 @@ public class DashboardTests : IClassFixture<CoposFactory>
         Assert.Equal((0, 1, 1), ((int)goal["standardsMet"]!, (int)goal["standardsCount"]!, (int)dashboard["maxStandardsInCategory"]!));
         var board = dashboard["boardHistories"]!.AsArray();
         Assert.Equal((12, 1, true), (board.Count, (int)board[11]!["publicVacancyCount"]!, (bool)board[11]!["hasVacancyOlderThanThreeMonths"]!));
+        Assert.Equal((false, true, false), ((bool)board[6]!["dataExists"]!, (bool)board[8]!["dataExists"]!, (bool)board[8]!["hasVacancyOlderThanThreeMonths"]!));
 
         var form = new FormUrlEncodedContent(new Dictionary<string, string> { ["Phone"] = "(717) 555-1234", ["Ext"] = "12", ["Email"] = "new@example.org", ["userLoginGuid"] = token.ToString() });
         Assert.Equal(HttpStatusCode.OK, (await client.PostAsync("/api/Dashboard/UpdateUserInfo", form)).StatusCode);

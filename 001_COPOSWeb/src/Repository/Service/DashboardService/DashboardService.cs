@@ -310,32 +310,32 @@ namespace COPOSWeb.Repository.Service.DashboardService
         }
 
         /// <summary>
-        /// One entry a month up to this one. A month has data when the board was recorded in it (a
-        /// board history row, or now for this month); its vacancies are those open at that time.
+        /// One entry a month, oldest first, ending with this one: the seats open at the month's end
+        /// (now, for this month) and whether one has been open more than three months. A month
+        /// before the agency's first vacancy has no data.
         /// </summary>
         public List<AgencyDashboardBoardHistoryViewModel> GetAgencyDashboardBoardHistoryViewModels(Agency agency, int numMonths)
         {
-            var firstMonth = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(1 - numMonths);
-            var histories = _context.BoardHistories.Where(h => h.AgencyId == agency.AgencyId && h.HistoryDate >= firstMonth).ToList();
             var vacancies = _context.BoardVacancies.Where(v => v.AgencyId == agency.AgencyId).ToList();
-
-            return Enumerable.Range(0, numMonths).Select(i => firstMonth.AddMonths(i)).Select(month =>
+            return Enumerable.Range(0, numMonths).Select(i => DateTime.Now.AddMonths(i + 1 - numMonths)).Select(month =>
             {
-                DateTime? recordedOn = month.AddMonths(1) > DateTime.Now ? DateTime.Now
-                    : histories.Where(h => h.HistoryDate >= month && h.HistoryDate < month.AddMonths(1)).Select(h => (DateTime?)h.HistoryDate).Max();
-                var history = new AgencyDashboardBoardHistoryViewModel { Date = month, MonthShortName = month.ToString("MMM"), DataExists = recordedOn != null };
-                if (recordedOn == null) return history;
-
-                var open = vacancies.Where(v => v.StartDate <= recordedOn && (v.EndDate == null || v.EndDate > recordedOn)).ToList();
+                var date = month.Month == DateTime.Now.Month && month.Year == DateTime.Now.Year ? DateTime.Now : month.GetEndOfMonth().AddDays(1);
+                var open = vacancies.Where(v => v.StartDate <= date && (v.EndDate == null || v.EndDate > date)).ToList();
                 int Vacant(BoardSector sector) => open.Count(v => v.SectorId == (int)sector);
-                bool Old(BoardSector sector) => open.Any(v => v.SectorId == (int)sector && _VacancyIsOlderThanThreeMonths(v.StartDate, recordedOn.Value));
-                history.PublicVacancyCount = Vacant(BoardSector.Public);
-                history.PrivateVacancyCount = Vacant(BoardSector.Private);
-                history.LowIncomeVacancyCount = Vacant(BoardSector.LowIncome);
-                history.VacancyCount = history.PublicVacancyCount + history.PrivateVacancyCount + history.LowIncomeVacancyCount;
-                history.HasPublicVacancyOlderThanThreeMonths = Old(BoardSector.Public);
-                history.HasPrivateVacancyOlderThanThreeMonths = Old(BoardSector.Private);
-                history.HasLowIncomeVacancyOlderThanThreeMonths = Old(BoardSector.LowIncome);
+                bool Old(BoardSector sector) => open.Any(v => v.SectorId == (int)sector && _VacancyIsOlderThanThreeMonths(v.StartDate, date));
+                var history = new AgencyDashboardBoardHistoryViewModel
+                {
+                    Date = month.GetEndOfMonth(),
+                    MonthShortName = month.ToString("MMM"),
+                    DataExists = vacancies.Any(v => v.StartDate <= date),
+                    PublicVacancyCount = Vacant(BoardSector.Public),
+                    PrivateVacancyCount = Vacant(BoardSector.Private),
+                    LowIncomeVacancyCount = Vacant(BoardSector.LowIncome),
+                    VacancyCount = open.Count,
+                    HasPublicVacancyOlderThanThreeMonths = Old(BoardSector.Public),
+                    HasPrivateVacancyOlderThanThreeMonths = Old(BoardSector.Private),
+                    HasLowIncomeVacancyOlderThanThreeMonths = Old(BoardSector.LowIncome),
+                };
                 history.HasVacancyOlderThanThreeMonths = history.HasPublicVacancyOlderThanThreeMonths || history.HasPrivateVacancyOlderThanThreeMonths || history.HasLowIncomeVacancyOlderThanThreeMonths;
                 return history;
             }).ToList();
