@@ -3,6 +3,7 @@ using COPOSWeb.Logging;
 using COPOSWeb.Repository;
 using COPOSWeb.Repository.Interface;
 using COPOSWeb.Repository.Service.AgencyMonitoringService;
+using COPOSWeb.Repository.Service.AgencyQuestionnaireService;
 using COPOSWeb.Repository.Service.AgencyDataWheelService;
 using COPOSWeb.Repository.Service.AgencyService;
 using COPOSWeb.Repository.Service.AlertService;
@@ -44,6 +45,7 @@ builder.Services.AddSingleton<ILog, LoggerManager>();
 
 builder.Services.AddScoped<IAgencyMonitoringService, AgencyMonitoringService>();
 builder.Services.AddScoped<IAgencyDataWheelService, AgencyDataWheelService>();
+builder.Services.AddScoped<IAgencyQuestionnaireService, AgencyQuestionnaireService>();
 builder.Services.AddScoped<IAgencyService, AgencyService>();
 builder.Services.AddScoped<IAlertService, AlertService>();
 builder.Services.AddScoped<IDownloadReportsService, DownloadReportsService>();

@@ -42,6 +42,11 @@ namespace COPOSWeb.Controllers
             return View();
         }
 
+        public IActionResult AgencyQuestionnaire()
+        {
+            return View();
+        }
+
         public IActionResult AgencyInformationHelp()
         {
             return View();
