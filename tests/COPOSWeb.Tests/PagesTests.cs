@@ -25,6 +25,7 @@ public class PagesTests : IClassFixture<CoposFactory>
     [InlineData("/Auth/VehicleEquipmentManagement", "EquipmentPanel")]
     [InlineData("/Auth/BoardAndKeyStaffManagement", "boardVacancyHistory")]
     [InlineData("/Auth/QualityControlInspectors", "QciContainer")]
+    [InlineData("/Auth/AgencyQuestionnaire", "aqSections")]
     [InlineData("/Auth/AgencyInformationHelp", "<h1>Agency Information</h1>")]
     [InlineData("/Auth/WAPQuestionnaireInstructions", "WAP Annual Questionnaire Instructions")]
     [InlineData("/Auth/StatusReport", "reportIntegrityContainer")]

@@ -348,7 +348,7 @@ namespace COPOSWeb.Repository.Service.AgencyQuestionnaireService
                     AgencyQuestionnaireQuestionType.CheckboxListAllRequired => itemAnswers.All(a => a?.AnswerBool == true),
                     AgencyQuestionnaireQuestionType.YesNoList or AgencyQuestionnaireQuestionType.YesNoNaList or AgencyQuestionnaireQuestionType.DateList => itemAnswers.All(a => _HasAnswer((int)type, a)),
                     AgencyQuestionnaireQuestionType.FileMultiple => model.Documents.Count > 0,
-                    AgencyQuestionnaireQuestionType.FuelPrices => model.FuelTypes.All(f => f.NotApplicable || f.UnitCost > 0),
+                    AgencyQuestionnaireQuestionType.FuelPrices => model.FuelTypes.All(f => f.NotApplicable || f.UnitCost != null),
                     AgencyQuestionnaireQuestionType.SectionHeader or AgencyQuestionnaireQuestionType.SectionSubHeader or AgencyQuestionnaireQuestionType.Information => true,
                     _ => _HasAnswer((int)type, answer),
                 };
@@ -584,17 +584,18 @@ namespace COPOSWeb.Repository.Service.AgencyQuestionnaireService
             var (section, _) = _StartEdit(dto.SectionId, workTypeId, user);
             if (!section.ForDiscretionary) throw new Exception("The section has no discretionary requests");
             var requests = _GetDiscretionaryRequests(section.ReportId, user.AgencyId).ToList();
+            // The request's explanation and comment columns hold no nulls.
             foreach (var answers in dto.DiscretionaryRequests ?? new List<SaveAgencyQuestionnaireDiscretionaryRequestDTO>())
             {
                 var request = requests.FirstOrDefault(r => r.Id == answers.DiscretionaryRequestId) ?? throw new Exception("Invalid Permissions");
                 request.FullAmountExpended = answers.FullAmountExpended;
-                request.NotExpendedExplanation = answers.NotExpendedExplanation;
+                request.NotExpendedExplanation = answers.NotExpendedExplanation ?? "";
                 request.Goal1MetAnswer = answers.Goal1MetAnswer;
                 request.Goal2MetAnswer = answers.Goal2MetAnswer;
                 request.Goal3MetAnswer = answers.Goal3MetAnswer;
-                request.GoalComments = answers.GoalComments;
+                request.GoalComments = answers.GoalComments ?? "";
                 request.IsPilotProject = answers.IsPilotProject;
-                request.PilotProjectExplanation = answers.PilotProjectExplanation;
+                request.PilotProjectExplanation = answers.PilotProjectExplanation ?? "";
             }
             var closingComments = _context.AgencyQuestionnaireClosingComments.FirstOrDefault(c => c.AgencyId == user.AgencyId && c.ReportId == section.ReportId);
             if (closingComments == null)
