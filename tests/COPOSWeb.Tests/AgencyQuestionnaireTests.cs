@@ -11,25 +11,31 @@ using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
 using NPOI.XSSF.UserModel;
 
 namespace COPOSWeb.Tests;
 
 /// <summary>
-/// The program with AdminController buildable (ReportFactory) and documents stored as rows of the
-/// user's agency instead of in the document store, which the document service is written against.
+/// The program with documents stored as rows of the user's agency instead of in the document store,
+/// which the document service is written against; AdminController gets a throwing IViewLogsService
+/// where none is registered, so it can be built.
 /// </summary>
-public class QuestionnaireFactory : ReportFactory
+public class QuestionnaireFactory : CoposFactory
 {
     protected override void ConfigureWebHost(IWebHostBuilder builder)
     {
         base.ConfigureWebHost(builder);
-        builder.ConfigureTestServices(services => services.AddScoped(provider =>
+        builder.ConfigureTestServices(services =>
         {
-            var store = DispatchProxy.Create<IOsDocumentService, DocumentRows>();
-            ((DocumentRows)(object)store).Context = provider.GetRequiredService<COPOSWebContext>();
-            return store;
-        }));
+            services.TryAddScoped(typeof(IViewLogsService), _ => DispatchProxy.Create(typeof(IViewLogsService), typeof(DocumentRows)));
+            services.AddScoped(provider =>
+            {
+                var store = DispatchProxy.Create<IOsDocumentService, DocumentRows>();
+                ((DocumentRows)(object)store).Context = provider.GetRequiredService<COPOSWebContext>();
+                return store;
+            });
+        });
     }
 
     public class DocumentRows : DispatchProxy
