@@ -381,13 +381,20 @@ namespace COPOSWeb.Repository.Service.AgencyQuestionnaireService
             return copied;
         }
 
+        /// <summary>
+        /// An answer taken from the agency's records: the contract number of the report's WAP
+        /// production plan or CSBG work plan, else the agency's; the weatherization monitor as a WAP
+        /// agency's program specialist; the submission's date and submitter; the current board chair.
+        /// </summary>
         private AgencyQuestionnaireAnswer _GetImportedAnswer(AgencyQuestionnaireImportedAnswerType type, Agency agency, int reportId, int workTypeId, AgencyQuestionnaireStatus status)
         {
             int agencyId = agency.AgencyId;
             string text = type switch
             {
                 AgencyQuestionnaireImportedAnswerType.AgencyName => agency.AgencyName,
-                AgencyQuestionnaireImportedAnswerType.ContractNumber => _context.WorkPlanContractInfos.Where(c => c.AgencyId == agencyId && c.ReportId == reportId).OrderByDescending(c => c.Id).Select(c => c.ContractNumber).FirstOrDefault() ?? agency.ContractNumber,
+                AgencyQuestionnaireImportedAnswerType.ContractNumber => (workTypeId == (int)WorkTypeEnum.WAP
+                    ? _context.AgencyWapContractNumbers.Where(c => c.AgencyId == agencyId && c.ProductionPlan.ReportId == reportId).OrderBy(c => c.ProductionPlanId).Select(c => c.ContractNumber).FirstOrDefault()
+                    : _context.WorkPlanContractInfos.Where(c => c.AgencyId == agencyId && c.ReportId == reportId).OrderByDescending(c => c.Id).Select(c => c.ContractNumber).FirstOrDefault()) ?? agency.ContractNumber,
                 AgencyQuestionnaireImportedAnswerType.ProgramSpecialist => _GetUserName(workTypeId == (int)WorkTypeEnum.WAP ? agency.WeatherizationMonitorId : agency.SpecialistId),
                 AgencyQuestionnaireImportedAnswerType.SubmissionDate => status.SubmissionDate?.ToString("MM/dd/yyyy"),
                 AgencyQuestionnaireImportedAnswerType.CompletedBy => _GetUserName(status.SubmittedById),
