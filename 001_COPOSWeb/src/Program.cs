@@ -12,6 +12,8 @@ using COPOSWeb.Repository.Service.ContentManagementService;
 using COPOSWeb.Repository.Service.EmailService;
 using COPOSWeb.Repository.Service.FeedBack;
 using COPOSWeb.Repository.Service.HelpLinks;
+using COPOSWeb.Repository.Service.InitiativeHighlightsService;
+using COPOSWeb.Repository.Service.InitiativeManagementService;
 using COPOSWeb.Repository.Service.OrganizationManagementService;
 using COPOSWeb.Repository.Service.OsDocumentService;
 using COPOSWeb.Repository.Service.QualityControlInspectorService;
@@ -62,6 +64,8 @@ builder.Services.AddScoped<IContentManagementService, ContentManagementService>(
 builder.Services.AddScoped<IEmailService, EmailService>();
 builder.Services.AddScoped<IFeedBack, FeedBackService>();
 builder.Services.AddScoped<IHelpLinks, HelpLinkService>();
+builder.Services.AddScoped<IInitiativeHighlightsService, InitiativeHighlightsService>();
+builder.Services.AddScoped<IInitiativeManagementService, InitiativeManagementService>();
 builder.Services.AddScoped<IOrganizationManagementService, OrganizationManagementService>();
 builder.Services.AddScoped<IOsDocumentService, OsDocumentService>();
 builder.Services.AddScoped<IQualityControlInspectorService, QualityControlInspectorService>();

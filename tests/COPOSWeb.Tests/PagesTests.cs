@@ -38,6 +38,8 @@ public class PagesTests : IClassFixture<CoposFactory>
     [InlineData("/Admin/ReviewAgencyDiscretionaryRequests", "divDiscretionaryRequests", Skip = AdminNeedsServices)]
     [InlineData("/Admin/ReviewAgencyWorkPlans", "divWorkPlans", Skip = AdminNeedsServices)]
     [InlineData("/Admin/ActiveUsers", "tbodyActiveUsers", Skip = AdminNeedsServices)]
+    [InlineData("/Admin/InitiativeHighlights", "partnerTotals")]
+    [InlineData("/Admin/InitiativeDashboard", "byDurationAndYear")]
     [InlineData("/lib/jquery.min.js", "jQuery")]
     [InlineData("/js/moment.js", "moment")]
     public async Task PageOpensWithItsContent(string url, string content)

@@ -89,17 +89,17 @@ namespace COPOSWeb.Repository.Service.SearchInitiativesService {
                 .Where(i => i.Disposed != 1);
             
             if (searchInitiatives.NameSearchString != null && searchInitiatives.NameSearchString != "") {
-                initiatives = initiatives.Where(i => EF.Functions.Like(i.InitiativeName, String.Format("%{0}%", searchInitiatives.NameSearchString)));
+                initiatives = initiatives.Where(i => EF.Functions.ILike(i.InitiativeName, String.Format("%{0}%", searchInitiatives.NameSearchString)));
             }
             
             if (searchInitiatives.GoalSearchString != null && searchInitiatives.GoalSearchString != "") {
                 // Each child filter repeats the report check because Any() here runs against the
                 // full table in SQL, not against the filtered Include.
-                initiatives = initiatives.Where(i => i.M3CommunityDetails.Any(p => EF.Functions.Like(p.Goal, String.Format("%{0}%", searchInitiatives.GoalSearchString)) && p.ReportId == searchInitiatives.ReportId));
+                initiatives = initiatives.Where(i => i.M3CommunityDetails.Any(p => EF.Functions.ILike(p.Goal, String.Format("%{0}%", searchInitiatives.GoalSearchString)) && p.ReportId == searchInitiatives.ReportId));
             }
                         
             if (searchInitiatives.ProblemSearchString != null && searchInitiatives.ProblemSearchString != "") {
-                initiatives = initiatives.Where(i => i.M3CommunityDetails.Any(p => EF.Functions.Like(p.Problem, String.Format("%{0}%", searchInitiatives.ProblemSearchString)) && p.ReportId == searchInitiatives.ReportId));
+                initiatives = initiatives.Where(i => i.M3CommunityDetails.Any(p => EF.Functions.ILike(p.Problem, String.Format("%{0}%", searchInitiatives.ProblemSearchString)) && p.ReportId == searchInitiatives.ReportId));
             }
                         
             if (searchInitiatives.DomainId.HasValue) {
@@ -111,7 +111,7 @@ namespace COPOSWeb.Repository.Service.SearchInitiativesService {
             }
                         
             if (searchInitiatives.PartnerNameSearchString != null && searchInitiatives.PartnerNameSearchString != "") {
-                initiatives = initiatives.Where(i => i.M3CommunityPartners.Any(p => EF.Functions.Like(p.Partners, String.Format("%{0}%", searchInitiatives.PartnerNameSearchString)) && p.ReportId == searchInitiatives.ReportId));
+                initiatives = initiatives.Where(i => i.M3CommunityPartners.Any(p => EF.Functions.ILike(p.Partners, String.Format("%{0}%", searchInitiatives.PartnerNameSearchString)) && p.ReportId == searchInitiatives.ReportId));
             }
                         
             if (searchInitiatives.StatusId.HasValue) {
@@ -126,7 +126,7 @@ namespace COPOSWeb.Repository.Service.SearchInitiativesService {
                 // Strategies flagged as "other" are matched on their free text; all others are
                 // matched on the shared strategy text, so both kinds are searchable with the same
                 // term.
-                initiatives = initiatives.Where(i => i.M3CommunityStrategies.Any(s => (s.Strategy.IsOtherStrategy == true && EF.Functions.Like(s.OtherText, String.Format("%{0}%", searchInitiatives.StrategySearchText)) && s.ReportId == searchInitiatives.ReportId) || (s.Strategy.IsOtherStrategy != true && EF.Functions.Like(s.Strategy.StrategyText, String.Format("%{0}%", searchInitiatives.StrategySearchText)) && s.ReportId == searchInitiatives.ReportId)));
+                initiatives = initiatives.Where(i => i.M3CommunityStrategies.Any(s => (s.Strategy.IsOtherStrategy == true && EF.Functions.ILike(s.OtherText, String.Format("%{0}%", searchInitiatives.StrategySearchText)) && s.ReportId == searchInitiatives.ReportId) || (s.Strategy.IsOtherStrategy != true && EF.Functions.ILike(s.Strategy.StrategyText, String.Format("%{0}%", searchInitiatives.StrategySearchText)) && s.ReportId == searchInitiatives.ReportId)));
             }
 
             if (searchInitiatives.StartDate != null) {
@@ -228,7 +228,8 @@ namespace COPOSWeb.Repository.Service.SearchInitiativesService {
                 if (forExcel) {
                     foreach (M3CommunityDomain domain in initiative.M3CommunityDomains) {
                         // Single throws if a domain id has no entry or more than one in the lookup
-                        // list; the same holds for partner types and statuses below.
+                        // list; the same holds for partner types below. A status not yet chosen
+                        // shows blank.
                         result.DomainsHtml += "-" + domains.Single(d => d.DomainId == domain.DomainId).DomainName;
                         result.DomainsHtml += System.Environment.NewLine;
                     }
@@ -277,7 +278,7 @@ namespace COPOSWeb.Repository.Service.SearchInitiativesService {
                 result.Status = "";
                 if (initiative.M3CommunityDetails.Any())
                     result.Status =
-                        statuses.Single(s => s.StatusId == initiative.M3CommunityDetails.First().StatusId).StatusText;
+                        statuses.SingleOrDefault(s => s.StatusId == initiative.M3CommunityDetails.First().StatusId)?.StatusText ?? "";
 
                 // DateTime.MinValue is treated as no start date and shown as blank.
                 result.StartDate = initiative.StartDate == DateTime.MinValue ? null : initiative.StartDate;
@@ -463,7 +464,7 @@ namespace COPOSWeb.Repository.Service.SearchInitiativesService {
             // path, and FileMode.Create overwrites the earlier file.
             string fileName = "SearchInitiativesResults-" + DateTime.Now.ToString("MM-dd-yyyy") +  ".xlsx";
             string mainDirectory = _configuration.GetValue<string>("DirectoryRoot");
-            string path = Path.Combine(mainDirectory, "uploads", fileName);
+            string path = Path.Combine(Directory.CreateDirectory(Path.Combine(mainDirectory, "uploads")).FullName, fileName);
             using (FileStream stream = new FileStream(path, FileMode.Create, FileAccess.Write)) {
                 book.Write(stream);
             }
