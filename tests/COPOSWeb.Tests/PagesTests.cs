@@ -52,6 +52,8 @@ public class PagesTests : IClassFixture<CoposFactory>
     [InlineData("/Admin/MigrateReportContent", "reportName")]
     [InlineData("/Admin/WorkPlanContentManagement", "id=\"questions\"")]
     [InlineData("/Admin/ManageDiscretionaryQuestions", "tbodyDisposedQuestions")]
+    [InlineData("/Admin/InitiativeHighlights", "partnerTotals")]
+    [InlineData("/Admin/InitiativeDashboard", "byDurationAndYear")]
     [InlineData("/lib/jquery.min.js", "jQuery")]
     [InlineData("/js/moment.js", "moment")]
     public async Task PageOpensWithItsContent(string url, string content)
