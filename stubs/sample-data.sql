@@ -42,3 +42,12 @@ SELECT setval(pg_get_serial_sequence('"Users"', 'UserId'), (SELECT MAX("UserId")
 SELECT setval(pg_get_serial_sequence('"UserAgreementInfos"', 'AgreementId'), (SELECT MAX("AgreementId") FROM "UserAgreementInfos"));
 
 COMMIT;
+
+-- Initiative content for trying module 3 by hand: durations, an indicator and a strategy of each kind.
+INSERT INTO "M3InitiativeDurations" ("DurationText") VALUES ('Less than one year'), ('One to three years'), ('More than three years');
+INSERT INTO "M3InitiativeIndicators" ("IndicatorText", "Rate", "StrategyType", "ShortText", "Order") VALUES
+    ('Jobs created or maintained', 0, 1, 'Jobs', 1),
+    ('Households with improved housing', 0, 4, 'Housing', 1);
+INSERT INTO "M3InitiativeStrategies" ("StrategyText", "StrategyType", "ShortText", "Order") VALUES
+    ('Job fair or employer partnership', 1, 'Job fair', 1),
+    ('Housing rehabilitation programme', 4, 'Rehabilitation', 1);
