@@ -1,9 +1,7 @@
 using COPOSWeb.Enums;
-using COPOSWeb.ExtensionMethods;
 using COPOSWeb.Repository.DTO;
 using COPOSWeb.Repository.Interface;
 using COPOSWeb.Repository.ViewModel.BoardManagement;
-using COPOSWeb.Repository.ViewModel.Dashboard;
 using Microsoft.EntityFrameworkCore;
 
 namespace COPOSWeb.Repository.Service.BoardManagementService
@@ -18,10 +16,12 @@ namespace COPOSWeb.Repository.Service.BoardManagementService
         private const int _boardHistoryMonths = 12;
 
         private readonly COPOSWebContext _context;
+        private readonly IDashboardService _dashboardService;
 
-        public BoardManagementService(COPOSWebContext context)
+        public BoardManagementService(COPOSWebContext context, IDashboardService dashboardService)
         {
             _context = context;
+            _dashboardService = dashboardService;
         }
 
         public void Dispose()
@@ -108,7 +108,7 @@ namespace COPOSWeb.Repository.Service.BoardManagementService
             var model = new BoardManagementViewModel
             {
                 UserHasPermissions = true,
-                BoardHistories = _GetBoardHistories(agency.AgencyId, _boardHistoryMonths),
+                BoardHistories = _dashboardService.GetAgencyDashboardBoardHistoryViewModels(agency, _boardHistoryMonths),
                 BoardMembersEstablishedInBylaws = agency.MaxBoardMembers,
                 CurrentNumberBoardMembers = boardMembers.Count(m => !m.Disposed),
                 PublicBoardMembers = boardMembers.Where(m => m.SectorId == (int)BoardSector.Public).ToList(),
@@ -127,41 +127,6 @@ namespace COPOSWeb.Repository.Service.BoardManagementService
                 model.BoardAndKeyStaffApprovedBy = approval.User.GetFullName() + " (" + approval.Initials + ")";
             }
             return model;
-        }
-
-        /// <summary>
-        /// One entry a month, oldest first, ending with the current month: the seats open at the
-        /// month's end (now, for the current month), and whether one has been open for more than
-        /// three months. A month before the agency's first seat has no data.
-        /// </summary>
-        private List<AgencyDashboardBoardHistoryViewModel> _GetBoardHistories(int agencyId, int numMonths)
-        {
-            var vacancies = _context.BoardVacancies.Where(v => v.AgencyId == agencyId).ToList();
-            var histories = new List<AgencyDashboardBoardHistoryViewModel>();
-            for (int i = numMonths - 1; i >= 0; i--)
-            {
-                var month = DateTime.Now.AddMonths(-i);
-                var date = i == 0 ? DateTime.Now : month.GetEndOfMonth().AddDays(1);
-                var open = vacancies.Where(v => v.StartDate <= date && (v.EndDate == null || v.EndDate > date)).ToList();
-                int Count(BoardSector sector) => open.Count(v => v.SectorId == (int)sector);
-                bool Old(BoardSector sector) => open.Any(v => v.SectorId == (int)sector && v.StartDate < date.AddMonths(-3));
-                var history = new AgencyDashboardBoardHistoryViewModel
-                {
-                    Date = month.GetEndOfMonth(),
-                    MonthShortName = month.ToString("MMM"),
-                    DataExists = vacancies.Any(v => v.StartDate <= date),
-                    PublicVacancyCount = Count(BoardSector.Public),
-                    PrivateVacancyCount = Count(BoardSector.Private),
-                    LowIncomeVacancyCount = Count(BoardSector.LowIncome),
-                    VacancyCount = open.Count,
-                    HasPublicVacancyOlderThanThreeMonths = Old(BoardSector.Public),
-                    HasPrivateVacancyOlderThanThreeMonths = Old(BoardSector.Private),
-                    HasLowIncomeVacancyOlderThanThreeMonths = Old(BoardSector.LowIncome)
-                };
-                history.HasVacancyOlderThanThreeMonths = history.HasPublicVacancyOlderThanThreeMonths || history.HasPrivateVacancyOlderThanThreeMonths || history.HasLowIncomeVacancyOlderThanThreeMonths;
-                histories.Add(history);
-            }
-            return histories;
         }
 
         public BoardMemberDetailsViewModel GetBoardMemberDetailsViewModel(int boardMemberId, int? agencyId, Guid userLoginGuid)
