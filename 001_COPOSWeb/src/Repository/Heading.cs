@@ -44,12 +44,20 @@ public partial class Heading
     /// </summary>
     public string GetAnswer(int questionId, List<Answer> answers, bool hasActiveOverride)
     {
-        var answer = answers.FirstOrDefault(a => a.HeadingId == HeadingId && a.QuestionId == questionId);
-        if (answer == null)
-            return "0";
+        string text = GetAnswerText(answers.FirstOrDefault(a => a.HeadingId == HeadingId && a.QuestionId == questionId), hasActiveOverride);
+        return string.IsNullOrWhiteSpace(text) ? "0" : text;
+    }
+
+    /// <summary>
+    /// Stored text of one answer, "" when there is none. With an active override an entered
+    /// override value is read instead.
+    /// </summary>
+    public static string GetAnswerText(Answer? answer, bool hasActiveOverride)
+    {
+        if (answer == null) return "";
         if (hasActiveOverride && (answer.OverrideTypeDec != null || answer.OverrideTypeInt != null || !string.IsNullOrEmpty(answer.OverrideTypeVarChar)))
-            return _ValueText(answer.OverrideTypeDec, answer.OverrideTypeInt, answer.OverrideTypeVarChar);
-        return _ValueText(answer.TypeDec, answer.TypeInt, answer.TypeVarChar);
+            return answer.OverrideTypeDec?.ToString(CultureInfo.InvariantCulture) ?? answer.OverrideTypeInt?.ToString(CultureInfo.InvariantCulture) ?? answer.OverrideTypeVarChar;
+        return answer.TypeDec?.ToString(CultureInfo.InvariantCulture) ?? answer.TypeInt?.ToString(CultureInfo.InvariantCulture) ?? answer.TypeVarChar ?? "";
     }
 
     /// <summary>
@@ -67,7 +75,7 @@ public partial class Heading
 
         decimal total = answers
             .Where(a => a.HeadingId == HeadingId && a.QuestionId == question.QuestionId)
-            .Sum(a => decimal.TryParse(_ValueText(a.TypeDec, a.TypeInt, a.TypeVarChar), NumberStyles.Any, CultureInfo.InvariantCulture, out var value) ? value : 0);
+            .Sum(a => decimal.TryParse(GetAnswerText(a, false), NumberStyles.Any, CultureInfo.InvariantCulture, out var value) ? value : 0);
         return total.ToString(CultureInfo.InvariantCulture);
     }
 
@@ -79,14 +87,5 @@ public partial class Heading
             COPOSWeb.Enums.GroupTypeEnum.Headings => item.HeadingId == HeadingId,
             _ => item.QuestionId == questionId && item.HeadingId == HeadingId
         };
-    }
-
-    private static string _ValueText(decimal? typeDec, int? typeInt, string? typeVarChar)
-    {
-        if (typeDec != null)
-            return typeDec.Value.ToString(CultureInfo.InvariantCulture);
-        if (typeInt != null)
-            return typeInt.Value.ToString(CultureInfo.InvariantCulture);
-        return string.IsNullOrWhiteSpace(typeVarChar) ? "0" : typeVarChar;
     }
 }

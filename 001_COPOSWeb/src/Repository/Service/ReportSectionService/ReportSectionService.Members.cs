@@ -127,18 +127,6 @@ namespace COPOSWeb.Repository.Service.ReportSectionService
 
         private static AnswerTypeEnum _GetAnswerType(Heading heading) => (AnswerTypeEnum?)heading.AnswerTypeId ?? AnswerTypeEnum.Integer;
 
-        /// <summary>
-        /// Stored text of one answer, "" when there is none. With an active override an entered
-        /// override value is read instead.
-        /// </summary>
-        private static string _GetAnswerText(Answer? answer, bool hasActiveOverride)
-        {
-            if (answer == null) return "";
-            if (hasActiveOverride && (answer.OverrideTypeDec != null || answer.OverrideTypeInt != null || !string.IsNullOrEmpty(answer.OverrideTypeVarChar)))
-                return answer.OverrideTypeDec?.ToString(CultureInfo.InvariantCulture) ?? answer.OverrideTypeInt?.ToString(CultureInfo.InvariantCulture) ?? answer.OverrideTypeVarChar;
-            return answer.TypeDec?.ToString(CultureInfo.InvariantCulture) ?? answer.TypeInt?.ToString(CultureInfo.InvariantCulture) ?? answer.TypeVarChar ?? "";
-        }
-
         private static decimal _ToDecimal(string? text) =>
             decimal.TryParse(text, NumberStyles.Any, CultureInfo.InvariantCulture, out var value) ? value : 0;
 
@@ -285,7 +273,7 @@ namespace COPOSWeb.Repository.Service.ReportSectionService
                     return autoComplete.RightGroupNavigation!.GetValue(h.HeadingId, q.QuestionId, allQuestions, allHeadings, allAnswers, c.HasActiveOverride, c.AutoCompletes, isAggregate).ToString(CultureInfo.InvariantCulture);
                 if (isAggregate)
                     return _GetAnswerType(h) == AnswerTypeEnum.Text ? "" : h.GetAggregateAnswer(q, c.Questions, c.Headings, c.AutoCompletes, c.Answers);
-                return _GetAnswerText(c.Answers.FirstOrDefault(a => a.QuestionId == q.QuestionId && a.HeadingId == h.HeadingId), c.HasActiveOverride);
+                return Heading.GetAnswerText(c.Answers.FirstOrDefault(a => a.QuestionId == q.QuestionId && a.HeadingId == h.HeadingId), c.HasActiveOverride);
             }
 
             if (model.IsNarrativeSection)
@@ -465,7 +453,7 @@ namespace COPOSWeb.Repository.Service.ReportSectionService
                 var previousQuestion = c.PreviousYearQuestions.FirstOrDefault(q => q.QuestionId == map.LastQuestionId);
                 if (c.IsAggregate && heading != null && previousQuestion != null)
                     return _ToDecimal(heading.GetAggregateAnswer(previousQuestion, c.PreviousYearQuestions, c.PreviousYearHeadings, c.PreviousYearAutoCompletes, c.PreviousYearAnswers));
-                return c.PreviousYearAnswers.Where(a => a.QuestionId == map.LastQuestionId && a.HeadingId == map.LastHeadingId).Sum(a => _ToDecimal(_GetAnswerText(a, false)));
+                return c.PreviousYearAnswers.Where(a => a.QuestionId == map.LastQuestionId && a.HeadingId == map.LastHeadingId).Sum(a => _ToDecimal(Heading.GetAnswerText(a, false)));
             }
             string Variance(decimal previous, decimal current) =>
                 previous == 0 ? (current == 0 ? "0%" : "N/A") : ((current - previous) / previous).ToString("P0", CultureInfo.InvariantCulture);
@@ -625,7 +613,7 @@ namespace COPOSWeb.Repository.Service.ReportSectionService
             var autoCompleted = model.Questions.SelectMany(q => q.Cells.SelectMany(x => x.Inputs).Where(i => i.IsAutoCompleted).Select(i => (q.QuestionId, Input: i))).ToList();
             foreach (var (questionId, input) in autoCompleted)
             {
-                var stored = _GetAnswerText(c.Answers.FirstOrDefault(a => a.QuestionId == questionId && a.HeadingId == input.HeadingId), c.HasActiveOverride);
+                var stored = Heading.GetAnswerText(c.Answers.FirstOrDefault(a => a.QuestionId == questionId && a.HeadingId == input.HeadingId), c.HasActiveOverride);
                 if (_ToDecimal(stored) != _ToDecimal(input.RawAnswer) || stored == "")
                     _StoreAnswer(c.AgencyId, (int)sectionParams.ReportId!, questionId, c.Headings.Single(h => h.HeadingId == input.HeadingId), input.RawAnswer, c.HasActiveOverride);
             }
@@ -1013,7 +1001,7 @@ namespace COPOSWeb.Repository.Service.ReportSectionService
             var headings = _context.Headings.Where(h => sectionIds.Contains((int)h.SectionId)).OrderBy(h => h.Horder).ToList();
             var questionIds = questions.Select(q => q.QuestionId).ToList();
             var answers = _context.Answers.Where(a => questionIds.Contains(a.QuestionId)).ToList();
-            string Answer(int agencyId, int questionId, int headingId) => _GetAnswerText(answers.FirstOrDefault(a => a.AgencyId == agencyId && a.QuestionId == questionId && a.HeadingId == headingId), false);
+            string Answer(int agencyId, int questionId, int headingId) => Heading.GetAnswerText(answers.FirstOrDefault(a => a.AgencyId == agencyId && a.QuestionId == questionId && a.HeadingId == headingId), false);
             return new AggregateNarrativeReportViewModel
             {
                 FontMultiplier = fontMultiplier,
@@ -1054,12 +1042,12 @@ namespace COPOSWeb.Repository.Service.ReportSectionService
             var rows = _context.Answers.Include(a => a.Agency).Include(a => a.Heading).ThenInclude(h => h.Section).ThenInclude(s => s.Part)
                 .Where(a => a.Heading.HeadingTypeId == (int)HeadingTypeEnum.AdditionalIndicator && a.Heading.Section.Part.ReportId == reportId)
                 .ToList()
-                .Where(a => _GetAnswerText(a, false) != "")
+                .Where(a => Heading.GetAnswerText(a, false) != "")
                 .OrderBy(a => a.Heading.Section.Part.LinkOrder).ThenBy(a => a.Heading.Section.Sorder).ThenBy(a => a.Agency.AgencyName);
             return new AdditionalIndicatorReportViewModel
             {
                 ReportName = _context.Reports.Single(r => r.ReportId == reportId).Name ?? "",
-                Answers = rows.Select(a => new AdditionalIndicatorReportAnswerViewModel { SectionName = a.Heading.Section.Sname ?? "", AgencyName = a.Agency.AgencyName ?? "", Answer = _GetAnswerText(a, false) }).ToList()
+                Answers = rows.Select(a => new AdditionalIndicatorReportAnswerViewModel { SectionName = a.Heading.Section.Sname ?? "", AgencyName = a.Agency.AgencyName ?? "", Answer = Heading.GetAnswerText(a, false) }).ToList()
             };
         }
 
@@ -1103,7 +1091,7 @@ namespace COPOSWeb.Repository.Service.ReportSectionService
                 foreach (var question in section.Questions.OrderBy(q => q.Qorder))
                 {
                     var (enrolled, target, achieving) = _GetFnpiValues(section.Headings.ToList(), quarter,
-                        h => answers.Where(a => a.QuestionId == question.QuestionId && a.HeadingId == h.HeadingId).Sum(a => _ToDecimal(_GetAnswerText(a, false))));
+                        h => answers.Where(a => a.QuestionId == question.QuestionId && a.HeadingId == h.HeadingId).Sum(a => _ToDecimal(Heading.GetAnswerText(a, false))));
                     if (enrolled == 0 && target == 0 && achieving == 0)
                     {
                         sectionModel.NonReportedQuestions.Add(question.Qtext ?? "");
