@@ -25,6 +25,8 @@ for _ in $(seq 1 120); do curl -s -o /dev/null http://127.0.0.1:5000/ && break; 
 export PGPASSWORD=copos
 sample_loaded=$(psql -h 127.0.0.1 -U copos -d copos -tAc "SELECT 1 FROM \"Agencies\" WHERE \"AgencyName\" = 'Keystone Valley Community Action'")
 if [ -z "$sample_loaded" ]; then
-    psql -h 127.0.0.1 -U copos -d copos -q -o /dev/null -v ON_ERROR_STOP=1 -f stubs/sample-data.sql -f stubs/sample-data-wap.sql -f stubs/sample-questionnaire.sql
+    files=(-f stubs/sample-data.sql)
+    for f in stubs/sample-*.sql; do [ "$f" = stubs/sample-data.sql ] || files+=(-f "$f"); done
+    psql -h 127.0.0.1 -U copos -d copos -q -o /dev/null -v ON_ERROR_STOP=1 "${files[@]}"
 fi
 wait "${pids[2]}"
