@@ -27,6 +27,7 @@ using COPOSWeb.Repository.Service.InitiativeHighlightsService;
 using COPOSWeb.Repository.Service.InitiativeManagementService;
 using COPOSWeb.Repository.Service.OrganizationManagementService;
 using COPOSWeb.Repository.Service.OsDocumentService;
+using COPOSWeb.Repository.Service.OverrideService;
 using COPOSWeb.Repository.Service.ProductionPlanService;
 using COPOSWeb.Repository.Service.QualityControlInspectorService;
 using COPOSWeb.Repository.Service.ReportIntegrityService;
@@ -103,6 +104,7 @@ builder.Services.AddScoped<IInitiativeHighlightsService, InitiativeHighlightsSer
 builder.Services.AddScoped<IInitiativeManagementService, InitiativeManagementService>();
 builder.Services.AddScoped<IOrganizationManagementService, OrganizationManagementService>();
 builder.Services.AddScoped<IOsDocumentService, OsDocumentService>();
+builder.Services.AddScoped<IOverrideService, OverrideService>();
 builder.Services.AddScoped<IProductionPlanService, ProductionPlanService>();
 builder.Services.AddScoped<IQualityControlInspectorService, QualityControlInspectorService>();
 builder.Services.AddScoped<IReportIntegrityService, ReportIntegrityService>();
