@@ -54,6 +54,9 @@ public class PagesTests : IClassFixture<CoposFactory>
     [InlineData("/Admin/ManageDiscretionaryQuestions", "tbodyDisposedQuestions")]
     [InlineData("/Admin/InitiativeHighlights", "partnerTotals")]
     [InlineData("/Admin/InitiativeDashboard", "byDurationAndYear")]
+    [InlineData("/Admin/ReviewOverrides", "tblChanges")]
+    [InlineData("/Admin/ReviewApprovedOverrides", "agencySelect")]
+    [InlineData("/Auth/ReportOverride", "btnStart")]
     [InlineData("/lib/jquery.min.js", "jQuery")]
     [InlineData("/js/moment.js", "moment")]
     public async Task PageOpensWithItsContent(string url, string content)
