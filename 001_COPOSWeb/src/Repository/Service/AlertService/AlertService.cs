@@ -245,6 +245,7 @@ namespace COPOSWeb.Repository.Service.AlertService
                 {
                     allowedAlertTypes.Add((int)AlertType.MelbenexOsAlert);
                     allowedAlertTypes.Add((int)AlertType.MelbenexOverrideRecieved);
+                    allowedAlertTypes.Add((int)AlertType.ExecutiveDirectorOverrideAlert);
                     allowedAlertTypes.Add((int)AlertType.AgencyWorkPlanReturned);
                     allowedAlertTypes.Add((int)AlertType.AgencyOsAlert);
                     allowedAlertTypes.Add((int)AlertType.AgencyQuestionnaireReturned);

@@ -139,6 +139,7 @@ namespace COPOSWeb.Repository.Service.NavigationService
             {
                 links.Add(_SubLink("Board and Key Staff", "/Auth/BoardAndKeyStaffManagement", "Board members, key staff and subcontractors", true, currentUrl));
                 links.Add(_SubLink("Status Report", "/Auth/StatusReport", "Integrity of the report's answers", true, currentUrl));
+                links.Add(_SubLink("Report Override", "/Auth/ReportOverride", "Change the answers of a submitted quarter", true, currentUrl));
             }
             else
             {
