@@ -13,7 +13,7 @@ namespace COPOSWeb.Repository.Service.OverrideService
     /// <summary>
     /// An override reopens an agency's submitted quarter: while it is active the section answers
     /// it changes are kept in the answers' override fields beside the submitted values (see
-    /// ReportSectionService). The agency justifies and submits it; the State Office approves it
+    /// ReportSectionService), and initiatives made meanwhile are override initiatives. The agency justifies and submits it; the State Office approves it
     /// (the override values become the answers, each change is kept as override history and the
     /// quarter is submitted again) or sends it back, with send-back items naming the questions to
     /// look at. The State Office may also send items back to an agency that has no override: the
@@ -116,6 +116,14 @@ namespace COPOSWeb.Repository.Service.OverrideService
                 .Where(a => Heading.GetAnswerText(a, true) != Heading.GetAnswerText(a, false))
                 .ToList();
 
+        /// <summary>
+        /// Initiatives the agency made in the report while the override was active (see
+        /// InitiativeManagementService): they stay override initiatives until it is approved.
+        /// </summary>
+        private List<M3CommunityLevelInitiative> _GetCreatedInitiatives(int agencyId, int reportId) =>
+            _context.M3CommunityLevelInitiatives.Where(i => i.AgencyId == agencyId && i.IsOverrideInitiative == true && i.Disposed != 1
+                && i.M3CommunityDetails.Any(d => d.ReportId == reportId)).OrderBy(i => i.InitiativeName).ToList();
+
         private static string _Display(string value) => WebUtility.HtmlEncode(value == "" ? "(blank)" : value);
 
         private static OverrideChangeViewModel _GetChange(Answer answer, int agencyId, int reportId)
@@ -143,6 +151,16 @@ namespace COPOSWeb.Repository.Service.OverrideService
         {
             var questionIds = changes.Select(a => a.QuestionId).Concat(sendBackItems.Select(s => s.QuestionId)).Distinct().ToList();
             var questions = _context.Questions.Include(q => q.Section).ThenInclude(s => s!.Part).Where(q => questionIds.Contains(q.QuestionId)).ToList();
+            var initiatives = _GetCreatedInitiatives(agencyId, reportId).Select(i => new OverrideItemViewModel
+            {
+                PartName = "Initiatives",
+                SectionName = "",
+                ItemName = i.InitiativeName ?? "",
+                ItemNameDisplayHtml = WebUtility.HtmlEncode(i.InitiativeName ?? ""),
+                LinkHref = $"/Auth/PrintReport?reportId={reportId}&initiativeId={i.Id}",
+                Changes = [new OverrideChangeViewModel { ItemName = "Initiative", CurrentValue = "", OverrideValue = "Created", ChangeDisplayHtml = "Created",
+                    Revert = new RevertOverrideChangeDTO { AgencyId = agencyId, ReportId = reportId, CreatedInitiativeId = i.Id } }]
+            });
             return questions
                 .OrderBy(q => q.Section!.Part.LinkOrder).ThenBy(q => q.Section!.Sorder).ThenBy(q => q.Qorder)
                 .Select(q =>
@@ -163,7 +181,7 @@ namespace COPOSWeb.Repository.Service.OverrideService
                         LinkHref = $"/Auth/PrintReport?sectionId={q.SectionId}",
                         Changes = changes.Where(a => a.QuestionId == q.QuestionId).OrderBy(a => a.Heading.Horder).Select(a => _GetChange(a, agencyId, reportId)).ToList()
                     };
-                }).ToList();
+                }).Concat(initiatives).ToList();
         }
 
         private static List<AgencyDTO> _ToAgencyDTOs(IEnumerable<Agency> agencies) =>
@@ -310,6 +328,7 @@ namespace COPOSWeb.Repository.Service.OverrideService
             if (!_GetOverrideViewModel(id, reportId, false, user).CanDiscardOverride) throw new Exception("Invalid Permissions");
             var o = _GetOverrideWithStatus(id, reportId, OverrideStatus.Active);
             _GetChangedAnswers(id, reportId).ForEach(_RevertAnswer);
+            _GetCreatedInitiatives(id, reportId).ForEach(i => i.Disposed = 1);
             o.Status = (int)OverrideStatus.Inactive;
             o.Justification = "";
             _context.SaveChanges();
@@ -328,7 +347,8 @@ namespace COPOSWeb.Repository.Service.OverrideService
         }
 
         /// <summary>
-        /// Each answer change named goes back to the submitted answer.
+        /// Each answer change named goes back to the submitted answer; an initiative made under
+        /// the override is disposed.
         /// </summary>
         public OverrideViewModel RevertChanges(int? agencyId, int reportId, List<RevertOverrideChangeDTO> revertOverrideChangeDTOs, Guid userLoginGuid)
         {
@@ -337,8 +357,12 @@ namespace COPOSWeb.Repository.Service.OverrideService
             if (user.AgencyId != id) throw new Exception("Invalid Permissions");
             _GetOverrideWithStatus(id, reportId, OverrideStatus.Active);
             var changes = _GetChangedAnswers(id, reportId);
+            var initiatives = _GetCreatedInitiatives(id, reportId);
             foreach (var revert in revertOverrideChangeDTOs ?? [])
+            {
                 changes.Where(a => a.QuestionId == revert.ChangedAnswerQuestionId && a.HeadingId == revert.ChangedAnswerHeadingId).ToList().ForEach(_RevertAnswer);
+                initiatives.Where(i => i.Id == revert.CreatedInitiativeId).ToList().ForEach(i => i.Disposed = 1);
+            }
             _context.SaveChanges();
             return _GetOverrideViewModel(id, reportId, false, user);
         }
@@ -353,7 +377,7 @@ namespace COPOSWeb.Repository.Service.OverrideService
             if (string.IsNullOrWhiteSpace(o.Justification)) reasons.Add("Enter a justification for the override.");
             var changes = _GetChangedAnswers(o.AgencyId, o.ReportId);
             var sendBackItems = _context.SendBackItems.Where(s => s.OverrideId == o.OverrideId).ToList();
-            if (!changes.Any() && !sendBackItems.Any()) reasons.Add("The override changes no answer.");
+            if (!changes.Any() && !sendBackItems.Any() && !_GetCreatedInitiatives(o.AgencyId, o.ReportId).Any()) reasons.Add("The override changes no answer.");
             if (sendBackItems.Any(s => !s.Updated)) reasons.Add("Update the answers of every item the State Office sent back.");
             var sectionIds = changes.Select(a => (int)a.Question.SectionId!).Distinct().ToList();
             var quarter = (int)_GetOverrideQuarter(report);
@@ -444,6 +468,11 @@ namespace COPOSWeb.Repository.Service.OverrideService
                 });
                 (answer.TypeInt, answer.TypeDec, answer.TypeVarChar) = (answer.OverrideTypeInt, answer.OverrideTypeDec, answer.OverrideTypeVarChar);
                 (answer.OverrideTypeInt, answer.OverrideTypeDec, answer.OverrideTypeVarChar) = (null, null, null);
+            }
+            foreach (var initiative in _GetCreatedInitiatives(agencyId, reportId))
+            {
+                o.OverrideHistories.Add(new OverrideHistory { ModuleName = "Initiatives", SectionName = "", ItemName = initiative.InitiativeName ?? "", CurrentValue = "", OverrideValue = "Created" });
+                initiative.IsOverrideInitiative = null;
             }
             // Override values equal to the submitted ones are no change; they are cleared too.
             foreach (var answer in _context.Answers.Where(a => a.AgencyId == agencyId && a.ReportId == reportId && (a.OverrideTypeInt != null || a.OverrideTypeDec != null || a.OverrideTypeVarChar != null)))
