@@ -106,5 +106,25 @@ namespace COPOSWeb.Controllers
         {
             return View();
         }
+
+        public IActionResult ReportSection()
+        {
+            return View();
+        }
+
+        public IActionResult ReportSubmission()
+        {
+            return View();
+        }
+
+        public IActionResult DownloadReports()
+        {
+            return View();
+        }
+
+        public IActionResult AgencyDataWheel()
+        {
+            return View();
+        }
     }
 }

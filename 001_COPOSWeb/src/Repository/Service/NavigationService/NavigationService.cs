@@ -79,7 +79,7 @@ namespace COPOSWeb.Repository.Service.NavigationService
             }
             if (!user.IsUserType(UserTypeEnum.User) || user.WorkPlanReadAccess == true || user.WorkPlanWriteAccess == true)
                 model.Trees.Add(_GetWorkPlanTree(report, agency, currentUrl));
-            model.Trees.Add(_GetOrganizationTree(report, currentUrl));
+            model.Trees.Add(_GetOrganizationTree(report, seesAllAgencies, currentUrl));
             return model;
         }
 
@@ -105,8 +105,10 @@ namespace COPOSWeb.Repository.Service.NavigationService
                 Text = p.LinkName ?? p.Ptext,
                 Tooltip = p.Ptext,
                 EmptyText = "This part has no sections.",
-                Links = p.Sections.OrderBy(s => s.Sorder).Select(s => _SubLink(s.LinkName ?? s.Sname, $"/Auth/PrintReport?sectionId={s.SectionId}",
-                    s.Stext, completed.Contains(s.SectionId), currentUrl)).ToList(),
+                // A part without sections holds the agency's initiatives.
+                Links = p.Sections.Any() ? p.Sections.OrderBy(s => s.Sorder).Select(s => _SubLink(s.LinkName ?? s.Sname, $"/Auth/ReportSection?sectionId={s.SectionId}",
+                    s.Stext, completed.Contains(s.SectionId), currentUrl)).ToList()
+                    : [_SubLink("Initiatives", $"/Auth/ReportSection?partId={p.PartId}", "The agency's initiative reports", true, currentUrl)],
             }).ToList();
         }
 
@@ -132,11 +134,14 @@ namespace COPOSWeb.Repository.Service.NavigationService
             return tree;
         }
 
-        private NavigationTreeViewModel _GetOrganizationTree(Report report, string currentUrl)
+        private NavigationTreeViewModel _GetOrganizationTree(Report report, bool seesAllAgencies, string currentUrl)
         {
             var links = new List<NavigationSubLinkViewModel>();
             if (report.WorkTypeId == (int)WorkTypeEnum.CSBG)
             {
+                links.Add(_SubLink("Report Submission", "/Auth/ReportSubmission", "Status and submission of the quarter", true, currentUrl));
+                if (seesAllAgencies)
+                    links.Add(_SubLink("Agency Data Wheel", "/Auth/AgencyDataWheel", "Every agency's expenditures and outcomes as a spreadsheet", true, currentUrl));
                 links.Add(_SubLink("Board and Key Staff", "/Auth/BoardAndKeyStaffManagement", "Board members, key staff and subcontractors", true, currentUrl));
                 links.Add(_SubLink("Status Report", "/Auth/StatusReport", "Integrity of the report's answers", true, currentUrl));
             }
@@ -145,6 +150,7 @@ namespace COPOSWeb.Repository.Service.NavigationService
                 links.Add(_SubLink("Vehicles and Equipment", "/Auth/VehicleEquipmentManagement", "Inventory and disposal requests", true, currentUrl));
                 links.Add(_SubLink("Quality Control Inspectors", "/Auth/QualityControlInspectors", "", true, currentUrl));
             }
+            links.Add(_SubLink("Download Reports", "/Auth/DownloadReports", "Printable reports", true, currentUrl));
             if (report.AllowDiscretionaryRequests == true)
                 links.Add(_SubLink("Discretionary Requests", "/Auth/ManageDiscretionaryRequests", "Requests for additional funding", true, currentUrl));
             return new NavigationTreeViewModel { Text = "Organization", Tooltip = "", EmptyText = "", Links = links };

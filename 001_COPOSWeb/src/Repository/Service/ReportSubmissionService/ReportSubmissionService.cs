@@ -80,7 +80,7 @@ namespace COPOSWeb.Repository.Service.ReportSubmissionService
                     var modified = modifieds.FirstOrDefault(m => m.SectionId == s.SectionId);
                     var completed = completeds.FirstOrDefault(m => m.SectionId == s.SectionId);
                     var applicable = s.Headings.Any(h => h.QuestionType == (int)quarter || h.QuestionType == (int)QuestionTypeEnum.None || h.QuestionType == (int)QuestionTypeEnum.GenericCheckboxList);
-                    return Item($"/Auth/PrintReport?reportId={report.ReportId}&agencyId={agencyId}&sectionId={s.SectionId}", s.LinkName ?? s.Sname ?? "",
+                    return Item($"/Auth/ReportSection?reportId={report.ReportId}&agencyId={agencyId}&sectionId={s.SectionId}", s.LinkName ?? s.Sname ?? "",
                         applicable, modified?.Valid == true && completed != null && completed.Date >= modified.Date, modified != null);
                 }).ToList()
             }).ToList();
@@ -96,7 +96,7 @@ namespace COPOSWeb.Repository.Service.ReportSubmissionService
                     Items = initiatives.Select(i =>
                     {
                         var lastSave = lastSaves.Where(m => m.InitiativeId == i.Id).MaxBy(m => m.Date);
-                        return Item($"/Auth/PrintReport?reportId={report.ReportId}&agencyId={agencyId}&initiativeId={i.Id}", i.InitiativeName ?? "",
+                        return Item($"/Auth/ReportSection?reportId={report.ReportId}&agencyId={agencyId}&initiativeId={i.Id}", i.InitiativeName ?? "",
                             quarter == ReportQuarter.Fourth && i.GetProjectYear(report) > 0, lastSave?.Valid == 1, lastSave != null);
                     }).ToList()
                 });
