@@ -169,12 +169,19 @@ public class DashboardTests : IClassFixture<CoposFactory>
         var menu = await _Get(userClient, $"/api/Navigation/GetNavigation?reportId={_reportId}&currentUrl=/Auth/Dashboard");
         Assert.True((bool)menu["showNoReportPermissionsMessage"]!);
         Assert.Equal(new[] { "Organization" }, menu["trees"]!.AsArray().Select(t => (string)t!["text"]!));
+        Assert.DoesNotContain(menu["trees"]![0]!["links"]!.AsArray(), l => (string)l!["url"]! == "/Auth/AgencyDataWheel");
         Assert.Equal(HttpStatusCode.InternalServerError, (await userClient.GetAsync($"/api/Navigation/GetAdminViewModel?reportId={_reportId}&userLoginGuid={userToken}")).StatusCode);
 
         var (adminClient, adminToken, _) = _User(UserTypeEnum.SystemAdministrator);
         menu = await _Get(adminClient, $"/api/Navigation/GetNavigation?reportId={_reportId}&currentUrl=/Auth/Dashboard");
         Assert.Contains(menu["mainLinks"]!.AsArray(), l => (string)l!["url"]! == "/Admin/Admin");
         Assert.Equal(new[] { "Module 2", "Module 4", "Work Plan", "Organization" }, menu["trees"]!.AsArray().Select(t => (string)t!["text"]!));
+        // Section links open the entry page, a part without sections its initiatives; the data
+        // wheel is for those who see every agency.
+        var trees = menu["trees"]!.AsArray();
+        Assert.StartsWith("/Auth/ReportSection?sectionId=", (string)trees[0]!["links"]![0]!["url"]!);
+        Assert.StartsWith("/Auth/ReportSection?partId=", (string)trees[1]!["links"]![0]!["url"]!);
+        Assert.Contains(trees[3]!["links"]!.AsArray(), l => (string)l!["url"]! == "/Auth/AgencyDataWheel");
         var admin = await _Get(adminClient, $"/api/Navigation/GetAdminViewModel?reportId={_reportId}&userLoginGuid={adminToken}");
         Assert.Equal((2024, false, false), ((int)admin["reportYear"]!, (bool)admin["adminChangesLocked"]!, (bool)admin["loggedInUserHasPromotedRoles"]!));
     }
