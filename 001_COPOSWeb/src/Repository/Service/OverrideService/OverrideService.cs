@@ -157,7 +157,7 @@ namespace COPOSWeb.Repository.Service.OverrideService
                 SectionName = "",
                 ItemName = i.InitiativeName ?? "",
                 ItemNameDisplayHtml = WebUtility.HtmlEncode(i.InitiativeName ?? ""),
-                LinkHref = $"/Auth/PrintReport?reportId={reportId}&initiativeId={i.Id}",
+                LinkHref = $"/Auth/ReportSection?reportId={reportId}&initiativeId={i.Id}",
                 Changes = [new OverrideChangeViewModel { ItemName = "Initiative", CurrentValue = "", OverrideValue = "Created", ChangeDisplayHtml = "Created",
                     Revert = new RevertOverrideChangeDTO { AgencyId = agencyId, ReportId = reportId, CreatedInitiativeId = i.Id } }]
             });
@@ -178,7 +178,7 @@ namespace COPOSWeb.Repository.Service.OverrideService
                         SendBackItemId = sendBackItem?.Id,
                         MelbenexNote = sendBackItem?.MelbenexNote ?? "",
                         QuestionId = q.QuestionId,
-                        LinkHref = $"/Auth/PrintReport?sectionId={q.SectionId}",
+                        LinkHref = $"/Auth/ReportSection?sectionId={q.SectionId}",
                         Changes = changes.Where(a => a.QuestionId == q.QuestionId).OrderBy(a => a.Heading.Horder).Select(a => _GetChange(a, agencyId, reportId)).ToList()
                     };
                 }).Concat(initiatives).ToList();
