@@ -46,6 +46,7 @@ using COPOSWeb.Repository.Service.UserLoginService;
 using COPOSWeb.Repository.Service.SubContractorManagementService;
 using COPOSWeb.Repository.Service.VehicleEquipmentManagementService;
 using COPOSWeb.Repository.Service.WapBudgetSubmissionService;
+using COPOSWeb.Repository.Service.WorkPlanAllocationService;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Diagnostics;
 using NLog.Web;
@@ -122,6 +123,7 @@ builder.Services.AddScoped<IUserLoginService, UserLoginService>();
 builder.Services.AddScoped<ISubContractorManagementService, SubContractorManagementService>();
 builder.Services.AddScoped<IVehicleEquipmentManagementService, VehicleEquipmentManagementService>();
 builder.Services.AddScoped<IWapBudgetSubmissionService, WapBudgetSubmissionService>();
+builder.Services.AddScoped<IWorkPlanAllocationService, WorkPlanAllocationService>();
 
 var app = builder.Build();
 
