@@ -42,6 +42,7 @@ public class PagesTests : IClassFixture<CoposFactory>
     [InlineData("/Admin/YearToYearManagement", "tbodyYearToYearMaps")]
     [InlineData("/Admin/ReviewAgencyDiscretionaryRequests", "divDiscretionaryRequests")]
     [InlineData("/Admin/ReviewAgencyWorkPlans", "divWorkPlans")]
+    [InlineData("/Admin/WorkPlanAllocationManagement", "WorkPlanAllocation/GetWorkPlanAllocationManagementViewModel")]
     [InlineData("/Admin/ActiveUsers", "tbodyActiveUsers")]
     [InlineData("/Admin/RiskLevelManagement", "reportYear")]
     [InlineData("/Admin/MonitoringLetterParagraphs", "btnInsert")]
