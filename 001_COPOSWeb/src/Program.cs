@@ -7,6 +7,11 @@ using COPOSWeb.Repository.Service.AgencyMonitoringService;
 using COPOSWeb.Repository.Service.AgencyQuestionnaireService;
 using COPOSWeb.Repository.Service.AgencyDataWheelService;
 using COPOSWeb.Repository.Service.AgencyService;
+using COPOSWeb.Repository.Service.AgencyQuestionnaireInitializationService;
+using COPOSWeb.Repository.Service.BannerMessageService;
+using COPOSWeb.Repository.Service.BlastEmailService;
+using COPOSWeb.Repository.Service.CfdaManagementService;
+using COPOSWeb.Repository.Service.DailyScriptService;
 using COPOSWeb.Repository.Service.AlertService;
 using COPOSWeb.Repository.Service.BoardManagementService;
 using COPOSWeb.Repository.Service.DiscretionaryRequestService;
@@ -122,6 +127,11 @@ builder.Services.AddScoped<IUserLoginService, UserLoginService>();
 builder.Services.AddScoped<ISubContractorManagementService, SubContractorManagementService>();
 builder.Services.AddScoped<IVehicleEquipmentManagementService, VehicleEquipmentManagementService>();
 builder.Services.AddScoped<IWapBudgetSubmissionService, WapBudgetSubmissionService>();
+builder.Services.AddScoped<IAgencyQuestionnaireInitializationService, AgencyQuestionnaireInitializationService>();
+builder.Services.AddScoped<IBannerMessageService, BannerMessageService>();
+builder.Services.AddScoped<IBlastEmailService, BlastEmailService>();
+builder.Services.AddScoped<ICfdaManagementService, CfdaManagementService>();
+builder.Services.AddScoped<IDailyScriptService, DailyScriptService>();
 
 var app = builder.Build();
 

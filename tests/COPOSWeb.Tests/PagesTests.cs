@@ -54,6 +54,12 @@ public class PagesTests : IClassFixture<CoposFactory>
     [InlineData("/Admin/ManageDiscretionaryQuestions", "tbodyDisposedQuestions")]
     [InlineData("/Admin/InitiativeHighlights", "partnerTotals")]
     [InlineData("/Admin/InitiativeDashboard", "byDurationAndYear")]
+    [InlineData("/Admin/BannerMessageManagement", "tbodyBannerMessages")]
+    [InlineData("/Admin/EmailAllUsers", "tbodyRecipientTypes")]
+    [InlineData("/Admin/AdminEmailListing", "tbodyAdminEmailUsers")]
+    [InlineData("/Admin/CfdaManagement", "tbodyCfdas")]
+    [InlineData("/Admin/Scripts", "InsertAgencyQuestionnaireQuestions")]
+    [InlineData("/Admin/DailyScriptsTest", "btnQciEndDateNotification")]
     [InlineData("/lib/jquery.min.js", "jQuery")]
     [InlineData("/js/moment.js", "moment")]
     public async Task PageOpensWithItsContent(string url, string content)

@@ -117,5 +117,12 @@ namespace COPOSWeb.Controllers
             _agencyQuestionnaireService.EmailFuelPricesReport(reportId, GetLoggedInUser());
             return Ok();
         }
+
+        /// <summary>
+        /// A one-off script (Admin/Scripts): the report's questionnaire copied from the previous report's.
+        /// </summary>
+        [HttpPost("InsertAgencyQuestionnaireQuestions")]
+        public IActionResult InsertAgencyQuestionnaireQuestions([FromForm] int reportId, [FromServices] IAgencyQuestionnaireInitializationService agencyQuestionnaireInitializationService) =>
+            Ok(agencyQuestionnaireInitializationService.InsertAgencyQuestionnaireQuestions(reportId, GetLoggedInUserGuid().Value));
     }
 }
