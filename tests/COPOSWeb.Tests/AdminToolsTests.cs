@@ -176,7 +176,7 @@ public class AdminToolsTests : IClassFixture<MailFactory>
         Assert.Equal(HttpStatusCode.OK, (await _Post(scheduler, "DailyScripts/RunDailyScripts", ("accessString", accessString))).StatusCode);
         var mail = Assert.Single(_factory.MailsTo(director.Email!));
         Assert.Contains("Near" + _suffix, mail);
-        Assert.Contains("Past" + _suffix + " (QCI Q2): certification ended", mail);
+        Assert.Contains("Past" + _suffix + " (Q2): certification ended", mail);
         Assert.DoesNotContain("Far" + _suffix, mail);
     }
 }

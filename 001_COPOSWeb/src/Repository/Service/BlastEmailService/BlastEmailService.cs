@@ -62,7 +62,8 @@ namespace COPOSWeb.Repository.Service.BlastEmailService
             Directory.CreateDirectory(Path.Combine(_configuration.GetValue<string>("DirectoryRoot") ?? Path.GetTempPath(), "BlastEmailAttachments")).FullName;
 
         /// <summary>
-        /// Each file is kept under a new name that the blast e-mail names in AttachmentNames.
+        /// Each file is kept under its own name in a new folder; "folder/name" is what the blast
+        /// e-mail names in AttachmentNames, and the mail shows the file's own name.
         /// </summary>
         public List<string> UploadAttachments(List<byte[]> fileBytesList, List<string> filenames, User user)
         {
@@ -72,9 +73,10 @@ namespace COPOSWeb.Repository.Service.BlastEmailService
             var names = new List<string>();
             for (int i = 0; i < fileBytesList.Count; i++)
             {
-                string name = Guid.NewGuid().ToString("N") + "_" + Path.GetFileName(filenames[i]);
-                File.WriteAllBytes(Path.Combine(directory, name), fileBytesList[i]);
-                names.Add(name);
+                string folder = Guid.NewGuid().ToString("N");
+                string name = Path.GetFileName(filenames[i]);
+                File.WriteAllBytes(Path.Combine(Directory.CreateDirectory(Path.Combine(directory, folder)).FullName, name), fileBytesList[i]);
+                names.Add(folder + "/" + name);
             }
             return names;
         }
@@ -97,7 +99,7 @@ namespace COPOSWeb.Repository.Service.BlastEmailService
                 throw new Exception("A test e-mail needs its recipient");
 
             var directory = _GetAttachmentsDirectory();
-            var attachmentPaths = (blastEmail.AttachmentNames ?? new List<string>()).Select(n => Path.Combine(directory, Path.GetFileName(n))).ToList();
+            var attachmentPaths = (blastEmail.AttachmentNames ?? new List<string>()).Select(n => Path.Combine(directory, Path.GetFileName(Path.GetDirectoryName(n)), Path.GetFileName(n))).ToList();
             var emailParams = new List<EmailParams>();
             if (blastEmail.IsTestEmail)
             {
@@ -125,7 +127,7 @@ namespace COPOSWeb.Repository.Service.BlastEmailService
                 _emailService.SendEmail(email);
             }
             foreach (var path in attachmentPaths.Where(File.Exists))
-                File.Delete(path);
+                Directory.Delete(Path.GetDirectoryName(path), true);
         }
 
         public BlastEmailViewModel GetBlastEmailViewModel(User user)

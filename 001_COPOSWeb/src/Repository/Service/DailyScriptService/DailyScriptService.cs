@@ -67,7 +67,7 @@ namespace COPOSWeb.Repository.Service.DailyScriptService
                     continue;
                 }
                 var lines = agencyInspectors.OrderBy(i => i.EndDate).ThenBy(i => i.LastName).Select(i =>
-                    $"{i.FirstName} {i.LastName} (QCI {i.QciNo}): certification {(i.EndDate.Value.Date < today ? "ended" : "ends")} {i.EndDate.Value:MM/dd/yyyy}");
+                    $"{i.FirstName} {i.LastName} ({i.QciNo}): certification {(i.EndDate.Value.Date < today ? "ended" : "ends")} {i.EndDate.Value:MM/dd/yyyy}");
                 _emailService.SendEmail(new EmailParams
                 {
                     Recipients = recipients,
