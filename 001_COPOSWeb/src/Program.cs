@@ -132,6 +132,10 @@ using (var scope = app.Services.CreateScope())
 
 app.ConfigureExceptionHandler(app.Services.GetRequiredService<ILog>(), app.Environment);
 app.UseStaticFiles();
+// Uploads (agency logos) are written under DirectoryRoot/wwwroot, so that folder is served too.
+var uploadsRoot = Path.GetFullPath(Path.Combine(app.Configuration.GetValue<string>("DirectoryRoot") ?? "", "wwwroot"));
+Directory.CreateDirectory(uploadsRoot);
+app.UseStaticFiles(new StaticFileOptions { FileProvider = new Microsoft.Extensions.FileProviders.PhysicalFileProvider(uploadsRoot) });
 app.UseRouting();
 
 app.MapControllerRoute(

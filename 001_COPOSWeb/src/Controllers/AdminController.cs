@@ -277,5 +277,15 @@ namespace COPOSWeb.Controllers
         {
             return View();
         }
+
+        public IActionResult AgencyMonitoringDashboard()
+        {
+            return View();
+        }
+
+        public IActionResult AgencyMonitoring()
+        {
+            return View();
+        }
     }
 }

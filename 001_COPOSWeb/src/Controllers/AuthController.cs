@@ -106,5 +106,25 @@ namespace COPOSWeb.Controllers
         {
             return View();
         }
+
+        public IActionResult OrganizationManagement()
+        {
+            return View();
+        }
+
+        public IActionResult UserManagement()
+        {
+            return View();
+        }
+
+        public IActionResult InitiativeManagement()
+        {
+            return View();
+        }
+
+        public IActionResult SearchInitiatives()
+        {
+            return View();
+        }
     }
 }

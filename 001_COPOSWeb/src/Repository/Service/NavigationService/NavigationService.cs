@@ -79,7 +79,7 @@ namespace COPOSWeb.Repository.Service.NavigationService
             }
             if (!user.IsUserType(UserTypeEnum.User) || user.WorkPlanReadAccess == true || user.WorkPlanWriteAccess == true)
                 model.Trees.Add(_GetWorkPlanTree(report, agency, currentUrl));
-            model.Trees.Add(_GetOrganizationTree(report, currentUrl));
+            model.Trees.Add(_GetOrganizationTree(report, user, currentUrl));
             return model;
         }
 
@@ -132,13 +132,23 @@ namespace COPOSWeb.Repository.Service.NavigationService
             return tree;
         }
 
-        private NavigationTreeViewModel _GetOrganizationTree(Report report, string currentUrl)
+        /// <summary>
+        /// The organisation record for those its service lets edit it (not executive directors or
+        /// aggregate readers), users for administrators, initiatives with the CSBG report.
+        /// </summary>
+        private NavigationTreeViewModel _GetOrganizationTree(Report report, User user, string currentUrl)
         {
             var links = new List<NavigationSubLinkViewModel>();
+            if (!user.IsUserType(UserTypeEnum.ExecutiveDirector) && !user.IsUserType(UserTypeEnum.AggregateReadonly))
+                links.Add(_SubLink("Organization Record", "/Auth/OrganizationManagement", "Agency details, board seats, counties and logo", true, currentUrl));
+            if (user.HasHigherPermissionsThan(UserTypeEnum.User))
+                links.Add(_SubLink("User Management", "/Auth/UserManagement", "Users of the agency and access requests", true, currentUrl));
             if (report.WorkTypeId == (int)WorkTypeEnum.CSBG)
             {
                 links.Add(_SubLink("Board and Key Staff", "/Auth/BoardAndKeyStaffManagement", "Board members, key staff and subcontractors", true, currentUrl));
                 links.Add(_SubLink("Status Report", "/Auth/StatusReport", "Integrity of the report's answers", true, currentUrl));
+                links.Add(_SubLink("Initiatives", "/Auth/InitiativeManagement", "The agency's community initiatives", true, currentUrl));
+                links.Add(_SubLink("Search Initiatives", "/Auth/SearchInitiatives", "Search the initiatives of the reports", true, currentUrl));
             }
             else
             {

@@ -58,7 +58,7 @@ namespace COPOSWeb.Repository.Service.OrganizationManagementService
 			}
 			else
 			{
-				var agency = _context.Agencies.Include(a => a.AgencyCounties).Single(a => a.AgencyId == agencyId);
+				var agency = _context.Agencies.Include(a => a.AgencyCounties).ThenInclude(ac => ac.County).Single(a => a.AgencyId == agencyId);
 				model.Agency = new AgencyDTO(agency);
 				model.LogoUrl = agency.GetLogoUrl();
 			}
