@@ -125,6 +125,19 @@ public class DashboardTests : IClassFixture<CoposFactory>
         Assert.Equal((false, _agency.AgencyName), ((bool)masquerade["isAdminDashboard"]!, (string)masquerade["agencyName"]!));
     }
 
+    // The organisation record for all but executive directors and aggregate readers, users for administrators.
+    [Theory]
+    [InlineData(UserTypeEnum.User, "Organization Record,Board and Key Staff,Status Report,Initiatives,Search Initiatives")]
+    [InlineData(UserTypeEnum.ExecutiveDirector, "User Management,Board and Key Staff,Status Report,Initiatives,Search Initiatives")]
+    public async Task OrganizationMenuLinksThePagesTheUserMayUse(UserTypeEnum userType, string links)
+    {
+        var (client, _, _) = _User(userType);
+        var menu = await _Get(client, $"/api/Navigation/GetNavigation?reportId={_reportId}&currentUrl=/Auth/Dashboard");
+
+        var tree = menu["trees"]!.AsArray().Single(t => (string)t!["text"]! == "Organization")!;
+        Assert.Equal(links, string.Join(",", tree["links"]!.AsArray().Select(l => (string)l!["text"]!)));
+    }
+
     [Fact]
     public async Task MenuShowsTheUsersPagesAndABookmarkIsSavedAndRemoved()
     {

@@ -293,7 +293,9 @@ public class OrganizationTests : IClassFixture<CoposFactory>
         await _Ok(client.PostAsync("/api/OrganizationManagement/UploadLogo", logo));
         var model = await _Ok(client.GetAsync($"/api/OrganizationManagement/GetOrganizationManagementViewModel?agencyId={id}"));
         Assert.Equal(counties[1], _List(model.GetProperty("agency"), "agencyCounties").Single().GetProperty("countyId").GetInt32());
+        Assert.Equal("Berks", _List(model.GetProperty("agency"), "agencyCounties").Single().GetProperty("countyName").GetString());
         Assert.Equal($"/Uploads/Agency_Logos/{id}/logo.png", model.GetProperty("logoUrl").GetString());
+        Assert.Equal(new byte[] { 1, 2, 3 }, await client.GetByteArrayAsync(model.GetProperty("logoUrl").GetString()));
         Assert.True(File.Exists(Path.Combine(root, "wwwroot", "Uploads", "Agency_Logos", id.ToString(), "logo.png")));
 
         await _Ok(_Form(client, "/OrganizationManagement/DisposeOrganization", ("agencyId", id)));

@@ -54,6 +54,12 @@ public class PagesTests : IClassFixture<CoposFactory>
     [InlineData("/Admin/ManageDiscretionaryQuestions", "tbodyDisposedQuestions")]
     [InlineData("/Admin/InitiativeHighlights", "partnerTotals")]
     [InlineData("/Admin/InitiativeDashboard", "byDurationAndYear")]
+    [InlineData("/Auth/OrganizationManagement", "orgCounties")]
+    [InlineData("/Auth/UserManagement", "umPendingUsers")]
+    [InlineData("/Auth/InitiativeManagement", "imDisposedInitiatives")]
+    [InlineData("/Auth/SearchInitiatives", "siResults")]
+    [InlineData("/Admin/AgencyMonitoringDashboard", "monitoringDashboard")]
+    [InlineData("/Admin/AgencyMonitoring", "amLetterText")]
     [InlineData("/lib/jquery.min.js", "jQuery")]
     [InlineData("/js/moment.js", "moment")]
     public async Task PageOpensWithItsContent(string url, string content)
