@@ -228,6 +228,8 @@ namespace COPOSWeb.Repository.Service.AlertService
                     allowedAlertTypes.Add((int)AlertType.AgencySendBackReviewNeeded);
                     allowedAlertTypes.Add((int)AlertType.AgencyDiscretionaryRequestReturned);
                     allowedAlertTypes.Add((int)AlertType.AgencyOverrideReturned);
+                    allowedAlertTypes.Add((int)AlertType.AgencyEquipmentDisposalRequestReturned);
+                    allowedAlertTypes.Add((int)AlertType.AgencyVehicleDisposalRequestReturned);
 
                     if (user.OsApprovalDelegation.IsTrue())
                         allowedAlertTypes.Add((int)AlertType.MelbenexOsAlert);
@@ -251,6 +253,8 @@ namespace COPOSWeb.Repository.Service.AlertService
                     allowedAlertTypes.Add((int)AlertType.AgencySendBackReviewNeeded);
                     allowedAlertTypes.Add((int)AlertType.AgencyDiscretionaryRequestReturned);
                     allowedAlertTypes.Add((int)AlertType.AgencyOverrideReturned);
+                    allowedAlertTypes.Add((int)AlertType.AgencyEquipmentDisposalRequestReturned);
+                    allowedAlertTypes.Add((int)AlertType.AgencyVehicleDisposalRequestReturned);
 
                     allowedTimeframeAlertStandardIds = _context.OsStandards
                         .Select(s => (int?)s.StandardId)

@@ -146,7 +146,7 @@ namespace COPOSWeb.Repository.Service.NavigationService
                 links.Add(_SubLink("Quality Control Inspectors", "/Auth/QualityControlInspectors", "", true, currentUrl));
             }
             if (report.AllowDiscretionaryRequests == true)
-                links.Add(_SubLink("Discretionary Requests", "/Auth/ManageDiscretionaryRequests", "Requests for additional funding", true, currentUrl));
+                links.Add(_SubLink("Discretionary Requests", "/Auth/ManageDiscretionaryRequests" + (report.WorkTypeId == (int)WorkTypeEnum.WAP ? $"?productionPlanId={_GetProductionPlanId(report.ReportId)}" : ""), "Requests for additional funding", true, currentUrl));
             return new NavigationTreeViewModel { Text = "Organization", Tooltip = "", EmptyText = "", Links = links };
         }
 
@@ -160,8 +160,15 @@ namespace COPOSWeb.Repository.Service.NavigationService
                 LoggedInUserHasPromotedRoles = user.IsPromotedAdmin(),
                 AdminChangesLocked = report.AdminLock == true,
                 ReportYear = report.StartDate?.Year ?? 0,
+                ProductionPlanId = _GetProductionPlanId(reportId),
             };
         }
+
+        /// <summary>
+        /// The (first) production plan of a WAP report; null for a report without one.
+        /// </summary>
+        private int? _GetProductionPlanId(int reportId) =>
+            _context.ProductionPlans.Where(p => p.ReportId == reportId).OrderBy(p => p.Id).Select(p => (int?)p.Id).FirstOrDefault();
 
         /// <summary>
         /// The page to come back to after signing in again: one bookmark a user, kept for a day.

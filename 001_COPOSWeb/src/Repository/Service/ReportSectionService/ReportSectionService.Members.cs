@@ -208,7 +208,10 @@ namespace COPOSWeb.Repository.Service.ReportSectionService
                 || hasPendingOverride || !c.Agency.IsReportingEntity(report.ReportId) || c.AgencyId != user.AgencyId;
             c.Readonly = c.EditBlocked || locked;
             if (p.Blank)
+            {
                 c.Answers = c.CrossSectionValidationAnswers = c.PreviousYearAnswers = [];
+                c.Notes = [];
+            }
 
             var modified = _context.SectionModifieds.SingleOrDefault(m => m.SectionId == section.SectionId && m.AgencyId == c.AgencyId && m.Quarter == (int)c.ValidationQuarter);
             var completed = _context.SectionCompleteds.SingleOrDefault(s => s.SectionId == section.SectionId && s.AgencyId == c.AgencyId);
@@ -493,7 +496,7 @@ namespace COPOSWeb.Repository.Service.ReportSectionService
             {
                 var initiative = _context.M3CommunityLevelInitiatives.Single(i => i.Id == reportSectionParams.InitiativeId);
                 _GetAgencyId(loggedInUser, initiative.AgencyId);
-                return _GetInitiativeSectionViewModel(initiative, (int)reportSectionParams.ReportId!, loggedInUser);
+                return _GetInitiativeSectionViewModel(initiative, (int)reportSectionParams.ReportId!, loggedInUser, reportSectionParams.Blank);
             }
             return _BuildSection(reportSectionParams, loggedInUser, forRenderingReport).Model;
         }
@@ -547,7 +550,7 @@ namespace COPOSWeb.Repository.Service.ReportSectionService
                     DetailsValid = detail?.Completed == true,
                     Filename = model.Filename
                 });
-                model.InitiativeReports.Add(_GetInitiativeSectionViewModel(initiative, (int)part.ReportId!, loggedInUser));
+                model.InitiativeReports.Add(_GetInitiativeSectionViewModel(initiative, (int)part.ReportId!, loggedInUser, p.Blank));
             }
             return model;
         }
@@ -736,19 +739,25 @@ namespace COPOSWeb.Repository.Service.ReportSectionService
             };
         }
 
-        private ReportSectionViewModel _GetInitiativeSectionViewModel(M3CommunityLevelInitiative initiative, int reportId, User loggedInUser)
+        /// <summary>
+        /// A blank initiative report keeps its indicators without their answers and notes.
+        /// </summary>
+        private ReportSectionViewModel _GetInitiativeSectionViewModel(M3CommunityLevelInitiative initiative, int reportId, User loggedInUser, bool blank = false)
         {
             var report = _context.Reports.Single(r => r.ReportId == reportId);
             var agency = _context.Agencies.Single(a => a.AgencyId == initiative.AgencyId);
             var overrideStatuses = _context.Overrides.Where(o => o.AgencyId == agency.AgencyId && o.ReportId == reportId).Select(o => o.Status).ToList();
             var initiativeReport = GetInitiativeReportViewModel(initiative, report, loggedInUser,
                 overrideStatuses.Contains((int)OverrideStatus.Active), overrideStatuses.Contains((int)OverrideStatus.PendingMelbenexReview));
+            if (blank)
+                initiativeReport.Indicators.ForEach(i => i.TargetAnswer = i.ActualResultAnswer = i.PerformanceTargetAccuracyAnswer = i.BaselineAnswer = i.ExpectedChangeAnswer = i.ActualChangeAnswer = i.Note = null);
             var messages = initiativeReport.Indicators.Where(i => !_IndicatorIsValid(i)).Select(i => $"{i.ShortText}: complete the answers and notes.").ToList();
             return new ReportSectionViewModel
             {
                 InitiativeReport = initiativeReport,
                 Readonly = initiativeReport.IsReadonly,
                 SectionName = initiative.InitiativeName ?? "",
+                Filename = $"{agency.GetShortName(report.WorkTypeId ?? (int)WorkTypeEnum.CSBG)} {report.Name} {initiative.InitiativeName}".Trim() + ".pdf",
                 ReportName = report.Name ?? "",
                 AgencyName = agency.AgencyName ?? "",
                 LoggedInUserName = loggedInUser.GetFullName(),

@@ -80,7 +80,8 @@ namespace COPOSWeb.Repository.Service.ReportService
 
         /// <summary>
         /// The reports of the work types that both the agency and the user have; an agency sees
-        /// those of its reporting range, a system administrator all of them. The bookmark is the
+        /// those of its reporting range, a system administrator and an aggregate read-only user
+        /// (statewide, as in the navigation) all of them. The bookmark is the
         /// user's newest one still in time for one of these reports.
         /// </summary>
         public ReportSelectionViewModel GetReportSelectionViewModel(int? agencyId, Guid userLoginGuid)
@@ -99,11 +100,11 @@ namespace COPOSWeb.Repository.Service.ReportService
             workTypes.ForEach(w => w.Enabled = w.AgencyHasWorkType && w.UserHasWorkType);
 
             var enabledWorkTypeIds = workTypes.Where(w => w.Enabled).Select(w => (int?)w.WorkTypeId).ToList();
-            bool isSystemAdmin = loggedInUser.IsUserType(UserTypeEnum.SystemAdministrator);
+            bool seesAllReports = loggedInUser.IsUserType(UserTypeEnum.SystemAdministrator) || loggedInUser.IsUserType(UserTypeEnum.AggregateReadonly);
             var fundingSources = _context.FundingSources.ToList();
             var reports = _context.Reports.Include(r => r.ReportGrantNumbers).Where(r => enabledWorkTypeIds.Contains(r.WorkTypeId))
                 .OrderByDescending(r => r.StartDate).ThenBy(r => r.WorkTypeId).ToList()
-                .Where(r => isSystemAdmin || agency.IsReportingEntity(r.ReportId)).ToList();
+                .Where(r => seesAllReports || agency.IsReportingEntity(r.ReportId)).ToList();
 
             var reportIds = reports.Select(r => r.ReportId).ToList();
             var bookmark = _context.UserBookmarks.Include(b => b.Report)

@@ -12,6 +12,11 @@ namespace COPOSWeb.Repository.ViewModel.Navigation
         public bool AdminChangesLocked { get; set; }
 
         public int ReportYear { get; set; }
+
+        /// <summary>
+        /// The production plan of a WAP report, which its review links carry; null for CSBG.
+        /// </summary>
+        public int? ProductionPlanId { get; set; }
     }
 
     public class NavigationMainLinkViewModel
