@@ -80,6 +80,23 @@ public class AlertTests : IClassFixture<CoposFactory>
         Assert.NotNull(_factory.WithContext(c => c.Alerts.Single(a => a.Id == _alertIds["Own"]).WorkedDate));
     }
 
+    // A local administrator sees the agency's returned equipment and vehicle disposal requests.
+    [Fact]
+    public async Task LocalAdministratorSeesReturnedDisposalRequests()
+    {
+        _factory.WithContext(c =>
+        {
+            foreach (var type in new[] { AlertType.AgencyEquipmentDisposalRequestReturned, AlertType.AgencyVehicleDisposalRequestReturned })
+                c.Alerts.Add(new Alert { AgencyId = _agency.AgencyId, AlertText = type.ToString(), AlertType = (int)type, IsProgramSpecialistAlert = false, Worked = false, Hidden = false,
+                    CreatedDate = DateTime.Now, WorkTypeId = (int)WorkTypeEnum.WAP, Description = "returned", RelatedRecordId = 7 });
+            return c.SaveChanges();
+        });
+        var client = _factory.ClientFor(_factory.AddUserWithLogin(_agency.AgencyId, UserTypeEnum.LocalAdministrator, "local" + Guid.NewGuid().ToString("N")[..6]).Token, (int)WorkTypeEnum.WAP);
+        var alerts = await _Table(client, "GetActiveAlerts", _agency.AgencyId, true);
+        Assert.Contains("AgencyEquipmentDisposalRequestReturned", alerts);
+        Assert.Contains("AgencyVehicleDisposalRequestReturned", alerts);
+    }
+
     // Another agency's alerts are neither listed for nor changed by an agency user; a program
     // specialist sees the specialist alerts, its own agencies' under "My".
     [Fact]

@@ -250,6 +250,19 @@ public class LoginTests : IClassFixture<LoginFactory>
         Assert.Equal(1, _factory.WithContext(c => c.UserLogins.Single(l => l.UserLoginGuid == token).WorkTypeId));
     }
 
+    // The State Office reports on nothing; its aggregate read-only user picks any report, statewide.
+    [Fact]
+    public async Task AggregateReadonlyUserSelectsAnyReportingPeriod()
+    {
+        var state = _factory.AddAgency(_Unique("Aggregate State "));
+        int csbg = _AddReport("CSBG aggregate", WorkTypeEnum.CSBG);
+        var (user, token) = _factory.AddUserWithLogin(state.AgencyId, UserTypeEnum.AggregateReadonly, _Unique("aggregate"));
+        _GiveWorkTypes(state.AgencyId, user.UserId, WorkTypeEnum.CSBG);
+
+        var selection = await _Read<ReportSelectionViewModel>(await _factory.ClientFor(token, workTypeId: null).GetAsync("/api/Reports/GetReportSelectionViewModel?userLoginGuid=" + token));
+        Assert.Contains(csbg, selection.Reports.Select(r => r.ReportId));
+    }
+
     [Fact]
     public async Task MasqueradeIsForASystemAdministratorOnly()
     {

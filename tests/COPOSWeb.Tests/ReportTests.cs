@@ -260,21 +260,43 @@ public class ReportTests : IClassFixture<CoposFactory>
         Assert.Contains("Achieving: </div>", await client.GetStringAsync((string)full["url"]! + "&blank=true"));
     }
 
+    private (int InitiativeId, int IndicatorId) _AddInitiative(int agencyId, int reportId) => _factory.WithContext(c =>
+    {
+        var initiative = new M3CommunityLevelInitiative { InitiativeName = "Youth Jobs", AgencyId = agencyId, StartDate = new DateTime(2024, 3, 1), Disposed = 0 };
+        var indicator = new M3InitiativeIndicator { IndicatorText = "Jobs created", ShortText = "Jobs", Rate = 0, StrategyType = (int)InitiativeIndicatorType.Employment };
+        c.AddRange(initiative, indicator);
+        c.SaveChanges();
+        c.M3CommunityIndicators.Add(new M3CommunityIndicator { InitiativeId = initiative.Id, AgencyId = agencyId, ReportId = reportId, IndicatorId = indicator.IndicatorId, HasReport = 1, OtherText = "" });
+        c.SaveChanges();
+        return (initiative.Id, indicator.IndicatorId);
+    });
+
+    // A blank print leaves out the question notes and the initiative's answers and notes; a printed
+    // initiative is titled by its name.
+    [Fact]
+    public async Task BlankPrintLeavesOutNotesAndInitiativeAnswers()
+    {
+        var grid = _AddGrid();
+        var (agencyId, token, client) = _AddUser("Blank Agency");
+        await _Post(client, "ReportSection/SaveQuestionNote", token, ("saveQuestionNoteDTO[questionId]", grid.QuestionId), ("saveQuestionNoteDTO[note]", "Counted at intake."));
+        var (initiativeId, indicatorId) = _AddInitiative(agencyId, grid.ReportId);
+        await _Post(client, "ReportSection/SaveInitiativeAnswers", token, ("initiativeId", initiativeId), ("reportId", grid.ReportId), ("indicator[indicatorId]", indicatorId),
+            ("indicator[shortText]", "Jobs"), ("indicator[targetAnswer]", "4321"), ("indicator[actualResultAnswer]", "4000"), ("indicator[note]", "Two employers closed."));
+
+        Assert.Contains("Counted at intake.", await client.GetStringAsync($"/Auth/PrintReport?sectionId={grid.SectionId}"));
+        Assert.DoesNotContain("Counted at intake.", await client.GetStringAsync($"/Auth/PrintReport?sectionId={grid.SectionId}&blank=true"));
+        var initiative = await client.GetStringAsync($"/Auth/PrintReport?initiativeId={initiativeId}&reportId={grid.ReportId}&blank=true");
+        Assert.Contains("Youth Jobs.pdf</title>", initiative);
+        Assert.DoesNotContain("4321", initiative);
+        Assert.DoesNotContain("Two employers closed.", initiative);
+    }
+
     [Fact]
     public async Task InitiativeAnswersDeriveTheirAccuracyAndAskForANote()
     {
         var grid = _AddGrid();
         var (agencyId, token, client) = _AddUser("Initiative Agency");
-        var (initiativeId, indicatorId) = _factory.WithContext(c =>
-        {
-            var initiative = new M3CommunityLevelInitiative { InitiativeName = "Youth Jobs", AgencyId = agencyId, StartDate = new DateTime(2024, 3, 1), Disposed = 0 };
-            var indicator = new M3InitiativeIndicator { IndicatorText = "Jobs created", ShortText = "Jobs", Rate = 0, StrategyType = (int)InitiativeIndicatorType.Employment };
-            c.AddRange(initiative, indicator);
-            c.SaveChanges();
-            c.M3CommunityIndicators.Add(new M3CommunityIndicator { InitiativeId = initiative.Id, AgencyId = agencyId, ReportId = grid.ReportId, IndicatorId = indicator.IndicatorId, HasReport = 1, OtherText = "" });
-            c.SaveChanges();
-            return (initiative.Id, indicator.IndicatorId);
-        });
+        var (initiativeId, indicatorId) = _AddInitiative(agencyId, grid.ReportId);
         (string, object)[] Answers(string note) => [("initiativeId", initiativeId), ("reportId", grid.ReportId), ("indicator[indicatorId]", indicatorId), ("indicator[shortText]", "Jobs"), ("indicator[targetAnswer]", "40"), ("indicator[actualResultAnswer]", "20"), ("indicator[note]", note)];
 
         var section = await _Post(client, "ReportSection/SaveInitiativeAnswers", token, Answers(""));
