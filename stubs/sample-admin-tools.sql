@@ -7,5 +7,3 @@ INSERT INTO "QualityControlInspectors" ("AgencyId", "FirstName", "LastName", "Qc
     (2, 'Robin', 'Hale', 'QCI-1001', CURRENT_DATE - INTERVAL '3 years' + INTERVAL '10 days', CURRENT_DATE + INTERVAL '10 days', 'robin.hale@example.org', '', false),
     (2, 'Drew', 'Park', 'QCI-1002', CURRENT_DATE - INTERVAL '3 years' - INTERVAL '5 days', CURRENT_DATE - INTERVAL '5 days', 'drew.park@example.org', '', false),
     (2, 'Quinn', 'Ellis', 'QCI-1003', CURRENT_DATE - INTERVAL '1 year', CURRENT_DATE + INTERVAL '2 years', 'quinn.ellis@example.org', '', false);
--- The Scripts and Daily Scripts pages are in the promoted administrators' part of the Admin menu.
-UPDATE "Users" SET "HasPromotedRoles" = true WHERE "UserName" = 'copos.sysadmin';
