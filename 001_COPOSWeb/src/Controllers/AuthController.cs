@@ -106,5 +106,10 @@ namespace COPOSWeb.Controllers
         {
             return View();
         }
+
+        public IActionResult OrganizationalStandards()
+        {
+            return View();
+        }
     }
 }

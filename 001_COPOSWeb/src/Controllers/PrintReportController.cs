@@ -19,6 +19,8 @@ namespace COPOSWeb.Controllers
         {
             if (!Request.Cookies.TryGetValue("utoken", out var utoken) || !Guid.TryParse(utoken, out var userLoginGuid))
                 return Unauthorized();
+            if (Request.Query.ContainsKey("osReport") || Request.Query.ContainsKey("boardReport"))
+                return PrintedStandardsReports.Print(this, userLoginGuid);
             if (reportSectionParams.ReportId == null && int.TryParse(Request.Cookies["selectedReportId"], out var reportId))
                 reportSectionParams.ReportId = reportId;
             if (reportSectionParams.AgencyId == null && int.TryParse(Request.Cookies["selectedAgencyId"], out var agencyId))

@@ -30,16 +30,14 @@ namespace COPOSWeb.Repository.DTO
         public bool AwaitingApproval { get; set; }
         public StandardComplianceStatusDTO() { }
         /// <summary>
-        /// Copies each view column one to one, except CategoryId.
+        /// Copies each view column one to one.
         /// </summary>
         public StandardComplianceStatusDTO(VWStandardComplianceStatus entity)
         {
             StandardId = entity.StandardId;
             Text = entity.Text;
             StandardOrder = entity.StandardOrder;
-            // CategoryId is filled from the view's CategoryOrder here, so both properties carry
-            // the same value.
-            CategoryId = entity.CategoryOrder;
+            CategoryId = entity.CategoryId;
             CategoryOrder = entity.CategoryOrder;
             GoalId = entity.GoalId;
             MetStatus = entity.MetStatus;

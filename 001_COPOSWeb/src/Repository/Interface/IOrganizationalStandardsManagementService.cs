@@ -17,5 +17,9 @@ public interface IOrganizationalStandardsManagementService
     /// without a second request.
     /// </summary>
     public DocumentationTypeManagementViewModel DeleteDocumentationType(int id, Guid userLoginGuid);
+    /// <summary>
+    /// Sets the groups of documentation types a standard asks for.
+    /// </summary>
+    public DocumentationTypeManagementViewModel SaveStandardDocumentationTypes(StandardDocumentationTypesViewModel standard, Guid userLoginGuid);
 
 }
