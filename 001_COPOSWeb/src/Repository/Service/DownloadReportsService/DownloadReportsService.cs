@@ -35,6 +35,7 @@ namespace COPOSWeb.Repository.Service.DownloadReportsService
                 WorkPlanPermissions = !isPlainUser || user.WorkPlanReadAccess == true
             };
             model.NoPermissions = !(model.ReportPermissions || model.OsPermissions || model.BoardPermissions || model.WorkPlanPermissions);
+            _AddStandardsAndBoardMenus(model, agency, isAdmin);
             if (model.NoPermissions || !model.ReportPermissions) return model;
 
             var reports = _context.Reports.Where(r => r.WorkTypeId == workTypeId && (reportId == null || r.ReportId == reportId)).OrderByDescending(r => r.StartDate).ToList()
@@ -96,6 +97,46 @@ namespace COPOSWeb.Repository.Service.DownloadReportsService
             }
             model.ReportName = reports.Count == 1 ? reports[0].Name ?? "" : null;
             return model;
+        }
+
+        /// <summary>
+        /// The printed standards reports (OsPermissions) and board reports (BoardPermissions) of
+        /// /Auth/PrintReport; the reports across agencies only for administrators and aggregate users.
+        /// </summary>
+        private static void _AddStandardsAndBoardMenus(DownloadReportsViewModel model, Agency agency, bool isAdmin)
+        {
+            DownloadReportsMenuItemViewModel Item(string name, string description, string query, string filename) => new()
+            {
+                Name = name, Description = description, OptionsListElementName = "standardsAndBoardOptions", CanBeGeneratedViaUrl = true,
+                Url = "/Auth/PrintReport?" + query, Filename = filename + ".pdf"
+            };
+            string agencyQuery = "&agencyId=" + agency.AgencyId;
+            if (model.OsPermissions)
+            {
+                var menu = new DownloadReportsMenuViewModel { Name = "Organizational Standards", MenuItems = [
+                    Item("Standards Report", "Each standard's status with its documents.", "osReport=monthly&showDocuments=true" + agencyQuery, agency.ShortText + " Organizational Standards"),
+                    Item("Unmet Standards", "The standards the agency has not met.", "osReport=unmet" + agencyQuery, agency.ShortText + " Unmet Standards"),
+                    Item("Board Standards", "The standards that concern the board, with notes.", "osReport=board" + agencyQuery, agency.ShortText + " Board Standards")] };
+                if (isAdmin)
+                    menu.MenuItems.AddRange([
+                        Item("Compliance Report", "Each agency's standards met and each standard's agencies meeting it.", "osReport=compliance&reportType=" + (int)OsComplianceReportType.All, "Organizational Standards Compliance"),
+                        Item("Executive Director Compliance Report", "Each agency's standards met, with its executive director.", "osReport=compliance&reportType=" + (int)OsComplianceReportType.ExecutiveDirectorComplianceReport, "Executive Director Compliance"),
+                        Item("Summary Report", "Standards met last month against now.", "osReport=summary", "Organizational Standards Summary"),
+                        Item("Performance Report", "Agencies by share of standards met in the selected reporting period.", "osReport=performance", "Organizational Standards Performance")]);
+                model.Menus.Add(menu);
+            }
+            if (model.BoardPermissions)
+            {
+                var menu = new DownloadReportsMenuViewModel { Name = "Board", MenuItems = [
+                    Item("Board Listing", "The board members with their sectors and terms.", "boardReport=listing" + agencyQuery, agency.ShortText + " Board Listing"),
+                    Item("Board Sign-In Sheet", "A sheet for the board members to sign.", "boardReport=signin" + agencyQuery, agency.ShortText + " Board Sign-In Sheet")] };
+                if (isAdmin)
+                    menu.MenuItems.AddRange([
+                        Item("Aggregate Board Report", "Every agency's board by sector.", "boardReport=aggregate", "Aggregate Board Report"),
+                        Item("Board Compliance", "Every agency's members against its seats.", "boardReport=compliance", "Board Compliance"),
+                        Item("Board Vacancies", "The agencies with open seats.", "boardReport=compliance&vacanciesOnly=true", "Board Vacancies")]);
+                model.Menus.Add(menu);
+            }
         }
     }
 }
