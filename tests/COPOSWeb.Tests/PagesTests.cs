@@ -54,6 +54,11 @@ public class PagesTests : IClassFixture<CoposFactory>
     [InlineData("/Admin/ManageDiscretionaryQuestions", "tbodyDisposedQuestions")]
     [InlineData("/Admin/InitiativeHighlights", "partnerTotals")]
     [InlineData("/Admin/InitiativeDashboard", "byDurationAndYear")]
+    [InlineData("/Auth/OrganizationalStandards", "osHistoryByDate")]
+    [InlineData("/Admin/OrganizationalStandardsManagement", "btnSaveStandard")]
+    [InlineData("/Admin/ManageDocumentationTypes", "btnAddDocumentationType")]
+    [InlineData("/Admin/ManageStandardDocumentationTypes", "sdtValidationType")]
+    [InlineData("/Admin/OsTransactionLog", "ostTransactions")]
     [InlineData("/lib/jquery.min.js", "jQuery")]
     [InlineData("/js/moment.js", "moment")]
     public async Task PageOpensWithItsContent(string url, string content)

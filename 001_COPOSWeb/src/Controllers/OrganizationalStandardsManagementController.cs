@@ -53,7 +53,7 @@ namespace COPOSWeb.Controllers
             }
             catch (UnauthorizedAccessException)
             {
-                return Forbid();
+                return StatusCode(StatusCodes.Status403Forbidden);
             }
         }
     }

@@ -60,7 +60,7 @@ namespace COPOSWeb.Controllers
             }
             catch (UnauthorizedAccessException)
             {
-                return Forbid();
+                return StatusCode(StatusCodes.Status403Forbidden);
             }
         }
 

@@ -37,11 +37,11 @@ namespace COPOSWeb.Controllers
             if (query.ContainsKey("osReport"))
             {
                 if (plainUser && !context.OsPermissions.Any(p => p.UserId == user.UserId && p.ReadAccess))
-                    return controller.Forbid();
+                    return controller.StatusCode(StatusCodes.Status403Forbidden);
                 var osReportService = services.GetRequiredService<IOsReportService>();
                 string report = query["osReport"].ToString().ToLowerInvariant();
                 if (!allAgencies && (report == "compliance" || report == "summary" || report == "performance"))
-                    return controller.Forbid();
+                    return controller.StatusCode(StatusCodes.Status403Forbidden);
                 model = report switch
                 {
                     "monthly" => osReportService.GetOsMonthlyReportViewModel(agencyId, Flag("showDocuments"), fontMultiplier),
@@ -57,11 +57,11 @@ namespace COPOSWeb.Controllers
             else
             {
                 if (plainUser)
-                    return controller.Forbid();
+                    return controller.StatusCode(StatusCodes.Status403Forbidden);
                 var boardReportService = services.GetRequiredService<IBoardReportService>();
                 string report = query["boardReport"].ToString().ToLowerInvariant();
                 if (!allAgencies && (report == "aggregate" || report == "compliance"))
-                    return controller.Forbid();
+                    return controller.StatusCode(StatusCodes.Status403Forbidden);
                 model = report switch
                 {
                     "listing" => boardReportService.GetBoardListingViewModel(agencyId, fontMultiplier),
