@@ -107,6 +107,26 @@ namespace COPOSWeb.Controllers
             return View();
         }
 
+        public IActionResult ReportSection()
+        {
+            return View();
+        }
+
+        public IActionResult ReportSubmission()
+        {
+            return View();
+        }
+
+        public IActionResult DownloadReports()
+        {
+            return View();
+        }
+
+        public IActionResult AgencyDataWheel()
+        {
+            return View();
+        }
+
         public IActionResult OrganizationalStandards()
         {
             return View();
