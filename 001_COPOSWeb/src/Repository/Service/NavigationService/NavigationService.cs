@@ -144,6 +144,7 @@ namespace COPOSWeb.Repository.Service.NavigationService
                     links.Add(_SubLink("Agency Data Wheel", "/Auth/AgencyDataWheel", "Every agency's expenditures and outcomes as a spreadsheet", true, currentUrl));
                 links.Add(_SubLink("Board and Key Staff", "/Auth/BoardAndKeyStaffManagement", "Board members, key staff and subcontractors", true, currentUrl));
                 links.Add(_SubLink("Status Report", "/Auth/StatusReport", "Integrity of the report's answers", true, currentUrl));
+                links.Add(_SubLink("Organizational Standards", "/Auth/OrganizationalStandards", "The agency's organizational standards", true, currentUrl));
             }
             else
             {
