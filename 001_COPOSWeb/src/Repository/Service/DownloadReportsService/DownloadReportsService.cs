@@ -35,7 +35,7 @@ namespace COPOSWeb.Repository.Service.DownloadReportsService
                 WorkPlanPermissions = !isPlainUser || user.WorkPlanReadAccess == true
             };
             model.NoPermissions = !(model.ReportPermissions || model.OsPermissions || model.BoardPermissions || model.WorkPlanPermissions);
-            _AddStandardsAndBoardMenus(model, agency, isAdmin);
+            if (!model.ReportPermissions) _AddStandardsAndBoardMenus(model, agency, isAdmin);
             if (model.NoPermissions || !model.ReportPermissions) return model;
 
             var reports = _context.Reports.Where(r => r.WorkTypeId == workTypeId && (reportId == null || r.ReportId == reportId)).OrderByDescending(r => r.StartDate).ToList()
@@ -96,6 +96,7 @@ namespace COPOSWeb.Repository.Service.DownloadReportsService
                 });
             }
             model.ReportName = reports.Count == 1 ? reports[0].Name ?? "" : null;
+            _AddStandardsAndBoardMenus(model, agency, isAdmin);
             return model;
         }
 

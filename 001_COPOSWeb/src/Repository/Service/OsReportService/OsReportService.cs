@@ -49,8 +49,9 @@ namespace COPOSWeb.Repository.Service.OsReportService
         }
 
         /// <summary>
-        /// Applies each change the DTO asks for, logging each one. A change of the met answer or of
-        /// the date withdraws an approval. Nothing changes without write access to the category.
+        /// Applies each change the DTO asks for, logging each one; the met answer is always given,
+        /// the date when not null (empty clears it). A change of the met answer or of the date
+        /// withdraws an approval. Nothing changes without write access to the category.
         /// </summary>
         public StandardViewModel SaveStandard(SaveStandardDTO saveStandard, Guid userLoginGuid)
         {
@@ -78,7 +79,7 @@ namespace COPOSWeb.Repository.Service.OsReportService
                 else
                     date = parsed.Date;
             }
-            if (dateError == null && answer.DateOfCompliance != date)
+            if (saveStandard.DateOfComplianceAnswer != null && dateError == null && answer.DateOfCompliance != date)
             {
                 answer.DateOfCompliance = date;
                 _Log(standard, agency, user, OSTransactionType.DateOfComplianceChange, date?.ToString("MM/dd/yyyy") ?? "");
