@@ -79,7 +79,7 @@ namespace COPOSWeb.Repository.Service.NavigationService
             }
             if (!user.IsUserType(UserTypeEnum.User) || user.WorkPlanReadAccess == true || user.WorkPlanWriteAccess == true)
                 model.Trees.Add(_GetWorkPlanTree(report, agency, currentUrl));
-            model.Trees.Add(_GetOrganizationTree(report, seesAllAgencies, currentUrl));
+            model.Trees.Add(_GetOrganizationTree(report, user, seesAllAgencies, currentUrl));
             return model;
         }
 
@@ -134,9 +134,17 @@ namespace COPOSWeb.Repository.Service.NavigationService
             return tree;
         }
 
-        private NavigationTreeViewModel _GetOrganizationTree(Report report, bool seesAllAgencies, string currentUrl)
+        /// <summary>
+        /// The organisation record for those its service lets edit it (not executive directors or
+        /// aggregate readers), users for administrators, initiatives with the CSBG report.
+        /// </summary>
+        private NavigationTreeViewModel _GetOrganizationTree(Report report, User user, bool seesAllAgencies, string currentUrl)
         {
             var links = new List<NavigationSubLinkViewModel>();
+            if (!user.IsUserType(UserTypeEnum.ExecutiveDirector) && !user.IsUserType(UserTypeEnum.AggregateReadonly))
+                links.Add(_SubLink("Organization Record", "/Auth/OrganizationManagement", "Agency details, board seats, counties and logo", true, currentUrl));
+            if (user.HasHigherPermissionsThan(UserTypeEnum.User))
+                links.Add(_SubLink("User Management", "/Auth/UserManagement", "Users of the agency and access requests", true, currentUrl));
             if (report.WorkTypeId == (int)WorkTypeEnum.CSBG)
             {
                 links.Add(_SubLink("Report Submission", "/Auth/ReportSubmission", "Status and submission of the quarter", true, currentUrl));
@@ -144,6 +152,8 @@ namespace COPOSWeb.Repository.Service.NavigationService
                     links.Add(_SubLink("Agency Data Wheel", "/Auth/AgencyDataWheel", "Every agency's expenditures and outcomes as a spreadsheet", true, currentUrl));
                 links.Add(_SubLink("Board and Key Staff", "/Auth/BoardAndKeyStaffManagement", "Board members, key staff and subcontractors", true, currentUrl));
                 links.Add(_SubLink("Status Report", "/Auth/StatusReport", "Integrity of the report's answers", true, currentUrl));
+                links.Add(_SubLink("Manage Initiatives", "/Auth/InitiativeManagement", "The agency's community initiatives", true, currentUrl));
+                links.Add(_SubLink("Search Initiatives", "/Auth/SearchInitiatives", "Search the initiatives of the reports", true, currentUrl));
                 links.Add(_SubLink("Organizational Standards", "/Auth/OrganizationalStandards", "The agency's organizational standards", true, currentUrl));
             }
             else
@@ -153,7 +163,7 @@ namespace COPOSWeb.Repository.Service.NavigationService
             }
             links.Add(_SubLink("Download Reports", "/Auth/DownloadReports", "Printable reports", true, currentUrl));
             if (report.AllowDiscretionaryRequests == true)
-                links.Add(_SubLink("Discretionary Requests", "/Auth/ManageDiscretionaryRequests", "Requests for additional funding", true, currentUrl));
+                links.Add(_SubLink("Discretionary Requests", "/Auth/ManageDiscretionaryRequests" + (report.WorkTypeId == (int)WorkTypeEnum.WAP ? $"?productionPlanId={_GetProductionPlanId(report.ReportId)}" : ""), "Requests for additional funding", true, currentUrl));
             return new NavigationTreeViewModel { Text = "Organization", Tooltip = "", EmptyText = "", Links = links };
         }
 
@@ -167,8 +177,15 @@ namespace COPOSWeb.Repository.Service.NavigationService
                 LoggedInUserHasPromotedRoles = user.IsPromotedAdmin(),
                 AdminChangesLocked = report.AdminLock == true,
                 ReportYear = report.StartDate?.Year ?? 0,
+                ProductionPlanId = _GetProductionPlanId(reportId),
             };
         }
+
+        /// <summary>
+        /// The (first) production plan of a WAP report; null for a report without one.
+        /// </summary>
+        private int? _GetProductionPlanId(int reportId) =>
+            _context.ProductionPlans.Where(p => p.ReportId == reportId).OrderBy(p => p.Id).Select(p => (int?)p.Id).FirstOrDefault();
 
         /// <summary>
         /// The page to come back to after signing in again: one bookmark a user, kept for a day.
