@@ -127,8 +127,8 @@ public class DashboardTests : IClassFixture<CoposFactory>
 
     // The organisation record for all but executive directors and aggregate readers, users for administrators.
     [Theory]
-    [InlineData(UserTypeEnum.User, "Organization Record,Report Submission,Board and Key Staff,Status Report,Manage Initiatives,Search Initiatives,Download Reports")]
-    [InlineData(UserTypeEnum.ExecutiveDirector, "User Management,Report Submission,Board and Key Staff,Status Report,Manage Initiatives,Search Initiatives,Download Reports")]
+    [InlineData(UserTypeEnum.User, "Organization Record,Report Submission,Board and Key Staff,Status Report,Manage Initiatives,Search Initiatives,Organizational Standards,Download Reports")]
+    [InlineData(UserTypeEnum.ExecutiveDirector, "User Management,Report Submission,Board and Key Staff,Status Report,Manage Initiatives,Search Initiatives,Organizational Standards,Download Reports")]
     public async Task OrganizationMenuLinksThePagesTheUserMayUse(UserTypeEnum userType, string links)
     {
         var (client, _, _) = _User(userType);
