@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # Makes this machine ready to build, test and run COPOS: PostgreSQL 15 installed and started, with
-# the role the settings name, and npm for the browser libraries the build fetches.
+# the role the settings name, npm for the browser libraries the build fetches, and Debian's chromium,
+# which writes the PDF files (setting Pdf:ChromiumPath).
 set -euo pipefail
 
 if ! command -v npm >/dev/null 2>&1; then
@@ -21,3 +22,7 @@ if ! command -v openssl >/dev/null 2>&1 || ! command -v update-ca-certificates >
     apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq openssl ca-certificates >/dev/null
 fi
 bash "$(dirname "$0")/../stubs/ECSStandIn/make-cert.sh" /var/lib/copos/ecs-cert >/dev/null
+
+if ! command -v chromium >/dev/null 2>&1; then
+    apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq chromium >/dev/null
+fi

@@ -21,12 +21,14 @@ namespace COPOSWeb.Repository.Service.UserLoginService
         private readonly COPOSWebContext _context;
         private readonly IConfiguration _configuration;
         private readonly IEmailService _emailService;
+        private readonly IPdfGeneratorService _pdfGeneratorService;
 
-        public UserLoginService(COPOSWebContext context, IConfiguration configuration, IEmailService emailService)
+        public UserLoginService(COPOSWebContext context, IConfiguration configuration, IEmailService emailService, IPdfGeneratorService pdfGeneratorService)
         {
             _context = context;
             _configuration = configuration;
             _emailService = emailService;
+            _pdfGeneratorService = pdfGeneratorService;
         }
 
         public void Dispose()
@@ -269,7 +271,8 @@ namespace COPOSWeb.Repository.Service.UserLoginService
         }
 
         /// <summary>
-        /// Records that the user accepts the agreement in force; false when there is none to sign.
+        /// Records that the user accepts the agreement in force and mails the user the signed agreement
+        /// as a PDF; false when there is none to sign.
         /// </summary>
         public bool SignUserAgreement(Guid userLoginGuid)
         {
@@ -281,6 +284,7 @@ namespace COPOSWeb.Repository.Service.UserLoginService
             {
                 _context.UserAgreements.Add(new UserAgreement { UserId = loggedInUser.UserId, AgreementId = agreement.AgreementId, AgreeDate = DateTime.Now });
                 _context.SaveChanges();
+                _pdfGeneratorService.GenerateAndEmailSignedUserAgreement(agreement, loggedInUser);
             }
             return true;
         }
