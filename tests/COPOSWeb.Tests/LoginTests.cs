@@ -199,8 +199,8 @@ public class LoginTests : IClassFixture<LoginFactory>
         var stored = _factory.WithContext(c => c.UserKeystoneLoginInformations.Single(k => k.KeystoneIduserGuid == login.KeystoneGuid));
         Assert.Equal(("copos.norecord", agency.AgencyId, true, "12", (int?)null), (stored.Username, stored.AgencyId, stored.AccessRequested, stored.Extension, stored.UserId));
         Assert.Equal(new[] { 1 }, _factory.WithContext(c => c.UserKeystoneLoginInformationWorkTypes.Where(w => w.KeystoneIDUserGuid == login.KeystoneGuid).Select(w => w.WorkTypeId).ToList()));
-        var mail = File.ReadAllText(Assert.Single(Directory.GetFiles(_factory.MailDirectory, "*.eml")));
-        Assert.Contains(localAdmin.Email!, mail);
+        // The folder also holds the signed agreements mailed by the other tests.
+        var mail = Assert.Single(Directory.GetFiles(_factory.MailDirectory, "*.eml").Select(File.ReadAllText), m => m.Contains(localAdmin.Email!));
         Assert.Contains("Riley Quinn", mail);
     }
 
@@ -217,6 +217,8 @@ public class LoginTests : IClassFixture<LoginFactory>
         Assert.Equal("/documents/UserAgreement.html", terms.CurrentAgreementFilePath);
         Assert.True(await _Read<bool>(await client.GetAsync("/api/Login/SignUserAgreement?userLoginGuid=" + token)));
         Assert.Equal(1, _factory.WithContext(c => c.UserAgreements.Count(a => a.UserId == signer.UserId)));
+        Assert.Contains(Directory.GetFiles(_factory.MailDirectory, "*.eml").Select(File.ReadAllText),
+            m => m.Contains("To: " + signer.Email) && m.Contains("Subject: COPOS User Agreement") && m.Contains("application/octet-stream; name=\"COPOS User Agreement"));
 
         Assert.Equal(HttpStatusCode.InternalServerError, (await client.PostAsync("/api/Reports/InsertNewUserAgreementDate", _Form(("userLoginGuid", token)))).StatusCode);
         await client.PostAsync("/api/Reports/InsertNewUserAgreementDate", _Form(("userLoginGuid", adminToken)));

@@ -63,7 +63,7 @@ namespace COPOSWeb.Controllers
             {
                 var wapBudget = _productionPlanService.GetWapBudgetViewModel(generateReport.ProductionPlanId.Value, agencyId, null, null, user);
                 generateReport.AgencyId = agencyId;
-                return _Print(wapBudget, generateReport, wapBudget.Filename + (budgetOnly ? " Budget" : ""), "Landscape");
+                return _Print(wapBudget, generateReport, wapBudget.Filename.Replace('_', ' ') + (budgetOnly ? " Budget" : ""), "Landscape");
             }
             if (fullWorkPlan || workPlanCapAndGoals || workPlanBudget)
             {
