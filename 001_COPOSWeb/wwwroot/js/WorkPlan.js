@@ -77,13 +77,26 @@ function getWorkPlanSubmissionHtml(workPlanStatusViewModel, readonly) {
     return html;
 }
 
+// The submitted work plan is printed into the agency's documents (its prior work plans), as a
+// processed production plan is (WapBudgetEntry); the window is opened before the request, as a
+// window opened in its callback would be blocked.
 function submitWorkPlan() {
     showMasterPageConfirmationPopup('Are you sure you want to Submit the Work Plan?', function () {
+        let win = window.open('', '', 'width=1,height=1');
+        win.document.write('<html><head><title>COPOS</title></head><body><p>Generating the Work Plan document, please wait...</p></body></html>');
         showMasterPageLoadingwheel();
         coposApiRequest('POST', '/WorkPlan/SubmitWorkPlan', { reportId: getCookie('selectedReportId'), userLoginGuid: getCookie('utoken') })
             .done(() => {
-                hideMasterPageLoadingWheel();
-                showMasterPagePopup('Work Plan Submitted Successfully', '', true);
+                win.location = GetCoposBaseUrl() + '/Auth/PrintReport?fullWorkPlan=true&attachCommunityActionPlanDocuments=true&workPlanForOsDocuments=true&isWorkPlanSubmission=true&agencyId=' + getCookie('selectedAgencyId');
+                let interval = setInterval(function () {
+                    if (getCookie('generatedReportFilename')) {
+                        clearInterval(interval);
+                        eraseCookie('generatedReportFilename');
+                        win.close();
+                        hideMasterPageLoadingWheel();
+                        showMasterPagePopup('Work Plan Submitted Successfully', '', true);
+                    }
+                }, 200);
             });
     });
 }

@@ -317,21 +317,25 @@ function getProcessProductionPlanDocHtml() {
     return '<html><head><title>COPOS</title></head><body><p>Generating the Production Plan document, please wait...</p></body></html>';
 }
 
-// "Download PDF Full Page": the page's list, with its styles, in a window printed to PDF.
-function _printElement(selector) {
-    let win = window.open('', '', 'width=900,height=700');
-    win.document.write('<html><head><title>' + document.title + '</title></head><body>' + $(selector).html() + '</body></html>');
-    win.document.close();
-    win.focus();
-    win.print();
+// "Download PDF Full Page": the page's list, with the page's styles, made into a PDF file by the
+// ReportGeneration API and downloaded.
+function _printElement(selector, filename) {
+    let form = new FormData();
+    form.append('html', '<html><head><title>' + document.title + '</title>' + $('style').get().map(s => s.outerHTML).join('') + '</head><body>' + $(selector).html() + '</body></html>');
+    form.append('filename', filename);
+    form.append('pageOrientation', 'Landscape');
+    coposApiRequestWithAttachedFile('POST', '/ReportGeneration/GenerateReportFromHtml', form).done(generatedFilename => {
+        document.cookie = 'generatedReportFilename=' + encodeURIComponent(generatedFilename) + '; path=/';
+        downloadGeneratedReport();
+    });
 }
 
 function downloadReviewAgencyWorkPlansPage() {
-    _printElement('#divWorkPlans');
+    _printElement('#divWorkPlans', 'Review Agency Work Plans');
 }
 
 function downloadReviewAgencyDiscretionaryRequestsPage() {
-    _printElement('#divDiscretionaryRequests');
+    _printElement('#divDiscretionaryRequests', 'Review Agency Discretionary Requests');
 }
 
 // Shows one .panel and marks the .panel-button that chose it.
