@@ -126,7 +126,7 @@ namespace COPOSWeb.Repository.Service.ReportGenerationService
                 PageOrientation = "Portrait",
                 PageSize = "Letter",
                 DrawHeaderAndFooter = true,
-                HeaderText = filename
+                HeaderText = filename.EndsWith(".pdf", StringComparison.OrdinalIgnoreCase) ? filename[..^4] : filename
             });
         }
 
