@@ -7,6 +7,11 @@ using COPOSWeb.Repository.Service.AgencyMonitoringService;
 using COPOSWeb.Repository.Service.AgencyQuestionnaireService;
 using COPOSWeb.Repository.Service.AgencyDataWheelService;
 using COPOSWeb.Repository.Service.AgencyService;
+using COPOSWeb.Repository.Service.AgencyQuestionnaireInitializationService;
+using COPOSWeb.Repository.Service.BannerMessageService;
+using COPOSWeb.Repository.Service.BlastEmailService;
+using COPOSWeb.Repository.Service.CfdaManagementService;
+using COPOSWeb.Repository.Service.DailyScriptService;
 using COPOSWeb.Repository.Service.AlertService;
 using COPOSWeb.Repository.Service.BoardManagementService;
 using COPOSWeb.Repository.Service.DiscretionaryRequestService;
@@ -128,6 +133,11 @@ builder.Services.AddScoped<ISubContractorManagementService, SubContractorManagem
 builder.Services.AddScoped<IVehicleEquipmentManagementService, VehicleEquipmentManagementService>();
 builder.Services.AddScoped<IWapBudgetSubmissionService, WapBudgetSubmissionService>();
 builder.Services.AddScoped<IWorkPlanAllocationService, WorkPlanAllocationService>();
+builder.Services.AddScoped<IAgencyQuestionnaireInitializationService, AgencyQuestionnaireInitializationService>();
+builder.Services.AddScoped<IBannerMessageService, BannerMessageService>();
+builder.Services.AddScoped<IBlastEmailService, BlastEmailService>();
+builder.Services.AddScoped<ICfdaManagementService, CfdaManagementService>();
+builder.Services.AddScoped<IDailyScriptService, DailyScriptService>();
 
 var app = builder.Build();
 
@@ -138,6 +148,10 @@ using (var scope = app.Services.CreateScope())
 
 app.ConfigureExceptionHandler(app.Services.GetRequiredService<ILog>(), app.Environment);
 app.UseStaticFiles();
+// Uploads (agency logos) are written under DirectoryRoot/wwwroot, so that folder is served too.
+var uploadsRoot = Path.GetFullPath(Path.Combine(app.Configuration.GetValue<string>("DirectoryRoot") ?? "", "wwwroot"));
+Directory.CreateDirectory(uploadsRoot);
+app.UseStaticFiles(new StaticFileOptions { FileProvider = new Microsoft.Extensions.FileProviders.PhysicalFileProvider(uploadsRoot) });
 app.UseRouting();
 
 app.MapControllerRoute(
