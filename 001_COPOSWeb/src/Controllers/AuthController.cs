@@ -151,5 +151,10 @@ namespace COPOSWeb.Controllers
         {
             return View();
         }
+
+        public IActionResult OrganizationalStandards()
+        {
+            return View();
+        }
     }
 }

@@ -155,6 +155,7 @@ namespace COPOSWeb.Repository.Service.NavigationService
                 links.Add(_SubLink("Report Override", "/Auth/ReportOverride", "Change the answers of a submitted quarter", true, currentUrl));
                 links.Add(_SubLink("Manage Initiatives", "/Auth/InitiativeManagement", "The agency's community initiatives", true, currentUrl));
                 links.Add(_SubLink("Search Initiatives", "/Auth/SearchInitiatives", "Search the initiatives of the reports", true, currentUrl));
+                links.Add(_SubLink("Organizational Standards", "/Auth/OrganizationalStandards", "The agency's organizational standards", true, currentUrl));
             }
             else
             {
