@@ -13,7 +13,7 @@ FROM (VALUES (1, 2, 'General Information', '/Auth/WAPQuestionnaireInstructions',
              (2, 2, 'Program Operations', '/Auth/WAPQuestionnaireInstructions', 2, true),
              (3, 2, 'Fuel Prices', '/Auth/WAPQuestionnaireInstructions', 3, true),
              (4, 1, 'General Information', '/Auth/AgencyInformationHelp', 1, false)) s(id, worktype, name, help, ord, single)
-JOIN LATERAL (SELECT "ReportId" FROM "Reports" WHERE "WorkTypeId" = s.worktype ORDER BY "ReportId" DESC LIMIT 1) r ON true;
+JOIN LATERAL (SELECT "ReportId" FROM "Reports" WHERE "WorkTypeId" = s.worktype ORDER BY "StartDate" DESC, "ReportId" DESC LIMIT 1) r ON true;
 
 -- Types: 1 textarea, 2 textbox, 3 yes/no, 6 yes/no/n.a. list, 5 checkbox list, 8 section header,
 -- 10 integer, 11 date, 12 information, 15 documents, 16 fuel prices. Imported: 1 agency name,

@@ -71,4 +71,12 @@ BEGIN
     RETURNING "Id" INTO initiative;
     INSERT INTO "M3CommunityIndicators" ("InitiativeId", "AgencyId", "ReportId", "IndicatorId", "HasReport", "OtherText")
     SELECT initiative, 2, 1, "IndicatorId", 1, '' FROM "M3InitiativeIndicators" WHERE "ShortText" = 'Jobs';
+    -- Its details for report 1, without which no page lists it for the report.
+    INSERT INTO "M3CommunityDetails" ("InitiativeId", "ReportId", "LastModifiedUserId", "LastModifiedDate", "Completed", "IncludesCsbgFunds", "IncludesCaresFunds",
+        "IncludesDisasterSupplementalFunds", "CommunityId", "CommunityOtherText", "DurationId", "DurationNarrative", "Goal", "Impact", "Lesson", "NonReportable",
+        "PartnershipTypeId", "PartnerNarrative", "Problem", "ProgressId", "StatusId")
+    VALUES (initiative, 1, 4, current_date, false, true, false, false, 4, '', 2, '', 'Summer jobs for 40 young people of the county.', '', '', false,
+        3, 'The county workforce board and local employers.', 'Few jobs for young people.', 2, 1);
+    INSERT INTO "M3CommunityPartners" ("AgencyId", "InitiativeId", "PartnerType", "ReportId", "Partners")
+    VALUES (2, initiative, 5, 1, 'County Workforce Development Board');
 END $$;
