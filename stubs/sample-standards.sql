@@ -49,3 +49,7 @@ INSERT INTO "BoardMembers" ("Fname", "MiddleInitial", "Lname", "Suffix", "Agency
     ('Marcus', '', 'Lee', '', 2, 2, 'Treasurer', '', 'Lancaster', '717-555-0202', 'marcus.lee@example.org', '2025-07-01', '2028-06-30', '', '', 'Valley Bank', 'Finance', 'Lancaster', false, now(), '2025-07-01', ''),
     ('Rosa', '', 'Alvarez', '', 2, 3, 'Secretary', '', 'Lebanon', '717-555-0203', 'rosa.alvarez@example.org', '2026-01-01', '2028-12-31', '', '', '', 'Planning', 'Lebanon', false, now(), '2026-01-01', '');
 UPDATE "Agencies" SET "MaxBoardMembers" = 9, "PublicBoardMembers" = 3, "PrivateBoardMembers" = 3, "LowIncomeBoardMembers" = 3 WHERE "AgencyId" = 2 AND "MaxBoardMembers" IS NULL;
+-- Each seat is a vacancy row (BoardManagementService): the three members fill one seat a sector, two stay open.
+INSERT INTO "BoardVacancies" ("AgencyId", "SectorId", "StartDate", "EndDate", "AddedId")
+    SELECT 2, m."SectorId", timestamp '2025-01-01', m."BoardStartDate", m."BoardMemberId" FROM "BoardMembers" m WHERE m."AgencyId" = 2
+    UNION ALL SELECT 2, s, timestamp '2025-01-01', NULL, NULL FROM (VALUES (1), (1), (2), (2), (3), (3)) v(s);
