@@ -71,4 +71,8 @@ BEGIN
     RETURNING "Id" INTO initiative;
     INSERT INTO "M3CommunityIndicators" ("InitiativeId", "AgencyId", "ReportId", "IndicatorId", "HasReport", "OtherText")
     SELECT initiative, 2, 1, "IndicatorId", 1, '' FROM "M3InitiativeIndicators" WHERE "ShortText" = 'Jobs';
+    -- Its details for report 1: the initiative pages list the initiatives that have them.
+    INSERT INTO "M3CommunityDetails" ("InitiativeId", "ReportId", "LastModifiedUserId", "LastModifiedDate", "Completed", "IncludesCsbgFunds", "CommunityOtherText",
+        "DurationNarrative", "Goal", "Impact", "Lesson", "PartnerNarrative", "Problem")
+    VALUES (initiative, 1, 4, now(), false, true, '', '', 'Summer jobs for young people.', '', '', 'Local employers and the school district.', 'Few jobs for young people in the county.');
 END $$;
