@@ -4,6 +4,6 @@
 UPDATE "Users" SET "AdminEmail" = true WHERE "UserName" = 'copos.sysadmin';
 INSERT INTO "CfdaNumbers" ("Cfdaname", "Cfdanumber1", "Inactive") VALUES ('Community Services Block Grant', 93.569, false);
 INSERT INTO "QualityControlInspectors" ("AgencyId", "FirstName", "LastName", "QciNo", "CertDate", "EndDate", "Email", "Notes", "Disposed") VALUES
-    (2, 'Robin', 'Hale', 'QCI-1001', CURRENT_DATE - INTERVAL '3 years' + INTERVAL '10 days', CURRENT_DATE + INTERVAL '10 days', 'robin.hale@example.org', '', false),
-    (2, 'Drew', 'Park', 'QCI-1002', CURRENT_DATE - INTERVAL '3 years' - INTERVAL '5 days', CURRENT_DATE - INTERVAL '5 days', 'drew.park@example.org', '', false),
-    (2, 'Quinn', 'Ellis', 'QCI-1003', CURRENT_DATE - INTERVAL '1 year', CURRENT_DATE + INTERVAL '2 years', 'quinn.ellis@example.org', '', false);
+    (2, 'Robin', 'Hale', '1001001', CURRENT_DATE - INTERVAL '3 years' + INTERVAL '10 days', CURRENT_DATE + INTERVAL '10 days', 'robin.hale@example.org', '', false),
+    (2, 'Drew', 'Park', '1001002', CURRENT_DATE - INTERVAL '3 years' - INTERVAL '5 days', CURRENT_DATE - INTERVAL '5 days', 'drew.park@example.org', '', false),
+    (2, 'Quinn', 'Ellis', '1001003', CURRENT_DATE - INTERVAL '1 year', CURRENT_DATE + INTERVAL '2 years', 'quinn.ellis@example.org', '', false);
