@@ -6,12 +6,15 @@ BEGIN;
 
 INSERT INTO "WapBudgetAnswers" ("WapBudgetItemId", "WapBudgetColumnId", "ProductionPlanId", "AgencyId", "UserId", "Timestamp", "OtherIndex", "Answer", "WorkPlanAllocationId")
 SELECT i."Id", c."Id", p."Id", 2, 1, now(), NULL, v.amount, a."Id"
-FROM (VALUES ('Administration', 12000), ('Labor', 54000), ('Materials', 38000), ('Health and Safety', 16000)) AS v(item, amount)
+FROM (VALUES ('Administration', 12000), ('Labor', 54000), ('Materials', 40200), ('Health and Safety', 13800)) AS v(item, amount)
 JOIN "WapBudgetItems" i ON i."Name" = v.item
 JOIN "WapBudgetCategories" g ON g."Id" = i."WapBudgetCategoryId"
 JOIN "ProductionPlans" p ON p."Id" = g."ProductionPlanId" AND p."ShortName" = 'DOE'
 JOIN "WapBudgetColumns" c ON c."ProductionPlanId" = p."Id" AND c."Name" = 'DOE Funds'
 JOIN "WorkPlanAllocations" a ON a."ProductionPlanId" = p."Id";
+
+INSERT INTO "WapBudgetInfos" ("ProductionPlanId", "AgencyId", "AverageCostPerUnit", "WorkPlanAllocationId")
+SELECT p."Id", 2, 9200, a."Id" FROM "ProductionPlans" p JOIN "WorkPlanAllocations" a ON a."ProductionPlanId" = p."Id" WHERE p."ShortName" = 'DOE';
 
 INSERT INTO "WapBudgetSubmissions" ("ProductionPlanId", "WorkPlanAllocationId", "AgencyId", "Status", "UserId", "BudgetComplete", "LastSaved", "DateCreated", "DateSubmitted", "BudgetComments")
 SELECT p."Id", a."Id", 2, 2, 1, true, now(), now(), now(), 'Sample budget submitted for review.'
