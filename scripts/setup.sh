@@ -15,6 +15,8 @@ pg_ctlcluster 15 main start 2>/dev/null || true
 for _ in $(seq 1 30); do pg_isready -q -h 127.0.0.1 && break; sleep 1; done
 su postgres -c "psql -tAc \"SELECT 1 FROM pg_roles WHERE rolname='copos'\"" | grep -q 1 ||
     su postgres -c "psql -qc \"CREATE ROLE copos LOGIN PASSWORD 'copos' CREATEDB\""
+# The tests drop their databases WITH (FORCE), which must also end an autovacuum worker there.
+su postgres -c "psql -qc 'GRANT pg_signal_backend TO copos'" 2>/dev/null
 
 # The ECS document store stand-in serves https with a self-signed certificate for 127.0.0.1, made
 # once in a fixed folder and trusted system-wide; the start command and the tests use it.
