@@ -124,6 +124,14 @@ function loadNavigation(reportId, agencyId) {
     });
 }
 
+// An alert of another reporting period selects that period before its link opens, so the page
+// shows the alert's report.
+function openAlertLink(event, alert) {
+    if (!alert.reportId || alert.reportId == getCookie('selectedReportId')) return;
+    event.preventDefault();
+    coposApiRequest('POST', '/Reports/SetSelectedReportId', { reportId: alert.reportId }, true).done(() => window.location.href = alert.linkHref);
+}
+
 function getInnerWidth(element) {
     let style = window.getComputedStyle(element);
     return element.clientWidth - parseFloat(style.paddingLeft) - parseFloat(style.paddingRight);
