@@ -159,6 +159,7 @@ public class StandardsTests : IClassFixture<CoposFactory>
         await Save(_factory.ClientFor(director.Token), new { standardId, metAnswer = true, dateOfComplianceAnswer = DateTime.Today.ToString("yyyy-MM-dd"), selectedDocumentationTypeIds = typeIds, approveOrUnapproveStandard = true, approvalInitials = "DR" });
         _factory.WithContext(c =>
         {
+            c.Agencies.Find(agency.AgencyId)!.OrganizationType = (int)OrganizationTypeEnum.PublicCAA;
             c.BoardMembers.Add(new BoardMember { AgencyId = agency.AgencyId, SectorId = (int)BoardSector.LowIncome, Fname = "Rosa", MiddleInitial = "", Lname = "Alvarez", Suffix = "", Position = "Secretary", Title = "", County = "Lebanon",
                 Phone = "717-555-0203", Email = "rosa@example.org", RepresentativeFname = "", RepresentativeLname = "", Organization = "", Committees = "", Geographic = "", Extension = "", DateCreated = DateTime.Now });
             return c.SaveChanges();

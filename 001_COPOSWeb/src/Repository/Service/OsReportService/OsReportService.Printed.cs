@@ -16,7 +16,7 @@ namespace COPOSWeb.Repository.Service.OsReportService
             var agency = _context.Agencies.Single(a => a.AgencyId == agencyId);
             var statuses = _GetStatuses(agency);
             var documents = _context.OsStandardDocuments.Include(d => d.Document).Where(d => d.Document.AgencyId == agencyId && !d.Document.Disposed).ToList();
-            var standards = _GetStandards(_IsPrivate(agency));
+            var standards = _GetStandards(agency.IsPrivate);
             return new OsMonthlyReportViewModel
             {
                 AgencyName = agency.AgencyName,
@@ -53,7 +53,7 @@ namespace COPOSWeb.Repository.Service.OsReportService
                 AgencyName = agency.AgencyName,
                 UserName = _context.Users.Single(u => u.UserId == userId).GetFullName(),
                 FontMultiplier = fontMultiplier,
-                Goals = _GetStandards(_IsPrivate(agency)).Where(s => unmetIds.Contains(s.StandardId)).GroupBy(s => s.Category.Goal).Select(g => new UnmetStandardsGoalViewModel
+                Goals = _GetStandards(agency.IsPrivate).Where(s => unmetIds.Contains(s.StandardId)).GroupBy(s => s.Category.Goal).Select(g => new UnmetStandardsGoalViewModel
                 {
                     GoalName = g.Key.GoalText,
                     Categories = g.GroupBy(s => s.Category).Select(c => new UnmetStandardsCategoryViewModel
@@ -77,7 +77,7 @@ namespace COPOSWeb.Repository.Service.OsReportService
             {
                 AgencyName = agency.AgencyName,
                 UserName = _context.Users.Single(u => u.UserId == userId).GetFullName(),
-                Standards = _GetStandards(_IsPrivate(agency)).Where(s => s.Board).Select(s =>
+                Standards = _GetStandards(agency.IsPrivate).Where(s => s.Board).Select(s =>
                 {
                     var (text, css) = _GetStatusText(statuses.Single(v => v.StandardId == s.StandardId));
                     var standardNotes = notes.Where(n => n.StandardId == s.StandardId).Select(n => $"{n.DateEntered:MM/dd/yyyy}: {n.NoteText}").ToList();
@@ -91,15 +91,15 @@ namespace COPOSWeb.Repository.Service.OsReportService
             bool showPrivate = reportType != OsComplianceReportType.PublicStandards && reportType != OsComplianceReportType.PublicStandardsSortedByNumberMet;
             bool showPublic = reportType != OsComplianceReportType.PrivateStandards && reportType != OsComplianceReportType.PrivateStandardsSortedByNumberMet;
             bool sorted = reportType == OsComplianceReportType.PrivateStandardsSortedByNumberMet || reportType == OsComplianceReportType.PublicStandardsSortedByNumberMet;
-            var agencies = _GetReportingAgencies().Where(a => _IsPrivate(a) ? showPrivate : showPublic).ToList();
+            var agencies = _GetReportingAgencies().Where(a => a.IsPrivate ? showPrivate : showPublic).ToList();
             var agencyIds = agencies.Select(a => a.AgencyId).ToList();
             var statuses = _context.VWStandardComplianceStatuses.Where(s => agencyIds.Contains(s.AgencyId)).ToList()
-                .Where(s => s.Private == _IsPrivate(agencies.Single(a => a.AgencyId == s.AgencyId))).ToList();
+                .Where(s => s.Private == agencies.Single(a => a.AgencyId == s.AgencyId).IsPrivate).ToList();
             var directors = _context.Users.Where(u => agencyIds.Contains(u.AgencyId) && u.UserTypeId == (int)UserTypeEnum.ExecutiveDirector && u.Active == true && u.Disposed != true).ToList();
 
             var agencyRows = agencies.Select(a => new OsComplianceAgencyViewModel
             {
-                IsPrivate = _IsPrivate(a),
+                IsPrivate = a.IsPrivate,
                 AgencyName = a.AgencyName,
                 ExecutiveDirectorName = directors.FirstOrDefault(d => d.AgencyId == a.AgencyId)?.GetFullName() ?? "",
                 StandardsMet = statuses.Count(s => s.AgencyId == a.AgencyId && s.StandardIsMet == true),
@@ -150,7 +150,7 @@ namespace COPOSWeb.Repository.Service.OsReportService
         public OsSummaryReportViewModel GetOsSummaryReportViewModel(int month, int year, bool includePublic, bool includePrivate, decimal fontMultiplier)
         {
             var monthEnd = new DateTime(year, month, 1).AddMonths(1).AddDays(-1);
-            var agencies = _GetReportingAgencies().Where(a => _IsPrivate(a) ? includePrivate : includePublic).ToList();
+            var agencies = _GetReportingAgencies().Where(a => a.IsPrivate ? includePrivate : includePublic).ToList();
             var agencyIds = agencies.Select(a => a.AgencyId).ToList();
             var histories = _context.OsHistories.Where(h => agencyIds.Contains(h.AgencyId)).ToList();
             var firstDate = histories.Where(h => h.Hdate <= monthEnd).Select(h => h.Hdate).DefaultIfEmpty(monthEnd).Max();
@@ -178,7 +178,7 @@ namespace COPOSWeb.Repository.Service.OsReportService
                         IsPrivate = c.Key.Private,
                         Standards = c.Select(s =>
                         {
-                            var own = agencies.Where(a => _IsPrivate(a) == s.Private).ToList();
+                            var own = agencies.Where(a => a.IsPrivate == s.Private).ToList();
                             int firstMet = own.Count(a => MetAt(a.AgencyId, s.StandardId, firstDate));
                             var secondNotMet = own.Where(a => !MetAt(a.AgencyId, s.StandardId, secondDate)).ToList();
                             var row = new OsSummaryReportStandardViewModel
@@ -220,7 +220,7 @@ namespace COPOSWeb.Repository.Service.OsReportService
             var met = agencies.Select(a => new
             {
                 Agency = a,
-                Standards = standards.Where(s => s.Private == _IsPrivate(a)).ToList(),
+                Standards = standards.Where(s => s.Private == a.IsPrivate).ToList(),
                 MetIds = histories.Where(h => h.AgencyId == a.AgencyId && h.MetStatus && h.Approved).Select(h => h.StandardId).ToList()
             }).ToList();
             int AtLeast(decimal percent) => met.Count(m => _Percent(m.Standards.Count(s => m.MetIds.Contains(s.StandardId)), m.Standards.Count) >= percent);
@@ -243,7 +243,7 @@ namespace COPOSWeb.Repository.Service.OsReportService
 
         private List<VWStandardComplianceStatus> _GetStatuses(Agency agency)
         {
-            bool isPrivate = _IsPrivate(agency);
+            bool isPrivate = agency.IsPrivate;
             return _context.VWStandardComplianceStatuses.Where(s => s.AgencyId == agency.AgencyId && s.Private == isPrivate).ToList();
         }
 

@@ -382,11 +382,6 @@ namespace COPOSWeb.Repository.Service.OsReportService
             return _context.Agencies.Single(a => a.AgencyId == id);
         }
 
-        private static bool _IsPrivate(Agency agency)
-        {
-            return agency.OrganizationType == (int)OrganizationTypeEnum.PrivateCAA || agency.OrganizationType == (int)OrganizationTypeEnum.PrivateNonCAA;
-        }
-
         private static bool _CanApprove(User user)
         {
             return user.IsUserType(UserTypeEnum.ExecutiveDirector) || user.IsUserType(UserTypeEnum.SystemAdministrator) || user.OsApprovalDelegation.IsTrue();
@@ -425,7 +420,7 @@ namespace COPOSWeb.Repository.Service.OsReportService
         /// </summary>
         private List<GoalViewModel> _GetGoalViewModels(Agency agency, User user, Func<OsStandard, bool> filter)
         {
-            bool isPrivate = _IsPrivate(agency);
+            bool isPrivate = agency.IsPrivate;
             var permissions = _context.OsPermissions.Where(p => p.UserId == user.UserId).ToList();
             var goals = _context.OsGoals.Include(g => g.OsCategories).ThenInclude(c => c.OsStandards).OrderBy(g => g.GoalOrder).ToList();
             var data = new _AgencyData(_context, agency);
