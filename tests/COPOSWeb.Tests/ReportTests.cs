@@ -258,6 +258,14 @@ public class ReportTests : IClassFixture<CoposFactory>
         Assert.Contains("Youth who obtained a job", page);
         Assert.Contains("Achieving: 8", page);
         Assert.Contains("Achieving: </div>", await client.GetStringAsync((string)full["url"]! + "&blank=true"));
+
+        // A started work plan adds its menu: full, CAP and goals, budget.
+        Assert.DoesNotContain(downloads["menus"]!.AsArray(), m => ((string)m!["name"]!).EndsWith("Work Plan"));
+        _factory.WithContext(c => c.WorkPlanSubmissions.Add(new WorkPlanSubmission { AgencyId = agencyId, ReportId = grid.ReportId, Status = (int)WorkPlanStatus.InProgress }).Context.SaveChanges());
+        downloads = JsonNode.Parse(await client.GetStringAsync($"/api/DownloadReports/GetDownloadReportsViewModel?reportId={grid.ReportId}"))!;
+        var workPlan = downloads["menus"]!.AsArray().Single(m => (string)m!["name"]! == "2025 Annual Report Work Plan")!["menuItems"]!.AsArray();
+        Assert.Equal(["&fullWorkPlan=true", "&workPlanCapAndGoals=true", "&workPlanBudget=true"], workPlan.Select(i => ((string)i!["url"]!).Replace((string)full["url"]!, "")));
+        Assert.Contains("Work Plan Budget</title>", await client.GetStringAsync((string)workPlan[2]!["url"]!));
     }
 
     private (int InitiativeId, int IndicatorId) _AddInitiative(int agencyId, int reportId) => _factory.WithContext(c =>

@@ -44,6 +44,9 @@ namespace COPOSWeb.Repository.Service.DownloadReportsService
             var parts = _context.Parts.Where(p => reportIds.Contains((int)p.ReportId)).OrderBy(p => p.LinkOrder).ToList();
             var initiatives = _context.M3CommunityLevelInitiatives.Where(i => i.AgencyId == agency.AgencyId && i.Disposed != 1).OrderBy(i => i.InitiativeName).ToList();
             var shortName = agency.GetShortName(workTypeId);
+            var workPlanReportIds = _context.WorkPlanSubmissions.Where(s => s.AgencyId == agency.AgencyId && reportIds.Contains((int)s.ReportId) && s.Status != (int)WorkPlanStatus.NotStarted).Select(s => s.ReportId).ToList();
+            var productionPlans = _context.ProductionPlans.Where(p => reportIds.Contains(p.ReportId)).OrderBy(p => p.Id).ToList();
+            var discretionaryRequests = _context.DiscretionaryRequests.Where(d => d.AgencyId == agency.AgencyId && reportIds.Contains(d.ReportId) && !d.Disposed && d.ForQuestionnaireOnly != true).OrderBy(d => d.Id).ToList();
             foreach (var report in reports)
             {
                 var url = $"/Auth/PrintReport?reportId={report.ReportId}&agencyId={agency.AgencyId}";
@@ -81,6 +84,8 @@ namespace COPOSWeb.Repository.Service.DownloadReportsService
                     menu.MenuItems.Add(item);
                 }
                 model.Menus.Add(menu);
+                if (model.WorkPlanPermissions) _AddPlanMenus(model, report, Item, workTypeId, workPlanReportIds.Contains(report.ReportId),
+                    productionPlans.Where(p => p.ReportId == report.ReportId).ToList(), discretionaryRequests.Where(d => d.ReportId == report.ReportId).ToList());
                 if (!initiatives.Any()) continue;
                 model.Menus.Add(new DownloadReportsMenuViewModel
                 {
@@ -98,6 +103,50 @@ namespace COPOSWeb.Repository.Service.DownloadReportsService
             model.ReportName = reports.Count == 1 ? reports[0].Name ?? "" : null;
             _AddStandardsAndBoardMenus(model, agency, isAdmin);
             return model;
+        }
+
+        /// <summary>
+        /// The work plan of a CSBG report the agency has started; each production plan of a WAP report
+        /// and the agency's discretionary requests of it, in full and budget only.
+        /// </summary>
+        private static void _AddPlanMenus(DownloadReportsViewModel model, Report report, Func<string, string, string, string, DownloadReportsMenuItemViewModel> Item,
+            int workTypeId, bool hasWorkPlan, List<ProductionPlan> productionPlans, List<DiscretionaryRequest> discretionaryRequests)
+        {
+            if (workTypeId == (int)WorkTypeEnum.CSBG && hasWorkPlan)
+            {
+                var full = Item("Full Work Plan", "Every section of the work plan.", "&fullWorkPlan=true", "Work Plan");
+                full.FullWorkPlan = true;
+                var cap = Item("CAP and Goals", "The community action plan and the goals of the work plan.", "&workPlanCapAndGoals=true", "Work Plan CAP and Goals");
+                cap.CommunityActionPlan = true;
+                var budget = Item("Work Plan Budget", "The budget of the work plan.", "&workPlanBudget=true", "Work Plan Budget");
+                budget.WorkPlanBudget = true;
+                foreach (var item in new[] { full, cap, budget }) item.IsWorkPlan = true;
+                model.Menus.Add(new DownloadReportsMenuViewModel { Name = $"{report.Name} Work Plan", MenuItems = [full, cap, budget] });
+            }
+            if (workTypeId != (int)WorkTypeEnum.WAP) return;
+            foreach (var plan in productionPlans)
+            {
+                var full = Item("Full Production Plan", "The production plan with its budget.", $"&productionPlanId={plan.Id}", plan.Name ?? "");
+                full.FullProductionPlan = true;
+                var budget = Item("Production Plan Budget", "The budget of the production plan.", $"&productionPlanId={plan.Id}&budgetOnly=true", $"{plan.Name} Budget");
+                budget.ProductionPlanBudget = true;
+                foreach (var item in new[] { full, budget }) { item.IsProductionPlan = true; item.ProductionPlanId = plan.Id; }
+                model.Menus.Add(new DownloadReportsMenuViewModel { Name = $"{report.Name} {plan.Name}", MenuItems = [full, budget] });
+            }
+            if (!discretionaryRequests.Any()) return;
+            model.Menus.Add(new DownloadReportsMenuViewModel
+            {
+                Name = $"{report.Name} Discretionary Requests",
+                MenuItems = discretionaryRequests.SelectMany(d =>
+                {
+                    var full = Item(d.Name ?? "", "The discretionary request.", $"&discretionaryRequestId={d.Id}", d.Name ?? "");
+                    full.FullAdditionalFunding = true;
+                    var budget = Item($"{d.Name} Budget", "The budget of the discretionary request.", $"&discretionaryRequestId={d.Id}&budgetOnly=true", $"{d.Name} Budget");
+                    budget.AdditionalFundingBudget = true;
+                    foreach (var item in new[] { full, budget }) { item.IsAdditionalFunding = true; item.DiscretionaryRequestId = d.Id; }
+                    return new[] { full, budget };
+                }).ToList()
+            });
         }
 
         /// <summary>
