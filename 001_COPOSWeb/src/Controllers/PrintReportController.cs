@@ -38,7 +38,7 @@ namespace COPOSWeb.Controllers
             if (user == null)
                 return Unauthorized();
             if (Request.Query.ContainsKey("osReport") || Request.Query.ContainsKey("boardReport"))
-                return PrintedStandardsReports.Print(this, userLoginGuid.Value);
+                return PrintedStandardsReports.Print(this, user);
             if (reportSectionParams.ReportId == null && int.TryParse(Request.Cookies["selectedReportId"], out var reportId))
                 reportSectionParams.ReportId = reportId;
             int agencyId = reportSectionParams.AgencyId != null && user.IsUserType(UserTypeEnum.SystemAdministrator) ? reportSectionParams.AgencyId.Value

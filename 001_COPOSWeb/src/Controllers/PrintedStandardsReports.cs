@@ -16,13 +16,10 @@ namespace COPOSWeb.Controllers
     /// </summary>
     public static class PrintedStandardsReports
     {
-        public static IActionResult Print(Controller controller, Guid userLoginGuid)
+        public static IActionResult Print(Controller controller, User user)
         {
             var services = controller.HttpContext.RequestServices;
             var context = services.GetRequiredService<COPOSWebContext>();
-            var user = new User(context).GetUserFromLoginGuid(userLoginGuid);
-            if (user == null)
-                return controller.Unauthorized();
             var query = controller.Request.Query;
             bool allAgencies = user.IsUserType(UserTypeEnum.SystemAdministrator) || user.IsUserType(UserTypeEnum.AggregateReadonly);
             bool plainUser = user.IsUserType(UserTypeEnum.User);
