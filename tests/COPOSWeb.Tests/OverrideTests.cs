@@ -17,7 +17,7 @@ public class OverrideTests : IClassFixture<CoposFactory>
     /// A report in its first quarter with one section of two questions and a first-quarter
     /// column, whose answers (10 and 20) an agency has submitted; its executive director's client.
     /// </summary>
-    private Submitted _AddSubmittedQuarter(string agencyName) => _factory.WithContext(c =>
+    private Submitted _AddSubmittedQuarter(string agencyName, Action<COPOSWebContext, Agency, Section, Heading>? addToSection = null) => _factory.WithContext(c =>
     {
         var agency = _factory.AddAgency(agencyName);
         var report = new Report { Name = agencyName + " Report", StartDate = new DateTime(2025, 1, 1), EndDate = new DateTime(2025, 12, 31), CurrentQuarter = 1, WorkTypeId = 1, QuarterlyReport = true };
@@ -29,6 +29,7 @@ public class OverrideTests : IClassFixture<CoposFactory>
         c.SaveChanges();
         c.Answers.AddRange(new Answer { AgencyId = agency.AgencyId, ReportId = report.ReportId, QuestionId = first.QuestionId, HeadingId = heading.HeadingId, TypeInt = 10 },
             new Answer { AgencyId = agency.AgencyId, ReportId = report.ReportId, QuestionId = second.QuestionId, HeadingId = heading.HeadingId, TypeInt = 20 });
+        addToSection?.Invoke(c, agency, section, heading);
         c.Quarter1Submitteds.Add(new Quarter1Submitted { AgencyId = agency.AgencyId, ReportId = report.ReportId, Date = DateTime.Now.AddDays(-1) });
         c.SaveChanges();
         var (_, token) = _factory.AddUserWithLogin(agency.AgencyId, UserTypeEnum.ExecutiveDirector, agencyName.Replace(" ", "") + "Director");
@@ -104,6 +105,28 @@ public class OverrideTests : IClassFixture<CoposFactory>
         var change = approved["overrides"]![0]!["historyChanges"]!.AsArray().Single()!;
         Assert.Equal(("Meals served: Q1 Count", "10", "13"), ((string)change["itemName"]!, (string)change["currentValue"]!, (string)change["overrideValue"]!));
         Assert.True(_factory.WithContext(c => c.Quarter1Submitteds.Single(q => q.AgencyId == s.AgencyId && q.ReportId == s.ReportId).Date > DateTime.Now.AddHours(-1)));
+    }
+
+    [Fact]
+    public async Task RevertingAChangeComputesTheAutoCompletedTotalAgain()
+    {
+        var totalId = 0;
+        var s = _AddSubmittedQuarter("Total Agency", (c, agency, section, heading) =>
+        {
+            var total = new Question { Section = section, Qtext = "Total", Qorder = 3 };
+            c.Add(total);
+            c.SaveChanges();
+            Group Questions(ArithmeticOperatorEnum? op, params Question[] questions) => new() { GroupType = (int)GroupTypeEnum.Questions, ArithmeticOperator = (int?)op, GroupItems2s = questions.Select(q => new GroupItems2 { QuestionId = q.QuestionId }).ToList() };
+            c.AutoCompletes.Add(new AutoComplete { Section = section, Operator = (int)ComparisonOperator.EqualTo, LeftGroupNavigation = Questions(null, total),
+                RightGroupNavigation = Questions(ArithmeticOperatorEnum.Plus, section.Questions.Where(q => q != total).ToArray()) });
+            c.Answers.Add(new Answer { AgencyId = agency.AgencyId, ReportId = (int)section.Part!.ReportId!, QuestionId = totalId = total.QuestionId, HeadingId = heading.HeadingId, TypeInt = 30 });
+        });
+        await _Post(s.Client, "Overrides/StartOverride", ("reportId", s.ReportId));
+        await _SaveAnswer(s, s.FirstQuestionId, "12");
+        await _SaveAnswer(s, s.SecondQuestionId, "25");
+        Assert.Equal(37, _Answer(s, totalId, true));
+        await _Post(s.Client, "Overrides/RevertChanges", ("reportId", s.ReportId), ("revertOverrideChangeDTOs[0][changedAnswerQuestionId]", s.FirstQuestionId), ("revertOverrideChangeDTOs[0][changedAnswerHeadingId]", s.HeadingId));
+        Assert.Equal((30, 35), (_Answer(s, totalId, false)!.Value, _Answer(s, totalId, true)!.Value));
     }
 
     [Fact]

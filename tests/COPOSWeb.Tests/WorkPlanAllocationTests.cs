@@ -68,6 +68,9 @@ public class WorkPlanAllocationTests : IClassFixture<CoposFactory>
         Assert.Equal(6000, plan.Totals.Single(t => t.AgencyId == _firstAgencyId).Total);
         Assert.Equal("Not Started", plan.WorkPlanAllocations.Single().AgencyAmounts.Single(a => a.AgencyId == _firstAgencyId).StatusHtml);
         Assert.Equal(2, _factory.WithContext(c => c.Alerts.Count(a => a.ReportId == _reportId && a.AlertType == (int)AlertType.AgencyWorkPlanAvailableAlert)));
+        var alerts = await _factory.ClientFor(_agencyToken, reportId: _reportId).PostAsync("/api/Alerts/GetActiveAlerts", new FormUrlEncodedContent(new Dictionary<string, string>
+            { ["AgencyId"] = _firstAgencyId.ToString(), ["MonitoredAgenciesOnly"] = "true", ["SortField"] = "createddate", ["SortDirection"] = "desc" }));
+        Assert.Contains("\"alertText\":\"Work Plan Available\"", await alerts.Content.ReadAsStringAsync());
 
         var budget = await _factory.CreateClient().PostAsync("/api/WorkPlan/GetBudgetViewModel", new FormUrlEncodedContent(new Dictionary<string, string> { ["reportId"] = _reportId.ToString(), ["userLoginGuid"] = _agencyToken.ToString() }));
         Assert.Equal(6000, (await budget.Content.ReadFromJsonAsync<COPOSWeb.Repository.ViewModel.WorkPlan.BudgetViewModel>())!.AllocationAmount);

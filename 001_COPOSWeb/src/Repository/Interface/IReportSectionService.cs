@@ -26,6 +26,11 @@ public interface IReportSectionService
     /// from direct section edits.
     /// </summary>
     public ReportSectionViewModel SaveSectionAnswer(bool viaWorkPlan, SaveSectionAnswerDTO saveSectionAnswer, Guid userLoginGuid);
+    /// <summary>
+    /// Stores the cells that auto-completes fill in the user's agency's section, after its answers
+    /// changed elsewhere than through SaveSectionAnswer (an override's revert).
+    /// </summary>
+    public void StoreAutoCompletedAnswers(int sectionId, Guid userLoginGuid);
     public ReportSectionViewModel SaveQuestionNote(SaveQuestionNoteDTO saveQuestionNote, Guid userLoginGuid);
     public ReportSectionViewModel SaveLivingWageDefinition(SaveLivingWageDefinitionDTO saveLivingWageDefinitionDTO, Guid userLoginGuid);
     public SaveSectionViewModel SaveSection(SaveSectionDTO saveSection, Guid userLoginGuid);

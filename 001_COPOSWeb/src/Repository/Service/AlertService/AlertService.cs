@@ -174,6 +174,7 @@ namespace COPOSWeb.Repository.Service.AlertService
                     if (user.WorkPlanReadAccess == true || user.WorkPlanWriteAccess == true)
                     {
                         allowedAlertTypes.Add((int)AlertType.AgencyWorkPlanReturned);
+                        allowedAlertTypes.Add((int)AlertType.AgencyWorkPlanAvailableAlert);
                         allowedAlertTypes.Add((int)AlertType.AgencyOsAlert);
                         allowedAlertTypes.Add((int)AlertType.AgencySendBackReviewNeeded);
                     }
@@ -223,6 +224,7 @@ namespace COPOSWeb.Repository.Service.AlertService
                 else if (user.IsUserType(UserTypeEnum.LocalAdministrator))
                 {
                     allowedAlertTypes.Add((int)AlertType.AgencyWorkPlanReturned);
+                    allowedAlertTypes.Add((int)AlertType.AgencyWorkPlanAvailableAlert);
                     allowedAlertTypes.Add((int)AlertType.AgencyOsAlert);
                     allowedAlertTypes.Add((int)AlertType.AgencyQuestionnaireReturned);
                     allowedAlertTypes.Add((int)AlertType.AgencySendBackReviewNeeded);
@@ -249,6 +251,7 @@ namespace COPOSWeb.Repository.Service.AlertService
                     allowedAlertTypes.Add((int)AlertType.MelbenexOverrideRecieved);
                     allowedAlertTypes.Add((int)AlertType.ExecutiveDirectorOverrideAlert);
                     allowedAlertTypes.Add((int)AlertType.AgencyWorkPlanReturned);
+                    allowedAlertTypes.Add((int)AlertType.AgencyWorkPlanAvailableAlert);
                     allowedAlertTypes.Add((int)AlertType.AgencyOsAlert);
                     allowedAlertTypes.Add((int)AlertType.AgencyQuestionnaireReturned);
                     allowedAlertTypes.Add((int)AlertType.AgencySendBackReviewNeeded);

@@ -347,8 +347,9 @@ namespace COPOSWeb.Repository.Service.OverrideService
         }
 
         /// <summary>
-        /// Each answer change named goes back to the submitted answer; an initiative made under
-        /// the override is disposed.
+        /// Each answer change named goes back to the submitted answer and the cells that
+        /// auto-completes fill in its section are computed again; an initiative made under the
+        /// override is disposed.
         /// </summary>
         public OverrideViewModel RevertChanges(int? agencyId, int reportId, List<RevertOverrideChangeDTO> revertOverrideChangeDTOs, Guid userLoginGuid)
         {
@@ -358,12 +359,17 @@ namespace COPOSWeb.Repository.Service.OverrideService
             _GetOverrideWithStatus(id, reportId, OverrideStatus.Active);
             var changes = _GetChangedAnswers(id, reportId);
             var initiatives = _GetCreatedInitiatives(id, reportId);
+            var sectionIds = new HashSet<int>();
             foreach (var revert in revertOverrideChangeDTOs ?? [])
             {
-                changes.Where(a => a.QuestionId == revert.ChangedAnswerQuestionId && a.HeadingId == revert.ChangedAnswerHeadingId).ToList().ForEach(_RevertAnswer);
+                var reverted = changes.Where(a => a.QuestionId == revert.ChangedAnswerQuestionId && a.HeadingId == revert.ChangedAnswerHeadingId).ToList();
+                reverted.ForEach(_RevertAnswer);
+                sectionIds.UnionWith(reverted.Select(a => (int)a.Question.SectionId!));
                 initiatives.Where(i => i.Id == revert.CreatedInitiativeId).ToList().ForEach(i => i.Disposed = 1);
             }
             _context.SaveChanges();
+            foreach (var sectionId in sectionIds)
+                _reportSectionService.StoreAutoCompletedAnswers(sectionId, userLoginGuid);
             return _GetOverrideViewModel(id, reportId, false, user);
         }
 

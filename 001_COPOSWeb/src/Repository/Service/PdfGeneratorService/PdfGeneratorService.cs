@@ -10,7 +10,7 @@ namespace COPOSWeb.Repository.Service.PdfGeneratorService
     /// <summary>
     /// Writes PDF files with the chromium found at the setting Pdf:ChromiumPath (no browser is
     /// downloaded), driven through PuppeteerSharp, and appends PDF files with PDFsharp. The page's
-    /// own scripts do not run while it is printed.
+    /// own scripts do not run while it is printed; a page that does not answer OK makes no file.
     /// </summary>
     public class PdfGeneratorService : IPdfGeneratorService
     {
@@ -45,7 +45,11 @@ namespace COPOSWeb.Repository.Service.PdfGeneratorService
             await using var page = await browser.NewPageAsync();
             await page.SetJavaScriptEnabledAsync(false);
             if (!string.IsNullOrEmpty(pdf.Url))
-                await page.GoToAsync(pdf.Url, WaitUntilNavigation.Load);
+            {
+                var response = await page.GoToAsync(pdf.Url, WaitUntilNavigation.Load);
+                if (response == null || !response.Ok)
+                    throw new Exception("The report could not be made: its page answered " + (int?)response?.Status + ".");
+            }
             else
                 await page.SetContentAsync(pdf.Html ?? "", new NavigationOptions { WaitUntil = new[] { WaitUntilNavigation.Load } });
 

@@ -612,7 +612,18 @@ namespace COPOSWeb.Repository.Service.ReportSectionService
                 item.Updated = true;
             _context.SaveChanges();
 
-            (model, c) = _BuildSection(sectionParams, loggedInUser, false);
+            (model, c) = _StoreAutoCompletedAnswers(sectionParams, loggedInUser);
+            UpdateSectionModified(c.Section, loggedInUser.UserId, c.AgencyId, quarter, c.HasActiveOverride, model.SectionIsValid);
+            model.SaveLabelText = "Save Section";
+            return model;
+        }
+
+        /// <summary>
+        /// Stores the cells that auto-completes fill as the section's answers now make them.
+        /// </summary>
+        private (ReportSectionViewModel Model, ReportSectionContent Content) _StoreAutoCompletedAnswers(ReportSectionParamsDTO sectionParams, User loggedInUser)
+        {
+            var (model, c) = _BuildSection(sectionParams, loggedInUser, false);
             var autoCompleted = model.Questions.SelectMany(q => q.Cells.SelectMany(x => x.Inputs).Where(i => i.IsAutoCompleted).Select(i => (q.QuestionId, Input: i))).ToList();
             foreach (var (questionId, input) in autoCompleted)
             {
@@ -621,9 +632,13 @@ namespace COPOSWeb.Repository.Service.ReportSectionService
                     _StoreAnswer(c.AgencyId, (int)sectionParams.ReportId!, questionId, c.Headings.Single(h => h.HeadingId == input.HeadingId), input.RawAnswer, c.HasActiveOverride);
             }
             _context.SaveChanges();
-            UpdateSectionModified(c.Section, loggedInUser.UserId, c.AgencyId, quarter, c.HasActiveOverride, model.SectionIsValid);
-            model.SaveLabelText = "Save Section";
-            return model;
+            return (model, c);
+        }
+
+        public void StoreAutoCompletedAnswers(int sectionId, Guid userLoginGuid)
+        {
+            var section = _context.Sections.Include(s => s.Part).Single(s => s.SectionId == sectionId);
+            _StoreAutoCompletedAnswers(new ReportSectionParamsDTO { SectionId = sectionId, ReportId = section.Part!.ReportId }, _GetLoggedInUser(userLoginGuid));
         }
 
         /// <summary>
@@ -740,7 +755,7 @@ namespace COPOSWeb.Repository.Service.ReportSectionService
         }
 
         /// <summary>
-        /// A blank initiative report keeps its indicators without their answers and notes.
+        /// A blank initiative report keeps its indicators without their answers, notes and comments.
         /// </summary>
         private ReportSectionViewModel _GetInitiativeSectionViewModel(M3CommunityLevelInitiative initiative, int reportId, User loggedInUser, bool blank = false)
         {
@@ -750,7 +765,10 @@ namespace COPOSWeb.Repository.Service.ReportSectionService
             var initiativeReport = GetInitiativeReportViewModel(initiative, report, loggedInUser,
                 overrideStatuses.Contains((int)OverrideStatus.Active), overrideStatuses.Contains((int)OverrideStatus.PendingMelbenexReview));
             if (blank)
+            {
                 initiativeReport.Indicators.ForEach(i => i.TargetAnswer = i.ActualResultAnswer = i.PerformanceTargetAccuracyAnswer = i.BaselineAnswer = i.ExpectedChangeAnswer = i.ActualChangeAnswer = i.Note = null);
+                initiativeReport.GeneralComments = [];
+            }
             var messages = initiativeReport.Indicators.Where(i => !_IndicatorIsValid(i)).Select(i => $"{i.ShortText}: complete the answers and notes.").ToList();
             return new ReportSectionViewModel
             {
