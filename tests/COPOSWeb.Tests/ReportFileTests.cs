@@ -13,11 +13,14 @@ namespace COPOSWeb.Tests;
 
 /// <summary>
 /// The ECS stand-in and mail of DocumentFactory, with the report files under a DirectoryRoot of
-/// its own. The PDF files are written by the chromium at /usr/bin/chromium (scripts/setup.sh).
+/// its own. The PDF files are written by the chromium at /usr/bin/chromium (scripts/setup.sh),
+/// which reaches the program's pages on the Kestrel server this factory starts.
 /// </summary>
 public class ReportFileFactory : DocumentFactory
 {
     public string DirectoryRoot { get; } = Path.Combine(Path.GetTempPath(), "copos-reports-" + Guid.NewGuid().ToString("N"));
+
+    public ReportFileFactory() => UseKestrel(0);
 
     protected override void ConfigureWebHost(IWebHostBuilder builder)
     {
@@ -111,6 +114,25 @@ public class ReportFileTests : IClassFixture<ReportFileFactory>
         Assert.Contains("Mobile Food Pantry", text);
         Assert.Contains("A van for the rural routes.", text);
         Assert.Contains("Quote for the refrigerated van", text);
+    }
+
+    [Fact]
+    public async Task APrintedPageThatDoesNotAnswerOkIsNeitherDownloadedNorMailed()
+    {
+        var agency = _factory.AddAgency("Print Agency");
+        var (user, token) = _factory.AddUserWithLogin(agency.AgencyId, UserTypeEnum.ExecutiveDirector, "printer" + Guid.NewGuid().ToString("N")[..6]);
+        var client = _factory.ClientFor(token);
+        // A work plan with no report chosen answers 404 Not Found.
+        string url = new Uri(client.BaseAddress!, "/Auth/PrintReport?fullWorkPlan=true").ToString();
+
+        var download = await client.GetAsync("/api/ReportGeneration/DownloadReportFromUrl?" + await new FormUrlEncodedContent(new Dictionary<string, string> { ["url"] = url, ["filename"] = "Missing Work Plan" }).ReadAsStringAsync());
+        Assert.False(download.IsSuccessStatusCode);
+        var email = await client.PostAsync("/api/ReportGeneration/EmailReportFromUrl", new FormUrlEncodedContent(new Dictionary<string, string> { ["url"] = url, ["filename"] = "Missing Work Plan" }));
+        Assert.False(email.IsSuccessStatusCode);
+
+        string userDirectory = Path.Combine(_factory.DirectoryRoot, "reports", user.UserId.ToString());
+        Assert.Empty(Directory.Exists(userDirectory) ? Directory.GetFiles(userDirectory) : []);
+        Assert.DoesNotContain(Directory.GetFiles(_factory.MailPath, "*.eml"), f => MimeAttachment(File.ReadAllText(f)).To == user.Email);
     }
 
     /// <summary>

@@ -30,7 +30,7 @@ public static class TestData
 
     public static HttpClient ClientFor(this CoposFactory factory, Guid token, int? workTypeId = (int)WorkTypeEnum.CSBG, int? reportId = null, int? selectedAgencyId = null)
     {
-        var client = factory.CreateClient(new Microsoft.AspNetCore.Mvc.Testing.WebApplicationFactoryClientOptions { HandleCookies = false });
+        var client = factory.CreateClient(new Microsoft.AspNetCore.Mvc.Testing.WebApplicationFactoryClientOptions { HandleCookies = false, BaseAddress = factory.ClientOptions.BaseAddress });
         var cookies = new List<string> { "utoken=" + token };
         if (workTypeId != null) cookies.Add("selectedWorkTypeId=" + workTypeId);
         if (reportId != null) cookies.Add("selectedReportId=" + reportId);
