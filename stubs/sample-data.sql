@@ -10,10 +10,10 @@ SELECT 1, 'CSBG ' || y, make_date(y, 1, 1), make_date(y, 12, 31), false, true, 1
 UNION ALL
 SELECT 2, 'WAP ' || y, make_date(y, 1, 1), make_date(y, 12, 31), false, true, 1, false, 2 FROM (SELECT extract(year FROM current_date)::int AS y) t;
 
-INSERT INTO "Agencies" ("AgencyId", "AgencyName", "ShortText", "WAPShortText", "City", "State", "Disposed", "FirstReportId", "Domains") VALUES
-    (1, 'State Office of Community Programs', 'SOCP', 'SOCP', 'Harrisburg', 'PA', false, NULL, NULL),
-    (2, 'Keystone Valley Community Action', 'KVCA', 'KVCA', 'Lancaster', 'PA', false, 1, 'example.org'),
-    (3, 'Riverbend Opportunity Council', 'ROC', 'ROC', 'Williamsport', 'PA', false, 1, 'example.net');
+INSERT INTO "Agencies" ("AgencyId", "AgencyName", "ShortText", "WAPShortText", "City", "State", "Disposed", "FirstReportId", "Domains", "OrganizationType") VALUES
+    (1, 'State Office of Community Programs', 'SOCP', 'SOCP', 'Harrisburg', 'PA', false, NULL, NULL, NULL),
+    (2, 'Keystone Valley Community Action', 'KVCA', 'KVCA', 'Lancaster', 'PA', false, 1, 'example.org', 2),
+    (3, 'Riverbend Opportunity Council', 'ROC', 'ROC', 'Williamsport', 'PA', false, 1, 'example.net', 2);
 
 INSERT INTO "AgencyWorkTypes" ("AgencyId", "WorkTypeId") VALUES (1, 1), (1, 2), (2, 1), (2, 2), (3, 1);
 
@@ -23,6 +23,9 @@ INSERT INTO "Users" ("UserId", "AgencyId", "UserName", "Fname", "Lname", "Email"
     (3, 2, 'copos.localadmin', 'Jordan', 'Lee', 'jordan.lee@example.org', '717-555-0103', 3, true, false, false),
     (4, 2, 'copos.execdirector', 'Taylor', 'Brooks', 'taylor.brooks@example.org', '717-555-0104', 4, true, false, false),
     (5, 1, 'copos.aggregate', 'Casey', 'Nguyen', 'casey.nguyen@example.org', '717-555-0105', 5, true, false, false);
+
+-- copos.sysadmin is the CSBG specialist and WAP weatherization monitor of Keystone Valley.
+UPDATE "Agencies" SET "SpecialistId" = 2, "WeatherizationMonitorId" = 2 WHERE "AgencyId" = 2;
 
 INSERT INTO "UserWorkTypes" ("UserId", "WorkTypeId")
 SELECT u, w FROM generate_series(1, 5) u, generate_series(1, 2) w;

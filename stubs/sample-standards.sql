@@ -1,6 +1,6 @@
 -- Organizational standards for trying the standards pages by hand: two goals, three
--- categories, public standards (the sample agencies have no organization type, so they answer
--- the public ones) with a few private ones, documentation types, and a standard that asks for
+-- categories, public standards (the sample agencies are public community action agencies, so they
+-- answer the public ones) with a few private ones, documentation types, and a standard that asks for
 -- documentation. A few board members of Keystone Valley Community Action for the board reports.
 
 INSERT INTO "OsGoals" ("GoalId", "GoalText", "GoalOrder") VALUES

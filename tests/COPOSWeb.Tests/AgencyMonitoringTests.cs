@@ -28,7 +28,10 @@ public class AgencyMonitoringTests : IClassFixture<CoposFactory>
             c.SaveChanges();
             return report.ReportId;
         });
-        _adminToken = factory.AddUserWithLogin(_agency.AgencyId, UserTypeEnum.SystemAdministrator, "admin" + Guid.NewGuid().ToString("N")[..6]).Token;
+        var (admin, adminToken) = factory.AddUserWithLogin(_agency.AgencyId, UserTypeEnum.SystemAdministrator, "admin" + Guid.NewGuid().ToString("N")[..6]);
+        _adminToken = adminToken;
+        // The administrator is the agency's CSBG specialist, so it is among the agencies they monitor.
+        factory.WithContext(c => { c.Agencies.Single(a => a.AgencyId == _agency.AgencyId).SpecialistId = admin.UserId; return c.SaveChanges(); });
         _admin = factory.ClientFor(_adminToken, reportId: _reportId);
     }
 
@@ -62,7 +65,8 @@ public class AgencyMonitoringTests : IClassFixture<CoposFactory>
         await _SaveDetails(("RiskAssessed", 25), ("RiskAssessmentDate", "2024-02-01"), ("ScheduledDate", "2024-05-20"));
         var dashboard = await _Read<AgencyMonitoringDashboardViewModel>(await _Post(_admin, "GetAgencyMonitoringDashboardViewModel", _adminToken,
             ("ReportId", _reportId), ("SortColumn", "AgencyName"), ("SortDirection", "asc"), ("MonitoredAgenciesOnly", true)));
-        var row = Assert.Single(dashboard.AgencyMonitoringViewModels, m => m.AgencyName == _agency.AgencyName);
+        var row = Assert.Single(dashboard.AgencyMonitoringViewModels);
+        Assert.Equal(_agency.AgencyName, row.AgencyName);
         Assert.Equal((25, 30, new DateTime(2024, 5, 20), false), (row.RiskLevel, row.RiskMaxValue, row.DueDate, row.DueDateYearOnly));
         Assert.Equal(((int)AgencyMonitoringReason.HighRisk, (int)AgencyMonitoringStatus.MonitoringNeeded), (row.MonitoringDueReason, row.Status));
         Assert.Equal(new DateTime(2024, 2, 1), row.AgencyMonitoringDetails.RiskAssessmentDate);

@@ -150,6 +150,8 @@ public class DocumentTests : IClassFixture<DocumentFactory>
             var category = new OsCategory { CategoryName = "Category 1: Board", CategoryOrder = 1, HelpText = "", Goal = new OsGoal { GoalText = "Goal", GoalOrder = 1 } };
             var standards = new[] { new OsStandard { Text = "Board minutes", ShortText = "1.1", HelpText = "", StandardOrder = 1, Category = category }, new OsStandard { Text = "Bylaws", ShortText = "1.2", HelpText = "", StandardOrder = 2, Category = category } };
             c.OsStandards.AddRange(standards);
+            c.OsStandards.Add(new OsStandard { Text = "Private bylaws", ShortText = "1.2", HelpText = "", StandardOrder = 2, Category = category, Private = true });
+            c.Agencies.Single(a => a.AgencyId == agency.AgencyId).OrganizationType = (int)OrganizationTypeEnum.PublicCAA;
             c.SaveChanges();
             return (standards[0].StandardId, standards[1].StandardId);
         });
@@ -158,6 +160,8 @@ public class DocumentTests : IClassFixture<DocumentFactory>
         (await client.PostAsJsonAsync("/api/OsDocument/SaveDocument", new { documentId, addStandardId = second, addStandardReferenceText = "page 2" })).EnsureSuccessStatusCode();
         var document = (await Documents(client, new { organizationalStandardsView = true, searchTerm = "nut" }))["documents"]![0]!;
         Assert.Equal(("1.1, 1.2", "Assigned", "mi<mark>nut</mark>es.pdf"), ((string?)document["standardText"], (string?)document["statusText"], (string?)document["highlightedFilename"]));
+        // A public agency is offered the public standards alone.
+        Assert.Equal(new[] { "Board minutes", "Bylaws" }, (await Documents(client, new { organizationalStandardsView = true }))["standards"]!.AsArray().Select(s => (string?)s!["standardText"]));
 
         foreach (int standardId in new[] { first, second })
             (await client.PostAsJsonAsync("/api/OsDocument/SaveDocument", new { documentId, removeStandardId = standardId })).EnsureSuccessStatusCode();

@@ -171,13 +171,16 @@ namespace COPOSWeb.Repository.Service.AgencyMonitoringService
             var report = _context.Reports.Single(r => r.ReportId == getAgencyMonitoringDashboard.ReportId);
             var range = _context.RiskAssessmentRanges.SingleOrDefault(r => r.ReportId == report.ReportId);
             var history = _context.AgencyMonitoringDetails.ToList().ToLookup(d => d.AgencyId);
+            bool wap = report.WorkTypeId == (int)WorkTypeEnum.WAP;
+            // MonitoredAgenciesOnly keeps the agencies whose CSBG specialist or WAP weatherization
+            // monitor is the signed-in administrator, as the alerts do.
             var agencies = _context.Agencies.Include(a => a.Specialist).Include(a => a.WeatherizationMonitor)
                 .Where(a => a.Disposed != true)
+                .Where(a => !getAgencyMonitoringDashboard.MonitoredAgenciesOnly || (wap ? a.WeatherizationMonitorId : a.SpecialistId) == loggedInUser.UserId)
                 .ToList()
                 .Where(a => a.IsReportingEntity(report.ReportId));
 
-            var rows = agencies.Select(a => _GetAgencyMonitoringViewModel(a, report, range, history[a.AgencyId].ToList(), loggedInUser))
-                .Where(m => !getAgencyMonitoringDashboard.MonitoredAgenciesOnly || m.Status != null);
+            var rows = agencies.Select(a => _GetAgencyMonitoringViewModel(a, report, range, history[a.AgencyId].ToList(), loggedInUser));
             // The sort column names a property of the row; an unknown or empty one sorts by agency name.
             var sortProperty = typeof(AgencyMonitoringViewModel).GetProperty(getAgencyMonitoringDashboard.SortColumn ?? "", System.Reflection.BindingFlags.IgnoreCase | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance)
                 ?? typeof(AgencyMonitoringViewModel).GetProperty(nameof(AgencyMonitoringViewModel.AgencyName));

@@ -255,7 +255,8 @@ namespace COPOSWeb.Repository.Service.OsDocumentService
 
             if (getDocuments.OrganizationalStandardsView)
             {
-                model.Standards = _context.OsStandards.Include(s => s.Category).OrderBy(s => s.Category.CategoryOrder).ThenBy(s => s.StandardOrder).ToList()
+                bool isPrivate = _context.Agencies.Single(a => a.AgencyId == agencyId).IsPrivate;
+                model.Standards = _context.OsStandards.Include(s => s.Category).Where(s => s.Private == isPrivate).OrderBy(s => s.Category.CategoryOrder).ThenBy(s => s.StandardOrder).ToList()
                     .Select(s => new StandardViewModel
                     {
                         StandardId = s.StandardId,
