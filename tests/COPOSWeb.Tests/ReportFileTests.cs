@@ -123,11 +123,11 @@ public class ReportFileTests : IClassFixture<ReportFileFactory>
         var (user, token) = _factory.AddUserWithLogin(agency.AgencyId, UserTypeEnum.ExecutiveDirector, "printer" + Guid.NewGuid().ToString("N")[..6]);
         var client = _factory.ClientFor(token);
         // A work plan with no report chosen answers 404 Not Found.
-        string url = new Uri(client.BaseAddress!, "/Auth/PrintReport?fullWorkPlan=true").ToString();
+        var fields = new Dictionary<string, string> { ["url"] = new Uri(client.BaseAddress!, "/Auth/PrintReport?fullWorkPlan=true").ToString(), ["filename"] = "Missing Work Plan" };
 
-        var download = await client.GetAsync("/api/ReportGeneration/DownloadReportFromUrl?" + await new FormUrlEncodedContent(new Dictionary<string, string> { ["url"] = url, ["filename"] = "Missing Work Plan" }).ReadAsStringAsync());
+        var download = await client.GetAsync("/api/ReportGeneration/DownloadReportFromUrl?" + await new FormUrlEncodedContent(fields).ReadAsStringAsync());
         Assert.False(download.IsSuccessStatusCode);
-        var email = await client.PostAsync("/api/ReportGeneration/EmailReportFromUrl", new FormUrlEncodedContent(new Dictionary<string, string> { ["url"] = url, ["filename"] = "Missing Work Plan" }));
+        var email = await client.PostAsync("/api/ReportGeneration/EmailReportFromUrl", new FormUrlEncodedContent(fields));
         Assert.False(email.IsSuccessStatusCode);
 
         string userDirectory = Path.Combine(_factory.DirectoryRoot, "reports", user.UserId.ToString());

@@ -30,7 +30,7 @@ public interface IReportSectionService
     /// Stores the cells that auto-completes fill in the user's agency's section, after its answers
     /// changed elsewhere than through SaveSectionAnswer (an override's revert).
     /// </summary>
-    public void StoreAutoCompletedAnswers(int sectionId, Guid userLoginGuid);
+    public void StoreAutoCompletedAnswers(int sectionId, int reportId, Guid userLoginGuid);
     public ReportSectionViewModel SaveQuestionNote(SaveQuestionNoteDTO saveQuestionNote, Guid userLoginGuid);
     public ReportSectionViewModel SaveLivingWageDefinition(SaveLivingWageDefinitionDTO saveLivingWageDefinitionDTO, Guid userLoginGuid);
     public SaveSectionViewModel SaveSection(SaveSectionDTO saveSection, Guid userLoginGuid);

@@ -369,7 +369,7 @@ namespace COPOSWeb.Repository.Service.OverrideService
             }
             _context.SaveChanges();
             foreach (var sectionId in sectionIds)
-                _reportSectionService.StoreAutoCompletedAnswers(sectionId, userLoginGuid);
+                _reportSectionService.StoreAutoCompletedAnswers(sectionId, reportId, userLoginGuid);
             return _GetOverrideViewModel(id, reportId, false, user);
         }
 

@@ -635,10 +635,9 @@ namespace COPOSWeb.Repository.Service.ReportSectionService
             return (model, c);
         }
 
-        public void StoreAutoCompletedAnswers(int sectionId, Guid userLoginGuid)
+        public void StoreAutoCompletedAnswers(int sectionId, int reportId, Guid userLoginGuid)
         {
-            var section = _context.Sections.Include(s => s.Part).Single(s => s.SectionId == sectionId);
-            _StoreAutoCompletedAnswers(new ReportSectionParamsDTO { SectionId = sectionId, ReportId = section.Part!.ReportId }, _GetLoggedInUser(userLoginGuid));
+            _StoreAutoCompletedAnswers(new ReportSectionParamsDTO { SectionId = sectionId, ReportId = reportId }, _GetLoggedInUser(userLoginGuid));
         }
 
         /// <summary>
