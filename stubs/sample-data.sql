@@ -17,14 +17,14 @@ INSERT INTO "Agencies" ("AgencyId", "AgencyName", "ShortText", "WAPShortText", "
 
 INSERT INTO "AgencyWorkTypes" ("AgencyId", "WorkTypeId") VALUES (1, 1), (1, 2), (2, 1), (2, 2), (3, 1);
 
-INSERT INTO "Users" ("UserId", "AgencyId", "UserName", "Fname", "Lname", "Email", "Phone", "UserTypeId", "Active", "Disposed", "ProgramSpecialist") VALUES
-    (1, 2, 'copos.user', 'Alex', 'Morgan', 'alex.morgan@example.org', '717-555-0101', 1, true, false, false),
-    (2, 1, 'copos.sysadmin', 'Sam', 'Rivera', 'sam.rivera@example.org', '717-555-0102', 2, true, false, false),
-    (3, 2, 'copos.localadmin', 'Jordan', 'Lee', 'jordan.lee@example.org', '717-555-0103', 3, true, false, false),
-    (4, 2, 'copos.execdirector', 'Taylor', 'Brooks', 'taylor.brooks@example.org', '717-555-0104', 4, true, false, false),
-    (5, 1, 'copos.aggregate', 'Casey', 'Nguyen', 'casey.nguyen@example.org', '717-555-0105', 5, true, false, false);
+INSERT INTO "Users" ("UserId", "AgencyId", "UserName", "Fname", "Lname", "Email", "Phone", "UserTypeId", "Active", "Disposed", "ProgramSpecialist", "WeatherizationMonitor") VALUES
+    (1, 2, 'copos.user', 'Alex', 'Morgan', 'alex.morgan@example.org', '717-555-0101', 1, true, false, false, false),
+    (2, 1, 'copos.sysadmin', 'Sam', 'Rivera', 'sam.rivera@example.org', '717-555-0102', 2, true, false, true, true),
+    (3, 2, 'copos.localadmin', 'Jordan', 'Lee', 'jordan.lee@example.org', '717-555-0103', 3, true, false, false, false),
+    (4, 2, 'copos.execdirector', 'Taylor', 'Brooks', 'taylor.brooks@example.org', '717-555-0104', 4, true, false, false, false),
+    (5, 1, 'copos.aggregate', 'Casey', 'Nguyen', 'casey.nguyen@example.org', '717-555-0105', 5, true, false, false, false);
 
--- copos.sysadmin is the CSBG specialist and WAP weatherization monitor of Keystone Valley.
+-- copos.sysadmin is a program specialist and WAP weatherization monitor, assigned to Keystone Valley.
 UPDATE "Agencies" SET "SpecialistId" = 2, "WeatherizationMonitorId" = 2 WHERE "AgencyId" = 2;
 
 INSERT INTO "UserWorkTypes" ("UserId", "WorkTypeId")
