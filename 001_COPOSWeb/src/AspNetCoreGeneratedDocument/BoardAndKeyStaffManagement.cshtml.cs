@@ -1583,6 +1583,7 @@ using Microsoft.EntityFrameworkCore;
                 if (hicDateElement.hasClass('dirty')){
                     if (!hicDateElement.val()){
                         hicDateErrorElement.html('*Required');
+                        isValid = false;
                     }
                 }
             })
