@@ -162,7 +162,7 @@ namespace AspNetCoreGeneratedDocument
                 "essedAmountDisplay) + \"</td>\";\r\n\r\n                html += \"</tr>\";\r\n                amount" +
                 "Total += (dr.discretionaryRequest.amount ?? 0);\r\n                processedAmountTotal +=" +
                 " (dr.discretionaryRequest.processedAmount ?? 0);\r\n            });\r\n            html +=" +
-                " \"<tr>\";\r\n            html += \"<td colspan=5 style=\'text-align: center\'><b>Totals</b>" +
+                " \"<tr>\";\r\n            html += \"<td colspan=6 style=\'text-align: center\'><b>Totals</b>" +
                 "</td>\";\r\n            html += \"<td><b>$\" + numberWithCommas(amountTotal) + \"</b></td" +
                 ">\" \r\n            html += \"<td><b>$\" + numberWithCommas(processedAmountTotal) + \"</b></" +
                 "td>\" \r\n            html += \"</tr>\"\r\n        }\r\n        $(\'#tbodySubmitted\').html(h" +
