@@ -1551,6 +1551,7 @@ using Microsoft.Extensions.Configuration;
             showValidationMessage('VehicleCondition', '*Required', vehicleSaveButtonClicked);
         }
         if (vehicle.conditionId == vehicleEquipmentConditionEnum.Other && !vehicle.comments) {
+            errorsFound = true;
             showValidationMessage('VehicleComments', '*Required (""Other"" selected for ""Condition"")', vehicleSaveButtonClicked);
         }
 
