@@ -27,7 +27,7 @@ namespace AspNetCoreGeneratedDocument
                 "\r\n                if (selectedSectionId == \'\') {\r\n                    fillSe" +
                 "ctionsDropdown(response.sections);\r\n                }\r\n                renderYea" +
                 "rToYearMaps(response.yearToYearMaps)\r\n            });\r\n    }\r\n\r\n    function fill" +
-                "SectionsDropdown(sections) {\r\n        let html = \"\";\r\n        sections.forEach" +
+                "SectionsDropdown(sections) {\r\n        let html = \"<option value=\'\'></option>\";\r\n        sections.forEach" +
                 "(section => {\r\n            html += \"<option value=\'\" + encodeHtml(section.sectionId) + \"\'>" +
                 "\" + encodeHtml(section.linkName) + \"</option>\"\r\n        });\r\n        $(\'#ddlSections\').htm" +
                 "l(html);\r\n    }\r\n");
