@@ -139,6 +139,18 @@ public class StandardsTests : IClassFixture<CoposFactory>
     }
 
     [Fact]
+    public async Task AnExactlyOneGroupWithNoTypeChosenFailsOnAllItsTypes()
+    {
+        var (standardId, typeIds) = await AddStandard(_factory.ClientFor(_admin.Token), DocumentationValidationType.MustSelectExactlyOne);
+        var user = _factory.AddUserWithLogin(_factory.AddAgency("None Chosen Agency " + _suffix).AgencyId, UserTypeEnum.LocalAdministrator, "osnone" + _suffix);
+
+        var standard = await Json(await Save(_factory.ClientFor(user.Token), new { standardId, metAnswer = true, dateOfComplianceAnswer = DateTime.Today.ToString("yyyy-MM-dd"), selectedDocumentationTypeIds = Array.Empty<int>() }));
+
+        Assert.False(standard["documentationTypesValid"]!.GetValue<bool>());
+        Assert.Equal(typeIds, standard["invalidDocumentationTypes"]!.AsArray().Select(i => i!.GetValue<int>()));
+    }
+
+    [Fact]
     public async Task AStandardNotMarkedMetCannotBeSubmitted()
     {
         var (standardId, _) = await AddStandard(_factory.ClientFor(_admin.Token), DocumentationValidationType.MustSelectAtLeastOne);

@@ -69,8 +69,9 @@ namespace COPOSWeb.Repository
             else if (groupValidationEnum == COPOSWeb.Enums.DocumentationValidationType.MustSelectExactlyOne)
             {
                 if (selectedDocTypeIds.Count != 1)
-                    // If more than one is atached to the agency, issues will contain all ReadonlyDocType IDs.
-                    issueTypeIds.AddRange(selectedDocTypeIds);
+                    // If more than one is atached to the agency, issues will contain all ReadonlyDocType IDs;
+                    // if none is, all the group's docTypes.
+                    issueTypeIds.AddRange(selectedDocTypeIds.Count == 0 ? groupDocTypeIds : selectedDocTypeIds);
             }
             else
             {
