@@ -139,7 +139,8 @@ namespace COPOSWeb.Repository.Service.ProductionPlanService
                 {
                     // When several rows exist for the same column, only the one with the latest
                     // timestamp is updated.
-                    WapBudgetAnswer processedAnswer = processedAnswers.Where(a => a.WapBudgetColumnId == dAnswer.WapBudgetColumnId)
+                    WapBudgetAnswer processedAnswer = processedAnswers.Where(a => a.OtherIndex == null)
+                                                                         .Where(a => a.WapBudgetColumnId == dAnswer.WapBudgetColumnId)
                                                                          .OrderByDescending(a => a.Timestamp).FirstOrDefault();
                     if (processedAnswer != null)
                     {
