@@ -168,10 +168,10 @@ namespace COPOSWeb.Repository.Service.InitiativeHighlightsService
                 }
             }
 
-            // As the search results' file: named by the day, in the uploads folder.
+            // As the search results' file: named by the day and a unique suffix, in the uploads folder.
             var directory = Path.Combine(_configuration.GetValue<string>("DirectoryRoot"), "uploads");
             Directory.CreateDirectory(directory);
-            var path = Path.Combine(directory, "InitiativeHighlights-" + DateTime.Now.ToString("MM-dd-yyyy") + ".xlsx");
+            var path = Path.Combine(directory, "InitiativeHighlights-" + DateTime.Now.ToString("MM-dd-yyyy") + "-" + Guid.NewGuid().ToString("N") + ".xlsx");
             using (var stream = new FileStream(path, FileMode.Create, FileAccess.Write))
             {
                 book.Write(stream);

@@ -152,9 +152,9 @@ namespace COPOSWeb.Repository.Service.SearchInitiativesService {
             // A date filter sorts by start date; otherwise the results are grouped by agency. A
             // stable order is needed for Skip/Take paging to be repeatable.
             if (searchInitiatives.StartDate != null || searchInitiatives.EndDate != null) {
-                initiatives = initiatives.OrderBy(i => i.StartDate);
+                initiatives = initiatives.OrderBy(i => i.StartDate).ThenBy(i => i.Id);
             } else {
-                initiatives = initiatives.OrderBy(i => i.AgencyId);
+                initiatives = initiatives.OrderBy(i => i.AgencyId).ThenBy(i => i.Id);
             }
             
             List<M3CommunityLevelInitiative> resultInitiatives;
@@ -460,9 +460,9 @@ namespace COPOSWeb.Repository.Service.SearchInitiativesService {
                 rowNum++;
             }
             
-            // The name carries only the date, so two exports on the same day write to the same
-            // path, and FileMode.Create overwrites the earlier file.
-            string fileName = "SearchInitiativesResults-" + DateTime.Now.ToString("MM-dd-yyyy") +  ".xlsx";
+            // The name carries the date and a unique suffix, so each export writes to its own
+            // path.
+            string fileName = "SearchInitiativesResults-" + DateTime.Now.ToString("MM-dd-yyyy") + "-" + Guid.NewGuid().ToString("N") +  ".xlsx";
             string mainDirectory = _configuration.GetValue<string>("DirectoryRoot");
             string path = Path.Combine(Directory.CreateDirectory(Path.Combine(mainDirectory, "uploads")).FullName, fileName);
             using (FileStream stream = new FileStream(path, FileMode.Create, FileAccess.Write)) {
