@@ -23,7 +23,8 @@ public class ECSWebServiceAdaptor
     public const string FILE_MIME_TYPE = "cmis:contentStreamMimeType";
 
     /// <summary>
-    /// Replaced with a new default client whenever Endpoint is set.
+    /// Replaced with a client for the new address, keeping binding and credentials, whenever
+    /// Endpoint is set.
     /// </summary>
     private ECSWebServiceNMClient? _service;
 
@@ -82,7 +83,12 @@ public class ECSWebServiceAdaptor
         set
         {
             _endpointName = "ECSWebServicePort";
-            _service = new ECSWebServiceNMClient();
+            var binding = _service!.Endpoint.Binding;
+            string? user = UserName;
+            string? pass = Password;
+            _service = new ECSWebServiceNMClient(binding, new EndpointAddress(value));
+            UserName = user;
+            Password = pass;
         }
     }
 
