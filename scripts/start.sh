@@ -11,14 +11,14 @@ trap 'kill "${pids[@]}" 2>/dev/null || true' EXIT
 trap 'exit 130' INT
 trap 'exit 143' TERM
 
-# The Keystone sign-in stand-in (SERVICE_URL in 001_COPOSWeb/App.config).
+# The Keystone sign-in stand-in (SERVICE_URL in COPOSWeb/App.config).
 dotnet stubs/KeystoneStandIn/bin/Debug/net10.0/KeystoneStandIn.dll --urls http://127.0.0.1:5100 &
 pids+=($!)
 # The ECS document store stand-in (the web app's "Ecs" settings), keeping documents in data/ecs-store.
 ECS_CERT_PEM=/var/lib/copos/ecs-cert/cert.pem ECS_KEY_PEM=/var/lib/copos/ecs-cert/key.pem ECS_STORE_PATH="$PWD/data/ecs-store" \
     dotnet stubs/ECSStandIn/bin/Debug/net10.0/ECSStandIn.dll --urls https://127.0.0.1:5200 &
 pids+=($!)
-(cd 001_COPOSWeb && exec dotnet run --no-build -- --urls http://127.0.0.1:5000) &
+(cd COPOSWeb && exec dotnet run --no-build -- --urls http://127.0.0.1:5000) &
 pids+=($!)
 
 for _ in $(seq 1 120); do curl -s -o /dev/null http://127.0.0.1:5000/ && break; sleep 1; done

@@ -1,4 +1,4 @@
-// Stand-in for the ECS document store: a SoapCore host of 003's ECSWebServiceNM contract that
+// Stand-in for the ECS document store: a SoapCore host of ECSWebService's ECSWebServiceNM contract that
 // keeps the documents in a folder. Serves https only, as the adaptor's BasicHttpsBinding needs.
 //
 // Settings (environment, appsettings.json or --NAME=value on the command line):

@@ -1,5 +1,5 @@
 // STAND-IN for the Keystone sign-in service: it is not the real service. It answers the routes
-// that the 002 client (WelvoTro.WebAPI.Client) calls, for the accounts in accounts.json, with
+// that the WelvoTroWebAPIClient client (WelvoTro.WebAPI.Client) calls, for the accounts in accounts.json, with
 // sessions kept in memory. See README.md.
 using System.Collections.Concurrent;
 using Newtonsoft.Json;

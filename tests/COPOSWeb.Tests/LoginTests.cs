@@ -19,7 +19,7 @@ using Microsoft.Extensions.DependencyInjection.Extensions;
 namespace COPOSWeb.Tests;
 
 /// <summary>
-/// The program with the Keystone stand-in hosted in-process on a free loopback port; the 002
+/// The program with the Keystone stand-in hosted in-process on a free loopback port; the WelvoTroWebAPIClient
 /// client finds it through the SERVICE_URL app setting, set here at run time because under the
 /// test host ConfigurationManager reads the test host's config file. Mail lands in a folder of its
 /// own.

@@ -12,7 +12,7 @@ using ResponseCode = WelvoTro.WebAPI.Client.WelvoTroClient.Models.Enums.WelvoTro
 namespace COPOSWeb.Repository.Service.UserLoginService
 {
     /// <summary>
-    /// Signs users in through Keystone Login (the 002 client, which finds the service through the
+    /// Signs users in through Keystone Login (the WelvoTroWebAPIClient client, which finds the service through the
     /// SERVICE_URL app setting) and keeps their COPOS sessions as UserLogin rows. The application
     /// code, the session lengths and the Keystone links come from the settings.
     /// </summary>

@@ -14,7 +14,7 @@ using Microsoft.EntityFrameworkCore;
 namespace COPOSWeb.Repository.Service.OsDocumentService
 {
     /// <summary>
-    /// Documents: the content is kept in the ECS document store (through the 003 adaptor, settings
+    /// Documents: the content is kept in the ECS document store (through the ECSWebService adaptor, settings
     /// "Ecs"), the OsDocument row holds the ECS id in EcsDocumentGuid with the name, agency and links.
     /// </summary>
     public class OsDocumentService : IOsDocumentService, IDisposable
