@@ -52,14 +52,14 @@ namespace COPOSWeb.Repository.Service.FeedBack
             var agency = _context.Agencies.Single(a => a.AgencyId == user.AgencyId);
             var feedback = new FeedBackViewModel() { UsrDTO = new UserDTO() { Fname = user.Fname, Lname = user.Lname, Phone = user.Phone, Email = user.Email, AgencyId = user.AgencyId}, subjects = qcsubjectDtos, AgencyName = agency.AgencyName, ProgramSpecialistName = "", ProgramSpecialistTitle = "", ProgramSpecialistPhone = "", ProgramSpecialistEmail = "", LocalAdmins = new List<string>() };
             User programSpecialist;
-            // Only work types 1 and 2 are supported; any other value throws before the specialist
+            // Only CSBG and WAP are supported; any other work type throws before the specialist
             // lookup.
-            if (workTypeId == 1)
+            if (workTypeId == (int)WorkTypeEnum.CSBG)
             {
                 feedback.ProgramSpecialistTitle = "Program Specialist";
                 programSpecialist = _context.Users.SingleOrDefault(u => u.UserId == agency.SpecialistId);
             }
-            else if (workTypeId == 2)
+            else if (workTypeId == (int)WorkTypeEnum.WAP)
             {
                 feedback.ProgramSpecialistTitle = "Weatherization Monitor";
                 programSpecialist = _context.Users.SingleOrDefault(u => u.UserId == agency.WeatherizationMonitorId);
@@ -77,7 +77,7 @@ namespace COPOSWeb.Repository.Service.FeedBack
                 feedback.ProgramSpecialistEmail = programSpecialist.Email ?? "";
             }
             // Local Admins
-            feedback.LocalAdmins = _context.Users.Where(u => u.AgencyId == user.AgencyId).Where(u => u.Disposed != true).Where(u => u.UserTypeId == 3).ToList().Select(u => u.GetFullName()).ToList();
+            feedback.LocalAdmins = _context.Users.Where(u => u.AgencyId == user.AgencyId).Where(u => u.Disposed != true).Where(u => u.UserTypeId == (int)UserTypeEnum.LocalAdministrator).ToList().Select(u => u.GetFullName()).ToList();
             
             return feedback;
         }
@@ -85,15 +85,15 @@ namespace COPOSWeb.Repository.Service.FeedBack
         private List<string> GetEmailList(QC_SUBJECT subject, int agencyId, int workTypeId)
         {
             var agency = _context.Agencies.Include(a=>a.Specialist).Include(a=>a.BackupSpecialist).Single(a => a.AgencyId == agencyId);
-            // Loaded once and filtered in memory: users of type 2 who are active and not disposed.
+            // Loaded once and filtered in memory: system administrators who are active and not disposed.
             // The full list is reused below as the fallback recipient set.
-            var allUsers = _context.Users.Include(u => u.UserWorkTypes).Where(u => u.UserTypeId == 2).Where(u => u.Disposed != true).Where(u=>u.Active==true).ToList();
+            var allUsers = _context.Users.Include(u => u.UserWorkTypes).Where(u => u.UserTypeId == (int)UserTypeEnum.SystemAdministrator).Where(u => u.Disposed != true).Where(u=>u.Active==true).ToList();
             var allUsersOfProgram = allUsers.Where(u => u.HasWorkType(workTypeId)).ToList();
             // Promoted admins are taken from users of this program only.
             var allPromotedAdmins = allUsersOfProgram.Where(u => u.HasPromotedRoles == true).ToList();
 
             List<string> emailList = new List<string>();
-            if (workTypeId == 1)
+            if (workTypeId == (int)WorkTypeEnum.CSBG)
             {
                 if (subject.ProgramSpecialist)
                 {
@@ -113,7 +113,7 @@ namespace COPOSWeb.Repository.Service.FeedBack
                     emailList.AddRange(allUsersOfProgram.Where(u => u.Supervisor.GetValueOrDefault()).Select(u => u.Email));
                 }
             }
-            else if (workTypeId == 2)
+            else if (workTypeId == (int)WorkTypeEnum.WAP)
             {
                 if (subject.WeatherizationAdmins.GetValueOrDefault())
                 {
