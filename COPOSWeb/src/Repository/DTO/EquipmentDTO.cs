@@ -37,9 +37,8 @@ namespace COPOSWeb.Repository.DTO
 	    public EquipmentDTO(Equipment equipment, List<FundingSource> fundingSources, Agency agency)
         {
 	        Id = equipment.Id;
-	        // Casting the nullable ids throws if the entity has no work type or agency.
-	        WorkTypeId = (int) equipment.WorkTypeId;
-	        AgencyId = (int) equipment.AgencyId;
+	        WorkTypeId = equipment.WorkTypeId;
+	        AgencyId = equipment.AgencyId;
 	        DateAquired = equipment.DateAquired;
 	        // Null text fields become empty strings so the view never shows null.
 	        MelbenexSticker = equipment.MelbenexSticker == null ? "" : equipment.MelbenexSticker;

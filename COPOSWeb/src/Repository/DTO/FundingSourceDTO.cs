@@ -19,7 +19,7 @@ namespace COPOSWeb.Repository.DTO
 	    public FundingSourceDTO(FundingSource f)
 	    {
 		    Id = f.Id;
-		    WorkTypeId = (int) f.WorkTypeId;
+		    WorkTypeId = f.WorkTypeId;
 		    Name = f.Name;
 		    StartDate = f.StartDate;
 		    EndDate = f.EndDate;

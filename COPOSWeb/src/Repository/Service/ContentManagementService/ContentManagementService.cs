@@ -346,7 +346,7 @@ namespace COPOSWeb.Repository.Service.ContentManagementService
             autoCompletes.ExecuteDelete();
             validators.ExecuteDelete();
             _context.GroupItems2s.Where(i => groupIds.Contains(i.GroupId)).ExecuteDelete();
-            _context.Groups.Where(g => groupIds.Contains((int?)g.GroupId) && !g.OverviewRules.Any()).ExecuteDelete();
+            _context.Groups.Where(g => groupIds.Contains(g.GroupId) && !g.OverviewRules.Any()).ExecuteDelete();
             _context.AutoFills.Where(a => sectionIds.Contains((int)a.FromSectionId)).ExecuteDelete();
             _DeleteCells(_context.Questions.Where(q => sectionIds.Contains((int)q.SectionId)).Select(q => q.QuestionId).ToList(),
                 _context.Headings.Where(h => sectionIds.Contains((int)h.SectionId)).Select(h => h.HeadingId).ToList());
@@ -382,7 +382,7 @@ namespace COPOSWeb.Repository.Service.ContentManagementService
 
         private Dictionary<int, Group> _GetGroups(List<int?> groupIds)
         {
-            return _context.Groups.Where(g => groupIds.Contains((int?)g.GroupId))
+            return _context.Groups.Where(g => groupIds.Contains(g.GroupId))
                 .Include(g => g.ArithmeticOperatorNavigation)
                 .Include(g => g.GroupItems2s).ThenInclude(i => i.Question)
                 .Include(g => g.GroupItems2s).ThenInclude(i => i.Heading)
