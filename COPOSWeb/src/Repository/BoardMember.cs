@@ -71,8 +71,7 @@ public class BoardMember
     /// </summary>
     public string GetFullName()
     {
-        string name = "";
-        name = Fname;
+        string name = Fname;
         if (MiddleInitial != "" && MiddleInitial != null)
             name = name + " " + MiddleInitial + ".";
         // Lname is always appended with a leading space, even when it is empty.

@@ -34,12 +34,8 @@ namespace WelvoTro.WebAPI.Client.WelvoTroClient
             // Login opens a fresh client on each call rather than using this instance's connection
             // settings.
             Keystonelogin keystonelogin = new Keystonelogin(new ClientClient(new Uri(ConfigurationManager.AppSettings["SERVICE_URL"].ToString()), new AnonymousCredential()));
-            WelvoTro.WebAPI.Client.Models.UserSessionInfo welvoTroResponse = new WelvoTro.WebAPI.Client.Models.UserSessionInfo();
-            WelvoTro.WebAPI.Client.Models.UserSessionProfileInfo sessionProfileInfo = new WelvoTro.WebAPI.Client.Models.UserSessionProfileInfo();
-            // Only UserSessionInfo is kept from the login result; the two objects created just
-            // above are never used for the answer.
-            welvoTroResponse = keystonelogin.Login(user).UserSessionInfo;
-            return welvoTroResponse;
+            // Only UserSessionInfo is kept from the login result.
+            return keystonelogin.Login(user).UserSessionInfo;
         }
 
         #endregion

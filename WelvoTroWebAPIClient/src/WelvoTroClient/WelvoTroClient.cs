@@ -46,11 +46,9 @@ namespace WelvoTro.WebAPI.Client.WelvoTroClient
             // reusing this instance; a missing setting throws a NullReferenceException at
             // ToString.
             Keystonelogin keystonelogin = new Keystonelogin(new ClientClient(new Uri(ConfigurationManager.AppSettings["SERVICE_URL"].ToString()), new AnonymousCredential()));
-            WelvoTro.WebAPI.Client.Models.UserSessionInfo welvoTroResponse = new WelvoTro.WebAPI.Client.Models.UserSessionInfo();
             // Only the session part of the login result is returned; the profile part is
-            // discarded, and the empty instance created above is replaced.
-            welvoTroResponse = keystonelogin.Login(user).UserSessionInfo;
-            return welvoTroResponse;
+            // discarded.
+            return keystonelogin.Login(user).UserSessionInfo;
 
         }
 
