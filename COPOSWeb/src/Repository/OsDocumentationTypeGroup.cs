@@ -19,8 +19,8 @@ namespace COPOSWeb.Repository
         public string GroupText { get; set; }
         public int StandardId { get; set; }
         public int GroupOrder { get; set; }
-        public int DocumentationGroupValidationType { get; set; }  // Validation between multiple documentation types within the group
-        public int DocumentationValidationType { get; set; }  // Validation within a single documentation type
+        public int DocumentationGroupValidationType { get; set; }  // Validation between the standard's groups
+        public int DocumentationValidationType { get; set; }  // Validation between the documentation types within the group
 
         public virtual OsStandard Standard { get; set; }
         public virtual ICollection<OsDocumentationTypeGroupDocumentationType> OsDocumentationTypeGroupDocumentationTypes { get; set; }
