@@ -107,7 +107,9 @@ public class ECSWebServiceAdaptor
             SendTimeout = new TimeSpan(1, 0, 0)
         };
 
-        _service = new ECSWebServiceNMClient(basicHttpBinding, new EndpointAddress(endpointAddress));
+        // With no address given, the client's default address for its one endpoint is used.
+        _service = new ECSWebServiceNMClient(basicHttpBinding, string.IsNullOrEmpty(endpointAddress)
+            ? ECSWebServiceNMClient.GetDefaultEndpointAddress() : new EndpointAddress(endpointAddress));
 
         // The application user ID starts as the service user name and can be changed later through
         // AppUserID.

@@ -227,7 +227,7 @@ namespace ECSWebService {
             return GetBindingForEndpoint(EndpointConfiguration.ECSWebServiceNMPort);
         }
         
-        private static System.ServiceModel.EndpointAddress GetDefaultEndpointAddress() {
+        internal static System.ServiceModel.EndpointAddress GetDefaultEndpointAddress() {
             return GetEndpointAddress(EndpointConfiguration.ECSWebServiceNMPort);
         }
         

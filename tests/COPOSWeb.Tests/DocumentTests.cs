@@ -99,6 +99,8 @@ public class DocumentTests : IClassFixture<DocumentFactory>
         (await client.PostAsync("/api/OsDocument/DeleteDocument", Form(("documentId", documentId.ToString())))).EnsureSuccessStatusCode();
         Assert.False(_factory.WithContext(c => c.OsDocuments.Any(d => d.DocumentId == documentId)));
         await Assert.ThrowsAnyAsync<System.ServiceModel.FaultException>(() => _factory.Ecs().retrieve(ecsId));
+        // With no address given the adaptor is still made, on the client's default address.
+        Assert.Equal("ECSWebServicePort", new ECSWebServiceAdaptor().Endpoint);
     }
 
     [Fact]

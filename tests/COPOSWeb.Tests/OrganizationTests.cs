@@ -303,6 +303,8 @@ public class OrganizationTests : IClassFixture<CoposFactory>
         await _Ok(_Form(client, "/OrganizationManagement/RestoreOrganization", ("agencyId", id)));
         Assert.DoesNotContain(_List(await _Ok(client.GetAsync("/api/OrganizationManagement/GetOrganizationManagementViewModel")), "disposedAgencies"), a => a.GetProperty("agencyId").GetInt32() == id);
         Assert.Equal(HttpStatusCode.InternalServerError, (await _Form(_User(UserTypeEnum.LocalAdministrator, agencyId: id).Client, "/OrganizationManagement/DisposeOrganization", ("agencyId", id))).StatusCode);
+        Assert.Equal(HttpStatusCode.InternalServerError, (await _Json(_User(UserTypeEnum.LocalAdministrator).Client, "/OrganizationManagement/SaveCounties", $$"""{"agencyId":{{id}},"agencyCounties":[]}""")).StatusCode);
+        Assert.Equal(counties[1], _factory.WithContext(c => c.AgencyCounties.Single(a => a.AgencyId == id).CountyId));
         Directory.Delete(root, true);
     }
 }

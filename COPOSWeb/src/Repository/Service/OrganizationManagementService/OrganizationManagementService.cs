@@ -260,6 +260,7 @@ namespace COPOSWeb.Repository.Service.OrganizationManagementService
 			User loggedInUser = _GetLoggedInUser(userLoginGuid);
 			if (!_UserHasOrganizationManagementPermissions(loggedInUser)) throw new Exception("Invalid Permissons");
 			if (agency.AgencyId == 0) throw new Exception("Invalid AgencyId");
+			if (loggedInUser.UserTypeId != (int)UserTypeEnum.SystemAdministrator && agency.AgencyId != loggedInUser.AgencyId) throw new Exception("Invalid Permissions");
 
 			_SaveCounties(agency.AgencyId, agency.AgencyCounties);
 
